@@ -1,0 +1,207 @@
+using System;
+using Scanner.InterfaceDevice;
+using OBSADEX.ZALLAVIA;
+using OpenNETCF.Net;
+
+namespace BHTScannerDevice
+{
+    public class BHTProxy : IScanner, IDisposable
+    {
+
+        static readonly Beep beep = new Beep();
+
+        private  readonly OBSADEX.ZALLAVIA.Scanner m_scanner;
+        private  readonly RF radionFrequency;
+
+        public BHTProxy()
+        {
+
+            this.radionFrequency = new RF();
+            this.m_scanner = new OBSADEX.ZALLAVIA.Scanner();
+
+
+
+
+        }
+
+        private void m_scanner_OnDone(object sender, EventArgs e)
+        {
+            try
+            {
+                string BarCodeData = string.Empty;
+
+                if (m_scanner.InBufferCount > 0)
+                    BarCodeData = m_scanner.Input(-1);
+
+                if (!string.IsNullOrEmpty(BarCodeData))
+                {
+                    this.OnDone(BarCodeData);
+                }
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        #region IScanner 메시지
+
+        public void Dispose()
+        {
+        }
+
+
+
+        private void OnDone(string barCodeScanner)     // 스캔을 읽어 들이기
+        {
+            ActionReadScannerCodeHandler handler = this.Done;
+            if (handler != null)
+            {
+                handler(this, new ActionReadScannerCodeEventArgs(barCodeScanner));
+            }
+        }
+
+        public event ActionReadScannerCodeHandler Done;
+
+        public void EnableBar()
+        {
+            if (!m_scanner.PortOpen)
+                this.m_scanner.PortOpen = true;
+        }
+
+        public void DisableBar()
+        {
+            if (m_scanner.PortOpen)
+                this.m_scanner.PortOpen = false;
+        }
+
+        public void ErrorBeep()
+        {
+            BHTProxy.beep[OBSADEX.ZALLAVIA.Beep.Settings.EN_DEVICE.BEEPER_VIBRATOR] = OBSADEX.ZALLAVIA.Beep.EN_CTRL.ON;
+        }
+
+        public void EndScanner()
+        {
+            m_scanner.PortOpen = false;
+        }
+
+        public void RF_Open()
+        {
+            radionFrequency.OpenMode = RF.EN_OPEN_MODE.BHT400_FLASH_ON;
+            radionFrequency.Open = true;
+        }
+
+
+
+        public void RF_Close()
+        {
+            radionFrequency.Open = false;
+        }
+
+        public Scanner.InterfaceDevice.BatteryInfo GetBatteryInfo()
+        {
+            Scanner.InterfaceDevice.BatteryInfo bInfo = new Scanner.InterfaceDevice.BatteryInfo();
+
+            bInfo.Battery_Count = BatteryCollection.COUNT;
+
+            if (bInfo.Battery_Count == 2)
+            {
+                BatteryCollection.Battery batteryInfo = new BatteryCollection.Battery(0);
+                BatteryCollection.Battery batteryInfo1 = new BatteryCollection.Battery(1);
+                if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_100_PARCENT)
+                {
+                    bInfo.Battery1_Status = 5;
+                    bInfo.Battery_StatusString = "Bat 1 = 100%";
+                }
+                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_80_PARCENT)
+                {
+                    bInfo.Battery1_Status = 4;
+                    bInfo.Battery_StatusString = "Bat 1 = 80%";
+                }
+                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_60_PARCENT)
+                {
+                    bInfo.Battery1_Status = 3;
+                    bInfo.Battery_StatusString = "Bat 1 = 60%";
+                }
+                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_40_PARCENT)
+                {
+                    bInfo.Battery1_Status = 2;
+                    bInfo.Battery_StatusString = "Bat 1 = 40%";
+                }
+                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_20_PARCENT)
+                {
+                    bInfo.Battery1_Status = 1;
+                    bInfo.Battery_StatusString = "Bat 1 = 20%";
+                }
+
+                if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_100_PARCENT)
+                {
+                    bInfo.Battery2_Status = 5;
+                    bInfo.Battery_StatusString += ",Bat 2 = 100%";
+                }
+                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_80_PARCENT)
+                {
+                    bInfo.Battery2_Status = 4;
+                    bInfo.Battery_StatusString += ",Bat 2 = 80%";
+                }
+                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_60_PARCENT)
+                {
+                    bInfo.Battery2_Status = 3;
+                    bInfo.Battery_StatusString += ",Bat 2 = 60%";
+                }
+                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_40_PARCENT)
+                {
+                    bInfo.Battery2_Status = 2;
+                    bInfo.Battery_StatusString += ",Bat 2 = 40%";
+                }
+                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_20_PARCENT)
+                {
+                    bInfo.Battery2_Status = 1;
+                    bInfo.Battery_StatusString += ",Bat 2 = 20%";
+                }
+            }
+            return bInfo;
+        }
+
+        public bool IsOpenBar()
+        {
+            return m_scanner.PortOpen;
+        }
+
+        public void RegisteredEventScanner()
+        {
+            m_scanner.OnDone += new EventHandler(m_scanner_OnDone);
+
+        }
+
+        public void UnRegisteredEventScanner()
+        {
+            m_scanner.OnDone -= new EventHandler(m_scanner_OnDone);
+        }
+
+        public StrengthType GetSignalStrength(string NetworkName)
+        {
+            RF.SiteSurvey.EN_LINE_QUALITY quality = RF.SiteSurvey.Link;
+
+            switch (quality)
+            {
+                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL0:
+                    return StrengthType.NoSignal;
+                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL1:
+                    return StrengthType.VeryLow;
+                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL2:
+                    return StrengthType.Low;
+                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL3:
+                    return StrengthType.VeryGood;
+                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL4:
+                    return StrengthType.Excellent;
+
+            }
+
+
+            return StrengthType.NotAWirelessAdapter;
+        }
+
+        #endregion
+    }
+}

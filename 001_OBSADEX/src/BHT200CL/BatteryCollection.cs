@@ -24,7 +24,7 @@ namespace OBSADEX.ZALLAVIA
 		/// <summary>
 		/// Number of batteries.
 		/// </summary>
-		static public readonly int COUNT		=	2;
+		public const int COUNT		=	2;
 
 		#endregion	// Fields.' Public
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
-using OBSADEX.ZALLAVIA;
+using BarcodeScanner = OBSADEX.ZALLAVIA.Scanner;
 using Xunit;
 
 namespace CidMenu.Tests
@@ -12,7 +12,7 @@ namespace CidMenu.Tests
 		[Fact]
 		public void BarcodesArriveOnTheWindowThreadWhileThePortIsOpen()
 		{
-			var scanner = new Scanner();
+			var scanner = new BarcodeScanner();
 			var arrived = new List<string>();
 			int threadOfEvent = 0;
 			scanner.OnDone += (s, e) =>
@@ -20,7 +20,7 @@ namespace CidMenu.Tests
 				threadOfEvent = Thread.CurrentThread.ManagedThreadId;
 				Assert.Equal(13, scanner.InBufferCount);
 				Assert.Equal('E', scanner.InBufferType);
-				arrived.Add(scanner.Input(Scanner.ALL_BUFFER));
+				arrived.Add(scanner.Input(BarcodeScanner.ALL_BUFFER));
 			};
 			scanner.PortOpen = true;
 			try
@@ -50,13 +50,13 @@ namespace CidMenu.Tests
 			var chars = new char[20];
 			var bytes = new byte[20];
 			int charCount = 0, byteCount = 0;
-			var second = new Scanner();
+			var second = new BarcodeScanner();
 			second.OnDone += (s, e) =>
 			{
 				if (charCount == 0)
-					charCount = second.Input(chars, 2, Scanner.ALL_BUFFER);
+					charCount = second.Input(chars, 2, BarcodeScanner.ALL_BUFFER);
 				else
-					byteCount = second.Input(bytes, 0, Scanner.ALL_BUFFER);
+					byteCount = second.Input(bytes, 0, BarcodeScanner.ALL_BUFFER);
 			};
 			second.PortOpen = true;
 			try
@@ -77,7 +77,7 @@ namespace CidMenu.Tests
 		[Fact]
 		public void ReadingAClosedPortIsRefused()
 		{
-			var scanner = new Scanner();
+			var scanner = new BarcodeScanner();
 			Assert.Throws<OBSADEX.Exception.ObjectDisposedException>(() => scanner.Input(5));
 			Assert.Throws<OBSADEX.Exception.ObjectDisposedException>(() => scanner.PortOpen = false);
 		}
@@ -85,7 +85,7 @@ namespace CidMenu.Tests
 		[Fact]
 		public void OpeningWithAnInvalidReadModeIsRefused()
 		{
-			var scanner = new Scanner();
+			var scanner = new BarcodeScanner();
 			scanner.RdMode = "";
 			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => scanner.PortOpen = true);
 			Assert.False(scanner.PortOpen);
@@ -94,28 +94,28 @@ namespace CidMenu.Tests
 		[Fact]
 		public void CheckDigitsAreComputedForKnownTypesOnly()
 		{
-			Assert.Equal(1, Scanner.GetChkDigit("400638133393", 'E'));
-			Assert.Equal(4, Scanner.GetChkDigit("9638507", 'E'));
+			Assert.Equal(1, BarcodeScanner.GetChkDigit("400638133393", 'E'));
+			Assert.Equal(4, BarcodeScanner.GetChkDigit("9638507", 'E'));
 			// Code 39 modulo 43: C(12) + O(24) + D(13) + E(14) + space(38) + 3(3) + 9(9) = 113, 113 mod 43 = 27
-			Assert.Equal(27, Scanner.GetChkDigit("CODE 39", 'A'));
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => Scanner.GetChkDigit("12345", 'Q'));
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => Scanner.GetChkDigit("12A45", 'E'));
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => Scanner.GetChkDigit(null, 'E'));
+			Assert.Equal(27, BarcodeScanner.GetChkDigit("CODE 39", 'A'));
+			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit("12345", 'Q'));
+			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit("12A45", 'E'));
+			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit(null, 'E'));
 		}
 
 		[Fact]
 		public void ScannerSettingsReadBackWhatWasSet()
 		{
-			Scanner.Settings.CRTime = 7;
-			Scanner.Settings.Marker = Scanner.Settings.EN_MARKER.AHEAD;
-			Scanner.Settings.ScanMode = Scanner.Settings.EN_SCAN_MODE.POINT;
-			Scanner.Settings.MinDigitITF = 6;
-			Assert.Equal(7, Scanner.Settings.CRTime);
-			Assert.Equal(Scanner.Settings.EN_MARKER.AHEAD, Scanner.Settings.Marker);
-			Assert.Equal(Scanner.Settings.EN_SCAN_MODE.POINT, Scanner.Settings.ScanMode);
-			Assert.Equal(6, Scanner.Settings.MinDigitITF);
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => Scanner.Settings.CRTime = 16);
-			Assert.Equal(7, Scanner.Settings.CRTime);
+			BarcodeScanner.Settings.CRTime = 7;
+			BarcodeScanner.Settings.Marker = BarcodeScanner.Settings.EN_MARKER.AHEAD;
+			BarcodeScanner.Settings.ScanMode = BarcodeScanner.Settings.EN_SCAN_MODE.POINT;
+			BarcodeScanner.Settings.MinDigitITF = 6;
+			Assert.Equal(7, BarcodeScanner.Settings.CRTime);
+			Assert.Equal(BarcodeScanner.Settings.EN_MARKER.AHEAD, BarcodeScanner.Settings.Marker);
+			Assert.Equal(BarcodeScanner.Settings.EN_SCAN_MODE.POINT, BarcodeScanner.Settings.ScanMode);
+			Assert.Equal(6, BarcodeScanner.Settings.MinDigitITF);
+			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => BarcodeScanner.Settings.CRTime = 16);
+			Assert.Equal(7, BarcodeScanner.Settings.CRTime);
 		}
 	}
 }

@@ -77,7 +77,7 @@ namespace BHTScannerDevice
 
         public void ErrorBeep()
         {
-            BHTProxy.beep[OBSADEX.ZALLAVIA.Beep.Settings.EN_DEVICE.BEEPER_VIBRATOR] = OBSADEX.ZALLAVIA.Beep.EN_CTRL.ON;
+            BHTProxy.beep[OBSADEX.ZALLAVIA.Beep.Settings.EN_DEVICE.BUZZER | OBSADEX.ZALLAVIA.Beep.Settings.EN_DEVICE.VIBRATOR] = OBSADEX.ZALLAVIA.Beep.EN_CTRL.ON;
         }
 
         public void EndScanner()
@@ -87,7 +87,7 @@ namespace BHTScannerDevice
 
         public void RF_Open()
         {
-            radionFrequency.OpenMode = RF.EN_OPEN_MODE.BHT400_FLASH_ON;
+            radionFrequency.OpenMode = RF.EN_OPEN_MODE.CONTINUOUSLY;
             radionFrequency.Open = true;
         }
 
@@ -108,53 +108,53 @@ namespace BHTScannerDevice
             {
                 BatteryCollection.Battery batteryInfo = new BatteryCollection.Battery(0);
                 BatteryCollection.Battery batteryInfo1 = new BatteryCollection.Battery(1);
-                if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_100_PARCENT)
+                if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.HIGH)
                 {
                     bInfo.Battery1_Status = 5;
                     bInfo.Battery_StatusString = "Bat 1 = 100%";
                 }
-                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_80_PARCENT)
+                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.MID)
                 {
                     bInfo.Battery1_Status = 4;
                     bInfo.Battery_StatusString = "Bat 1 = 80%";
                 }
-                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_60_PARCENT)
+                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.LOW)
                 {
                     bInfo.Battery1_Status = 3;
                     bInfo.Battery_StatusString = "Bat 1 = 60%";
                 }
-                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_40_PARCENT)
+                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.WARNING)
                 {
                     bInfo.Battery1_Status = 2;
                     bInfo.Battery_StatusString = "Bat 1 = 40%";
                 }
-                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.BAT_20_PARCENT)
+                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.CRITICAL)
                 {
                     bInfo.Battery1_Status = 1;
                     bInfo.Battery_StatusString = "Bat 1 = 20%";
                 }
 
-                if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_100_PARCENT)
+                if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.HIGH)
                 {
                     bInfo.Battery2_Status = 5;
                     bInfo.Battery_StatusString += ",Bat 2 = 100%";
                 }
-                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_80_PARCENT)
+                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.MID)
                 {
                     bInfo.Battery2_Status = 4;
                     bInfo.Battery_StatusString += ",Bat 2 = 80%";
                 }
-                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_60_PARCENT)
+                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.LOW)
                 {
                     bInfo.Battery2_Status = 3;
                     bInfo.Battery_StatusString += ",Bat 2 = 60%";
                 }
-                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_40_PARCENT)
+                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.WARNING)
                 {
                     bInfo.Battery2_Status = 2;
                     bInfo.Battery_StatusString += ",Bat 2 = 40%";
                 }
-                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.BAT_20_PARCENT)
+                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.CRITICAL)
                 {
                     bInfo.Battery2_Status = 1;
                     bInfo.Battery_StatusString += ",Bat 2 = 20%";
@@ -185,21 +185,21 @@ namespace BHTScannerDevice
 
             switch (quality)
             {
-                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL0:
+                case RF.SiteSurvey.EN_LINE_QUALITY.UNSYNC:
                     return StrengthType.NoSignal;
-                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL1:
-                    return StrengthType.VeryLow;
-                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL2:
-                    return StrengthType.Low;
-                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL3:
-                    return StrengthType.VeryGood;
-                case RF.SiteSurvey.EN_LINE_QUALITY.LEVEL4:
-                    return StrengthType.Excellent;
+                case RF.SiteSurvey.EN_LINE_QUALITY.POOR:
+                    return StrengthType.VeryWeak;
+                case RF.SiteSurvey.EN_LINE_QUALITY.FAIR:
+                    return StrengthType.Weak;
+                case RF.SiteSurvey.EN_LINE_QUALITY.GOOD:
+                    return StrengthType.Strong;
+                case RF.SiteSurvey.EN_LINE_QUALITY.EXCELLENT:
+                    return StrengthType.VeryStrong;
 
             }
 
 
-            return StrengthType.NotAWirelessAdapter;
+            return StrengthType.NoAdapter;
         }
 
         #endregion

@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 
@@ -7,7 +8,7 @@ namespace CidMenu.Tests
 {
 	/// <summary>
 	/// The test's side of the terminal stand-in: the scan file it reads barcodes from,
-	/// the environment it reports from, and pumping the window thread while waiting.
+	/// the environment it reports from, what it prints, and pumping the window thread while waiting.
 	/// </summary>
 	public static class Terminal
 	{
@@ -43,6 +44,56 @@ namespace CidMenu.Tests
 		public static void Pump(int milliseconds)
 		{
 			PumpUntil(() => false, milliseconds);
+		}
+
+		/// <summary>Runs the action with environment variables set (name, value, ...), restoring them after.</summary>
+		public static void WithEnvironment(Action action, params string[] namesAndValues)
+		{
+			var saved = new string[namesAndValues.Length / 2];
+			for (int i = 0; i < saved.Length; i++)
+			{
+				saved[i] = Environment.GetEnvironmentVariable(namesAndValues[2 * i]);
+				Environment.SetEnvironmentVariable(namesAndValues[2 * i], namesAndValues[2 * i + 1]);
+			}
+			try
+			{
+				action();
+			}
+			finally
+			{
+				for (int i = 0; i < saved.Length; i++)
+					Environment.SetEnvironmentVariable(namesAndValues[2 * i], saved[i]);
+			}
+		}
+
+		[DllImport("libc")]
+		static extern int dup(int fd);
+		[DllImport("libc")]
+		static extern int dup2(int fd, int fd2);
+		[DllImport("libc")]
+		static extern int close(int fd);
+
+		/// <summary>What the terminal prints on stderr (beeps, shutdown...) while the action runs.</summary>
+		public static string Printed(Action action)
+		{
+			string path = Path.GetTempFileName();
+			int stderr = dup(2);
+			using (var file = new FileStream(path, FileMode.Create))
+			{
+				dup2((int)file.SafeFileHandle.DangerousGetHandle(), 2);
+				try
+				{
+					action();
+				}
+				finally
+				{
+					dup2(stderr, 2);
+					close(stderr);
+				}
+			}
+			string text = File.ReadAllText(path);
+			File.Delete(path);
+			return text;
 		}
 	}
 }

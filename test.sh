@@ -10,7 +10,7 @@ dotnet build CidMenu.slnx -nologo -v q
 packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
 log=$(mktemp)
 status=0
-mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
+timeout 1800 mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
 	tests/CidMenu.Tests/bin/Debug/net48/CidMenu.Tests.dll -noshadow "$@" 2>&1 | tee "$log" || status=$?
 summary=$(grep -E 'Total: [0-9]+' "$log" | tail -1)
 rm -f "$log"

@@ -16,7 +16,7 @@ namespace CidMenu
         private static IScanner scanner;
         private string NetworkName;
         private System.Threading.Timer _timerSignal;
-        private static NameValueCollection AppSettings;
+        internal static NameValueCollection AppSettings;
         private CultureInfo _cultureInfo;
 
         public FormCidMenu(IScanner scannerConst)
@@ -67,7 +67,7 @@ namespace CidMenu
         {
             try
             {
-                string fullName = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
+                string fullName = Path.GetDirectoryName(new Uri(Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
                 string configPath = Path.Combine(fullName, "CidMenu.exe.config");
 
@@ -308,27 +308,27 @@ namespace CidMenu
 
                                 if (baterriesStatus1.Battery2_Status == 5)
                                 {
-                                    this.pictureBattery.Image = Properties.Resources.BatHigh;
+                                    this.pictureBattery2.Image = Properties.Resources.BatHigh;
                                 }
                                 if (baterriesStatus1.Battery2_Status == 4)
                                 {
-                                    this.pictureBattery.Image = Properties.Resources.BatMid;
+                                    this.pictureBattery2.Image = Properties.Resources.BatMid;
                                 }
                                 if (baterriesStatus1.Battery2_Status == 3)
                                 {
-                                    this.pictureBattery.Image = Properties.Resources.BatLow;
+                                    this.pictureBattery2.Image = Properties.Resources.BatLow;
                                 }
                                 if (baterriesStatus1.Battery2_Status == 2)
                                 {
-                                    this.pictureBattery.Image = Properties.Resources.BatWar;
+                                    this.pictureBattery2.Image = Properties.Resources.BatWar;
                                 }
                                 if (baterriesStatus1.Battery2_Status == 1)
                                 {
-                                    this.pictureBattery.Image = Properties.Resources.BatCri;
+                                    this.pictureBattery2.Image = Properties.Resources.BatCri;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 0)
+                                if (baterriesStatus1.Battery2_Status == 0)
                                 {
-                                    this.pictureBattery.Image = Properties.Resources.BatNot;
+                                    this.pictureBattery2.Image = Properties.Resources.BatNot;
                                 }
                             }
                         }
@@ -426,7 +426,7 @@ namespace CidMenu
                                 {
                                     this.lblBattery.Text += "|5%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 0)
+                                if (baterriesStatus1.Battery2_Status == 0)
                                 {
                                     this.lblBattery.Text += "|0%";
                                 }
@@ -467,7 +467,7 @@ namespace CidMenu
 
         public static string GetCurrentDirectory()
         {
-            return System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+            return System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
         }
     }
 

@@ -7,7 +7,7 @@ namespace SolveLio
     using System.Data;
     using CallWebServicesProject;
     using Scanner.InterfaceDevice;
-    using NERO.WindowsCE.Interop;
+    using ELLEMEX.WindowsCE.Interop;
 
     
     public class FrmJinaPaleta : System.Windows.Forms.Form

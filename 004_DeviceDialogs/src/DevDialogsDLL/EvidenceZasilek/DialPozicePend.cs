@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 using DevTerminal.Library;
 using Microsoft.WindowsCE.Forms;
-using NERO.WindowsCE.Interop;
+using ELLEMEX.WindowsCE.Interop;
 using System.Globalization;
 using CallWebServicesProject;
 using Scanner.InterfaceDevice;

@@ -400,7 +400,7 @@ namespace DevPreskladZboziEAN
         //nastav velikst obrazovky
         private void NastavVelikostFormulare()
         {
-            NERO.WindowsCE.Interop.FullScreen.StartFullScreen(this);
+            ELLEMEX.WindowsCE.Interop.FullScreen.StartFullScreen(this);
             Size size = new Size(this.Size.Width, this.Size.Height - 20);
             this.Size = size;
         }

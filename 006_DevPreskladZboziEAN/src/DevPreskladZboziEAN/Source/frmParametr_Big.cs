@@ -405,7 +405,7 @@ namespace DevPreskladZboziEAN
         /// </summary>
         private void NastavVelikostFormulare()
         {                      
-            NERO.WindowsCE.Interop.FullScreen.StartFullScreen(this);
+            ELLEMEX.WindowsCE.Interop.FullScreen.StartFullScreen(this);
          
             System.Drawing.Size velikost = new Size(this.Size.Width, this.Size.Height-20);
 

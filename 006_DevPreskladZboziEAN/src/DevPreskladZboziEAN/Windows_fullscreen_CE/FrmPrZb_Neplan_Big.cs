@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Data;
 using Microsoft.WindowsCE.Forms;
 using DevTerminal.Library;
-using NERO.WindowsCE.Interop;
+using ELLEMEX.WindowsCE.Interop;
 
 
 namespace DevPreskladZboziEAN

@@ -6,7 +6,7 @@ using System.Resources;
 using Microsoft.WindowsCE.Forms;
 using CallWebServicesProject;
 using DevTerminal.Library;
-using NERO.WindowsCE.Interop;
+using ELLEMEX.WindowsCE.Interop;
 using Scanner.InterfaceDevice;
 
 namespace DevPreskladZboziEAN

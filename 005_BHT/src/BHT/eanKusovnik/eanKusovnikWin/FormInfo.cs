@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Windows.Forms;
-using NERO.WindowsCE.Interop;
+using ELLEMEX.WindowsCE.Interop;
 
 namespace SolveLio
 {

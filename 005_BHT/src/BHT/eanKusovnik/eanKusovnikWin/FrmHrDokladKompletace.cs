@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using CallWebServicesProject;
 using SolveLio.Library;
 using DevTerminal.Library;
-using NERO.WindowsCE.Interop;
+using ELLEMEX.WindowsCE.Interop;
 using Scanner.InterfaceDevice;
 
 namespace SolveLio

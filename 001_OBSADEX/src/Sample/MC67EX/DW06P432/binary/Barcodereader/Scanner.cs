@@ -806,6 +806,7 @@ namespace OBSADEX.ZALLAVIA
 				iWaitEvtHandles[1] = Win32.CREATE_EVENT(0, false, false, null);
 
 				// Start waiting thread
+				scanRunning = true;
 				myThread.Start();
 			}
 

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Reflection;
 using Microsoft.WindowsCE.Forms;
 using ResourcesLib;
-using NERO.WindowsCE.Interop;
+using ELLEMEX.WindowsCE.Interop;
 using CallWebServicesProject;
 using DevTerminal.Library;
 using Scanner.InterfaceDevice;

@@ -19,6 +19,12 @@ namespace CidMenu.Tests
 		/// <summary>Texts of the message boxes shown, in order.</summary>
 		public readonly List<string> Messages = new List<string>();
 
+		/// <summary>Answers for the next message boxes (Yes, No...); without one a box is just closed.</summary>
+		public readonly Queue<DialogResult> Answers = new Queue<DialogResult>();
+
+		/// <summary>What a handler threw; its form was closed.</summary>
+		public readonly List<Exception> Failures = new List<Exception>();
+
 		public Modal()
 		{
 			m_timer.Tick += OnTick;
@@ -28,7 +34,18 @@ namespace CidMenu.Tests
 		/// <summary>The next shown form of type T gets the handler (run from its message loop).</summary>
 		public void On<T>(Action<T> handler) where T : Form
 		{
-			m_handlers.Add(new KeyValuePair<Type, Action<Form>>(typeof(T), f => handler((T)f)));
+			m_handlers.Add(new KeyValuePair<Type, Action<Form>>(typeof(T), f =>
+			{
+				try
+				{
+					handler((T)f);
+				}
+				catch (Exception e)
+				{
+					Failures.Add(e);
+					f.Close();
+				}
+			}));
 		}
 
 		private void OnTick(object sender, EventArgs e)
@@ -41,7 +58,13 @@ namespace CidMenu.Tests
 				{
 					FieldInfo text = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
 					Messages.Add((string)text.GetValue(form));
-					form.BeginInvoke((Action)form.Close);
+					if (Answers.Count > 0)
+					{
+						DialogResult answer = Answers.Dequeue();
+						form.BeginInvoke((Action)(() => form.DialogResult = answer));
+					}
+					else
+						form.BeginInvoke((Action)form.Close);
 					continue;
 				}
 				int i = m_handlers.FindIndex(h => h.Key.IsInstanceOfType(form));
@@ -54,6 +77,13 @@ namespace CidMenu.Tests
 				m_handlers.RemoveAt(i);
 				form.BeginInvoke(handler, form);
 			}
+		}
+
+		/// <summary>Rethrows the first failure of a handler.</summary>
+		public void ThrowIfFailed()
+		{
+			if (Failures.Count > 0)
+				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(Failures[0]).Throw();
 		}
 
 		public void Dispose()

@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Reflection.Emit;
 using CallWebServicesProject;
@@ -10,12 +9,13 @@ using Xunit;
 
 namespace CidMenu.Tests
 {
+	[Collection("terminal")]
 	public class WebServicesTests
 	{
 		[Fact]
 		public void VersionGateComparesTheProgramWithTheServersVersions()
 		{
-			int port = FreePort();
+			int port = TaskTree.FreePort();
 			Server.Start(port, Server.VychoziData);
 			var terminal = new TerminalWebService { IPAdress = "127.0.0.1:" + port, ServiceName = "Sluzba" };
 			terminal.InitializeWebService();
@@ -45,15 +45,6 @@ namespace CidMenu.Tests
 		{
 			var name = new AssemblyName("CidMenu") { Version = new Version(version) };
 			return AssemblyBuilder.DefineDynamicAssembly(name, AssemblyBuilderAccess.Run);
-		}
-
-		private static int FreePort()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-			listener.Stop();
-			return port;
 		}
 	}
 }

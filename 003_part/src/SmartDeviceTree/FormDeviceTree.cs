@@ -48,6 +48,11 @@ namespace SmartDeviceTree
         /// </summary>
         private void NaplnStrom()
         {
+            // Křížový sklad (004_DeviceDialogs)
+
+            // Kompletace (005_BHT)
+
+            // Přeskladnění (006_DevPreskladZboziEAN)
         }
 
         /// <summary>

@@ -1,0 +1,66 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Windows.Forms;
+using SkladServer;
+using SmartDeviceTree;
+using Xunit;
+
+namespace CidMenu.Tests
+{
+	/// <summary>
+	/// Opens a task the way the program does: the warehouse server stand-in on a free loopback port
+	/// with a fresh copy of its data, the config pointing at it, the main window, Start, the task tree,
+	/// the task chosen by its name. The test drives the task's form; it is closed after.
+	/// </summary>
+	public static class TaskTree
+	{
+		public static void Run<T>(string task, Action<T, Modal> drive, params string[] config) where T : Form
+		{
+			int port = FreePort();
+			Server.Start(port, Server.VychoziData);
+			try
+			{
+				using (new ConfigFile(new[] { "IPAdresa", "127.0.0.1:" + port }.Concat(config).ToArray()))
+				using (var menu = new FormCidMenu(Scanner.InterfaceDevice.Scanner.CreateScanner()))
+				using (var modal = new Modal())
+				{
+					menu.Show();
+					Application.DoEvents();
+					bool driven = false;
+					modal.On<FormDeviceTree>(tree =>
+					{
+						TreeView ulohy = Modal.Find<TreeView>(tree, "treeUlohy");
+						ulohy.SelectedNode = ulohy.Nodes.Find(task, true).Single();
+						modal.On<T>(form =>
+						{
+							drive(form, modal);
+							driven = true;
+							if (!form.IsDisposed)
+								form.Close();
+						});
+						Modal.Find<Button>(tree, "btnSpustit").PerformClick();
+						Modal.Find<Button>(tree, "btnZpet").PerformClick();
+					});
+					Modal.Find<Button>(menu, "btnStart").PerformClick();
+					modal.ThrowIfFailed();
+					Assert.True(driven, "the task's form " + typeof(T).Name + " did not open; messages: " + string.Join(" | ", modal.Messages));
+				}
+			}
+			finally
+			{
+				Server.Stop();
+			}
+		}
+
+		public static int FreePort()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+			listener.Stop();
+			return port;
+		}
+	}
+}

@@ -48,6 +48,12 @@ namespace DevTerminal.Library
 			{ 3004, "Cílová paleta je stejná jako zdrojová." },
 			{ 3005, "Žádný další přesun." },
 			{ 3006, "Neplatný počet." },
+			{ 3007, "Neznámá paleta." },
+			{ 3008, "Neznámý kód zboží." },
+			{ 3009, "Neznámá pozice." },
+			{ 3010, "Paleta s tímto kódem již existuje." },
+			{ 3011, "Neznámý druh balení." },
+			{ 3012, "Přesun není rozpracován." },
 			{ 4001, "Server nezná tento program." }
 		};
 		#endregion

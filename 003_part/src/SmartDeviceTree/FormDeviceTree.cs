@@ -53,6 +53,12 @@ namespace SmartDeviceTree
             // Kompletace (005_BHT)
 
             // Přeskladnění (006_DevPreskladZboziEAN)
+            PridejUlohu("Přeskladnění", "Neplánované přeskladnění", () => m_big
+                ? (Form)new DevPreskladZboziEAN.FrmPrZb_Neplan_Big { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo }
+                : new DevPreskladZboziEAN.FrmPrZb_Neplan { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
+            PridejUlohu("Přeskladnění", "Přeskladnění EAN", () => m_big
+                ? (Form)new DevPreskladZboziEAN.FrmPrZboziEAN_Big { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo }
+                : new DevPreskladZboziEAN.FrmPrZboziEAN { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
         }
 
         /// <summary>

@@ -234,6 +234,7 @@ namespace DevPreskladZboziEAN
                 int nIDKodZbExt = 0;
 
 
+                m_szCodeScanner = e.ScannerCode;
                 if (tbxParametr.Focused == true)
                 {
                     if (m_nTyp == 200)

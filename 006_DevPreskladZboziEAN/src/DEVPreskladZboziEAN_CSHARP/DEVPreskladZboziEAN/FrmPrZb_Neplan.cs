@@ -499,7 +499,7 @@ namespace DevPreskladZboziEAN
 
                                 try
                                 {
-                                    int nIDError;
+                                    int nIDError = 0;
                                     string szZdroj = "", szCislo = "", szNazev = "" ;
                                     double fMnozstvi = 0;
                                     string szIDPoloha = "";
@@ -509,7 +509,7 @@ namespace DevPreskladZboziEAN
                                                                                                    tbxZb_CarKod.Text, "", 0, "", "",
                                                                                                    ref m_szInfo, ref szZdroj, ref szCislo,
                                                                                                    ref szNazev, ref fMnozstvi, ref szIDPoloha,
-                                                                                                   ref szEAN, ref nIDBaleni, out nIDError);
+                                                                                                   ref szEAN, ref nIDBaleni, ref nIDError);
                                     if (nIDError != 0)
                                     {
 
@@ -587,7 +587,7 @@ namespace DevPreskladZboziEAN
 
         private void btnSeznam_Click(object sender, System.EventArgs e)
         {
-            int nIDError;
+            int nIDError = 0;
             string szPozice = "", szC_Sarze = "", szC_SklKarty = "";
             double fMnozstvi = 0;
             string szCislo = ""; string szEAN = "";
@@ -598,7 +598,7 @@ namespace DevPreskladZboziEAN
                                                     
                                                                               ref m_szInfo, ref szC_SklKarty,ref szCislo,
                                                                               ref szC_Sarze, ref fMnozstvi, ref szPozice,
-                                                                              ref szEAN, ref nIDButoven,out nIDError);
+                                                                              ref szEAN, ref nIDButoven,ref nIDError);
 
 
             if (nIDError != 0)
@@ -677,7 +677,7 @@ namespace DevPreskladZboziEAN
 
         private void SendKod(string kod)
         {
-            int nIDError;
+            int nIDError = 0;
             string szPoloha=  "", szC_SklKarty = "";
             double fMnozstvi = 0;
             string szCislo = "", szEAN = "", szSarze = "";
@@ -692,7 +692,7 @@ namespace DevPreskladZboziEAN
                                                                            ref m_szInfo, ref szC_SklKarty, 
                                                                            ref szCislo, ref szSarze,
                                                                            ref fMnozstvi, ref szPoloha,
-                                                                           ref szEAN, ref nIDBaleni, out nIDError);
+                                                                           ref szEAN, ref nIDBaleni, ref nIDError);
                            
                     if (nIDError != 0)
                     {
@@ -727,7 +727,7 @@ namespace DevPreskladZboziEAN
                                                                            ref m_szInfo, ref szC_SklKarty,
                                                                            ref szCislo, ref szSarze,
                                                                             ref fMnozstvi, ref szPoloha,
-                                                                           ref szEAN, ref nIDBaleni, out nIDError);
+                                                                           ref szEAN, ref nIDBaleni, ref nIDError);
 
 
                     if (nIDError != 0)
@@ -740,10 +740,10 @@ namespace DevPreskladZboziEAN
 
                     //Vypsání hodnot použitých parametrů
                     tbxZb_CarKod.Text = m_szCodeScanner;
-                    tbxZb_Cislo.Text = szCislo;
+                    tbxZb_Cislo.Text = szC_SklKarty;
 
 
-                    tbxZb_Nazev.Text = szSarze;
+                    tbxZb_Nazev.Text = szCislo;
 
                     //Vyplnění parametru pro zboží
                     if ((_dsParametry != null) && (_dsParametry.Tables.Count != 0) &&
@@ -767,7 +767,7 @@ namespace DevPreskladZboziEAN
                                                                            tbxZb_Cislo.Text, ref m_szInfo,
                                                                            ref szC_SklKarty, ref szCislo, ref szSarze,
                                                                            ref fMnozstvi, ref szPoloha,
-                                                                           ref szEAN, ref nIDBaleni, out nIDError);
+                                                                           ref szEAN, ref nIDBaleni, ref nIDError);
                             if (nIDError != 0)
                             {
                                 _scanner.ErrorBeep();
@@ -830,7 +830,7 @@ namespace DevPreskladZboziEAN
                                                                            m_szCodeScanner, _ParametrZbozi,
                                                                           ref m_szInfo, ref szC_SklKarty, ref szCislo, ref szSarze,
                                                                            ref fMnozstvi, ref szPoloha,
-                                                                           ref szEAN, ref nIDBaleni, out nIDError);
+                                                                           ref szEAN, ref nIDBaleni, ref nIDError);
 
                         if (nIDError != 0)
                         {
@@ -852,7 +852,7 @@ namespace DevPreskladZboziEAN
                                                                            szKarty, _ParametrZbozi,
                                                                           ref m_szInfo, ref szC_SklKarty, ref szCislo, ref szSarze,
                                                                            ref fMnozstvi, ref szPoloha,
-                                                                           ref szEAN, ref nIDBaleni, out nIDError);
+                                                                           ref szEAN, ref nIDBaleni, ref nIDError);
 
                         if (nIDError != 0)
                         {
@@ -876,7 +876,7 @@ namespace DevPreskladZboziEAN
                         eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 6, m_szCodeScanner, tbxZPalety.Text, 0, tbxZb_Cislo.Text, "",
                                                                           ref m_szInfo, ref szC_SklKarty, ref szCislo, ref szSarze,
                                                                            ref fMnozstvi, ref szPoloha,
-                                                                           ref szEAN, ref nIDBaleni, out nIDError);
+                                                                           ref szEAN, ref nIDBaleni, ref nIDError);
 
                         if (nIDError != 0)
                         {

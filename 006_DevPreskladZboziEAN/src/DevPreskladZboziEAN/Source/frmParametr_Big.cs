@@ -439,6 +439,7 @@ namespace DevPreskladZboziEAN
               fKusyCelkem=0;
               nIDRadku=0;
 
+                m_szCodeScanner = e.ScannerCode;
                 #region zpracování načtené položky
                 if (tbxParametr.Focused)
                 {

@@ -481,7 +481,7 @@ namespace DevPreskladZboziEAN
 
 
                 //Inicializace ->přebrání informací o scanu
-                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, 0, 1, "", "", 0,0,"", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, 0, 1, "", "", 0,0,"", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
 
                 if (chyba != 0)
                 {
@@ -613,11 +613,11 @@ namespace DevPreskladZboziEAN
             try
             {
                 int chyba =eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 4, "", "", 0, this.m_lIDPresunLoto, ""
-					, out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu
-					, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+					, out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo
+					, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                 if (chyba == 0)
                 {
-					chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, nIDTask, 1, "", "", 0, 0, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+					chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, nIDTask, 1, "", "", 0, 0, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                     if (chyba != 0)
                     {
                         _scanner.ErrorBeep();
@@ -742,8 +742,8 @@ namespace DevPreskladZboziEAN
             try
             {
                 int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 2, normal_code, tbxCisloZb.Text, 0, this.m_lIDPresunLoto, tbxNaPaletu.Text
-					, out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu
-					, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+					, out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo
+					, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                 if (chyba == 0)
                 {
                     tbxNaPaletu.Focus();
@@ -801,10 +801,10 @@ namespace DevPreskladZboziEAN
                 //zkontroluje se
                 if (tbxNaPaletu.Text == szKodNaPaletu)
                 {
-					int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 3, tbxEanZbozi.Text, tbxCisloZb.Text, 0, this.m_lIDPresunLoto, tbxNaPaletu.Text, out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+					int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 3, tbxEanZbozi.Text, tbxCisloZb.Text, 0, this.m_lIDPresunLoto, tbxNaPaletu.Text, out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                     if (chyba == 0)
                     {
-						chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, nIDTask, 1, "", "", 0, 0, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+						chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, nIDTask, 1, "", "", 0, 0, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                         if (chyba != 0)
                         {
                             _scanner.ErrorBeep();
@@ -1025,10 +1025,10 @@ namespace DevPreskladZboziEAN
 
             try
             {
-                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 5, "", "", 0, this.m_lIDPresunLoto, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 5, "", "", 0, this.m_lIDPresunLoto, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                 if (chyba == 0)
                 {
-					chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, nIDTask, 1, "", "", 0, 0, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+					chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, nIDTask, 1, "", "", 0, 0, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
 					if (chyba != 0)
                     {
                         _scanner.ErrorBeep();
@@ -1095,7 +1095,7 @@ namespace DevPreskladZboziEAN
                 int m_lEAN = 0;
                 int n1 = 0;
 
-                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 4, "", "", 0, this.m_lIDPresunLoto, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 4, "", "", 0, this.m_lIDPresunLoto, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                 if (chyba == 0)
                 {
                     Close();
@@ -1141,7 +1141,7 @@ namespace DevPreskladZboziEAN
                 int m_lEAN = 0;
                 int n1 = 0;
 
-                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 6, "", "", 0, this.m_lIDPresunLoto, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 6, "", "", 0, this.m_lIDPresunLoto, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                 if (chyba == 0)
                 {
                     tbxNaPaletu.Focus();
@@ -1181,7 +1181,7 @@ namespace DevPreskladZboziEAN
 
             try
             {
-                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 7, "", "", 0, this.m_lIDPresunLoto, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out info, out naPaletu, out m_lEAN, out m_lIDPresunLoto, out m_szPoziceDo, out n1);
+                int chyba = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_V2(nIDUser, nIDBht, m_nIDTask, 7, "", "", 0, this.m_lIDPresunLoto, "", out cislo, out pozice, out paleta, out zbozi, out nazev, out pocet, out naPaletu, out m_szPoziceDo, out m_lIDPresunLoto, out m_lEAN, out info, out n1);
                 if (chyba == 0)
                 {
                     //info

@@ -1,0 +1,242 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using DevPreskladZboziEAN;
+using Xunit;
+
+namespace CidMenu.Tests
+{
+	/// <summary>Přeskladnění (006): moves between pallets against the server stand-in's data (stubs/Server/Sklad.xml).</summary>
+	[Collection("terminal")]
+	public class PreskladneniTests
+	{
+		private const string NEPLAN = "Neplánované přeskladnění";
+		private const string EAN = "Přeskladnění EAN";
+
+		// Neplánované přeskladnění in the normal ("0") or the Big ("1") task tree; the new-pallet button's name differs
+		private static void Neplan(string big, Action<Form, Modal> drive)
+		{
+			if (big == "1")
+				TaskTree.Run<FrmPrZb_Neplan_Big>(NEPLAN, drive, "BigScanner", "1");
+			else
+				TaskTree.Run<FrmPrZb_Neplan>(NEPLAN, drive);
+		}
+
+		private static void Planovane(string big, Action<Form, Modal> drive)
+		{
+			if (big == "1")
+				TaskTree.Run<FrmPrZboziEAN_Big>(EAN, drive, "BigScanner", "1");
+			else
+				TaskTree.Run<FrmPrZboziEAN>(EAN, drive);
+		}
+
+		// the next FrmParametr (Big: FrmParametr_Big) the parameter dialog opens
+		private static void Parametr(Modal modal, string big, Action<Form> handler)
+		{
+			if (big == "1")
+				modal.On<FrmParametr_Big>(handler);
+			else
+				modal.On<FrmParametr>(handler);
+		}
+
+		private static TextBox Text(Form form, string name)
+		{
+			return Modal.Find<TextBox>(form, name);
+		}
+
+		private static void Click(Form form, string name)
+		{
+			Modal.Find<Button>(form, name).PerformClick();
+		}
+
+		// the key Enter in a text box, as the terminal's keyboard gives it
+		private static void Enter(TextBox box)
+		{
+			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+				.Invoke(box, new object[] { new KeyPressEventArgs('\r') });
+		}
+
+		private static void Scan(string code, Func<bool> then)
+		{
+			Terminal.Scan(code);
+			Assert.True(Terminal.PumpUntil(then), "after scanning " + code);
+		}
+
+		// pallet and goods scanned: the count offered
+		private static void PaletaZbozi(Form form, string paleta, string zbozi, string pocet)
+		{
+			Scan(paleta, () => Text(form, "tbxZPalety").Text == paleta);
+			Scan(zbozi, () => Text(form, "tbxPocet").Text == pocet);
+		}
+
+		// the planned row the form shows: from pallet, position, goods number, name, count, to pallet, to position, EAN
+		private static string[] Radek(Form form)
+		{
+			return new[] { "tbxZPalety", "tbxPozice", "tbxCisloZb", "tbxNazevZb", "tbxPocet", "tbxNaPaletu", "tbxPoziceDo", "tbxEanZbozi" }
+				.Select(name => Text(form, name).Text).ToArray();
+		}
+
+		[Theory]
+		[InlineData("0", "btnNovaPaleta")]
+		[InlineData("1", "button1")]
+		public void UnplannedMoveTakesGoodsWithAndWithoutParametersToAPalletAndToANewOne(string big, string novaPaleta)
+		{
+			Neplan(big, (form, modal) =>
+			{
+				TextBox pocet = Text(form, "tbxPocet");
+				ComboBox baleni = Modal.Find<ComboBox>(form, "cbBaleni");
+
+				PaletaZbozi(form, "P1001", "8594001002481", "40");
+				Assert.Equal("248", Text(form, "tbxZb_Cislo").Text);
+				Assert.Equal("Šroub M6x40", Text(form, "tbxZb_Nazev").Text);
+				pocet.Text = "10";
+				Enter(pocet);
+				Assert.Equal(1, baleni.SelectedValue);
+				Scan("P1002", () => Text(form, "tbxZPalety").Text == "");
+
+				PaletaZbozi(form, "P1002", "248", "15");
+				string[] seznam = null;
+				modal.On<FrmSeznam>(s =>
+				{
+					seznam = Modal.Find<ListView>(s, "lstSeznam").Items.Cast<ListViewItem>()
+						.Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+					Click(s, "btnOk");
+				});
+				Click(form, "btnSeznam");
+				Assert.Equal(new[] { "248 Šroub M6x40 15 " }, seznam);
+				Click(form, "btnStorno");
+
+				Scan("P1001", () => Text(form, "tbxZPalety").Text == "P1001");
+				modal.On<FrmParametrDataSet>(d =>
+				{
+					Parametr(modal, big, p => Terminal.Scan("251231"));
+					Parametr(modal, big, p =>
+					{
+						Text(p, "tbxParametr").Text = "S17";
+						Click(p, "btnOk");
+					});
+					Click(d, "btnOk");
+				});
+				Scan("8594001003112", () => pocet.Text == "12");
+				pocet.Text = "5";
+				Enter(pocet);
+				Assert.Equal(3, baleni.SelectedValue);
+				Click(form, novaPaleta);
+				Scan("C-03-01", () => Text(form, "txtPozice").Text == "C-03-01");
+				Scan("P2001", () => Text(form, "tbxZPalety").Text == "");
+				Scan("P2001", () => Text(form, "tbxZPalety").Text == "P2001");
+				Assert.Equal(new[] { "Naskenujte pozici pro novou paletu." }, modal.Messages);
+			});
+		}
+
+		[Theory]
+		[InlineData("0")]
+		[InlineData("1")]
+		public void PlannedMoveIsConfirmedByPalletEanAndTargetAndTheNextRowComes(string big)
+		{
+			Planovane(big, (form, modal) =>
+			{
+				Label info = Modal.Find<Label>(form, "lblInfo");
+				Assert.Equal(new[] { "P1001", "A-01-01", "248", "Šroub M6x40", "10", "P1002", "A-01-02", "8594001002481" }, Radek(form));
+				Assert.Equal("Přesun 1, zbývá 3", info.Text);
+				Scan("P1001", () => Text(form, "tbxEanZbozi").Focused);
+				Scan("8594001002481", () => Text(form, "tbxNaPaletu").Focused);
+				Scan("P1002", () => Text(form, "tbxCisloZb").Text == "502");
+				Assert.Equal(new[] { "P1003", "B-02-01", "502", "Paletová fólie", "2", "P1002", "A-01-02", "" }, Radek(form));
+				Assert.Equal("Přesun 2, zbývá 2", info.Text);
+
+				Click(form, "btnNenalezeno");
+				Assert.Equal("311", Text(form, "tbxCisloZb").Text);
+				Assert.Equal("Přesun 3, zbývá 1", info.Text);
+				Click(form, "btnStorno");
+				Assert.Equal(new[] { "P1001", "A-01-01", "311", "Lepidlo Herkules 250 g", "5", "P1004", "B-02-02", "8594001003112" }, Radek(form));
+				Click(form, "btnKonec");
+				Assert.False(form.Visible);
+				Assert.Empty(modal.Messages);
+			});
+		}
+
+		[Fact]
+		public void AWrongPalletAndACountAboveTheStockShowTheirErrors()
+		{
+			Neplan("0", (form, modal) =>
+			{
+				Scan("P9999", () => modal.Messages.Count == 1);
+				Assert.Equal("", Text(form, "tbxZPalety").Text);
+				PaletaZbozi(form, "P1001", "248", "40");
+				TextBox pocet = Text(form, "tbxPocet");
+				pocet.Text = "41";
+				Enter(pocet);
+				Assert.True(pocet.Focused);
+				Assert.Equal(new[] { "Neznámá paleta.", "Špatný počet kusů" }, modal.Messages);
+			});
+			Planovane("0", (form, modal) =>
+			{
+				Scan("P1003", () => modal.Messages.Count == 1);
+				Assert.Equal(new[] { "Špatné číslo palety." }, modal.Messages);
+				Assert.True(Text(form, "tbxZPalety").Focused);
+			});
+		}
+
+		[Fact]
+		public void UnplannedMoveRefusesWhatThePalletsDoNotHold()
+		{
+			Neplan("0", (form, modal) =>
+			{
+				Scan("P1001", () => Text(form, "tbxZPalety").Text == "P1001");
+				Scan("9999999999999", () => modal.Messages.Count == 1);
+				Scan("502", () => modal.Messages.Count == 2);
+
+				modal.On<FrmParametrDataSet>(d =>
+				{
+					modal.On<FrmParametr>(p =>
+					{
+						Text(p, "tbxParametr").Text = "991231";
+						Click(p, "btnOk");
+						Assert.True(Terminal.PumpUntil(() => modal.Messages.Count == 3));
+						Click(p, "btnStorno");
+					});
+					Click(d, "btnOk");
+					Assert.True(d.Visible);
+					Click(d, "btnStorno");
+				});
+				Scan("311", () => modal.Messages.Count == 3 && Text(form, "tbxZb_CarKod").Focused);
+				Assert.Equal("", Text(form, "tbxZb_Cislo").Text);
+
+				Scan("248", () => Text(form, "tbxPocet").Text == "40");
+				Enter(Text(form, "tbxPocet"));
+				Scan("P1001", () => modal.Messages.Count == 4);
+				Click(form, "btnNovaPaleta");
+				Scan("X-99", () => modal.Messages.Count == 6);
+				Scan("C-03-01", () => Text(form, "tbxNaPaletu").Focused);
+				Scan("P1003", () => modal.Messages.Count == 7);
+				Assert.Equal(new[] { "Neznámý kód zboží.", "Zboží není na paletě.", "Neplatná hodnota parametru.",
+					"Cílová paleta je stejná jako zdrojová.", "Naskenujte pozici pro novou paletu.", "Neznámá pozice.",
+					"Paleta s tímto kódem již existuje." }, modal.Messages);
+			});
+		}
+
+		[Fact]
+		public void PlannedMoveRefusesOtherGoodsGivesAnotherRackAndEndsWhenNoMoveIsLeft()
+		{
+			Planovane("0", (form, modal) =>
+			{
+				Scan("P1001", () => Text(form, "tbxEanZbozi").Focused);
+				Scan("8594001003112", () => modal.Messages.Count == 1);
+				Assert.True(Text(form, "tbxEanZbozi").Focused);
+
+				Click(form, "btnJinyRegal");
+				Assert.Equal(new[] { "P1003", "B-02-01" }, Radek(form).Take(2));
+				Scan("P1003", () => Text(form, "tbxNaPaletu").Focused);
+				Scan("P1004", () => modal.Messages.Count == 2);
+				Scan("P1002", () => Text(form, "tbxCisloZb").Text == "248");
+
+				Click(form, "btnNenalezeno");
+				Click(form, "btnNenalezeno");
+				Assert.Equal(DialogResult.OK, form.DialogResult);
+				Assert.Equal(new[] { "Naskenovaný EAN neodpovídá přesouvanému zboží.", "Špatné číslo palety.", "Žádný další přesun." }, modal.Messages);
+			});
+		}
+	}
+}

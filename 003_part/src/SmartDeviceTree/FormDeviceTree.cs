@@ -51,6 +51,7 @@ namespace SmartDeviceTree
             // Křížový sklad (004_DeviceDialogs)
 
             // Kompletace (005_BHT)
+            PridejUlohu("Kompletace", "Hromadný doklad", () => new SolveLio.FrmHrDokladKompletace { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
 
             // Přeskladnění (006_DevPreskladZboziEAN)
         }

@@ -598,8 +598,9 @@ namespace SolveLio
 					if (result == DialogResult.OK || result == DialogResult.Cancel)
 					{
 						RegisterEventScanner();
-						this.Paleta = frmJinaPaleta.Paleta;
-						lblInfo2.Text = "Paleta: " + frmJinaPaleta.Paleta;
+						if (result == DialogResult.OK)
+							this.Paleta = frmJinaPaleta.Paleta;
+						lblInfo2.Text = "Paleta: " + this.Paleta;
 						ClearDialog();
 						txtZbozi.Focus();
 					}

@@ -6,7 +6,6 @@ namespace SolveLio
     using System.Windows.Forms;
     using System.Data;
     using CallWebServicesProject;
-    using Scanner.InterfaceDevice;
     using ELLEMEX.WindowsCE.Interop;
 
     

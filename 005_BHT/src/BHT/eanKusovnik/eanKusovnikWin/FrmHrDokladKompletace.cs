@@ -155,7 +155,8 @@ namespace SolveLio
             }
             finally
             {
-                _scanner.EnableBar();
+                if (DialogResult == DialogResult.None)
+                    _scanner.EnableBar();
             }
         }
         #endregion
@@ -192,10 +193,10 @@ namespace SolveLio
                 //function web sluzby
                 _dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(nIDUser, nIDBht, IdTask, CarKod, string.Empty,
                                                                     string.Empty, 0, 0, string.Empty, 1, 1, 0, 0,
-                                                                    string.Empty, 0, 0, out szIdLS, out szObal,
-                                                                    out szKusovnik, out szLogo, out lIDKusovnik, out szDodavatelVSCH, out szError,
-                                                                    out fObsah, out fPOC, out nIDVyrobnaLinka, out nIDZboziNakup,
-                                                                    out nIDObjem, out lIDSarze, out szSarzeCislo, out nError);
+                                                                    string.Empty, 0, 0, ref szIdLS, ref szObal,
+                                                                    ref szKusovnik, ref szLogo, ref lIDKusovnik, ref szDodavatelVSCH, ref szError,
+                                                                    ref fObsah, ref fPOC, ref nIDVyrobnaLinka, ref nIDZboziNakup,
+                                                                    ref nIDObjem, ref lIDSarze, ref szSarzeCislo, ref nError);
 
                 if ( nError != (int)Errors.RET_OK)
                 {
@@ -346,10 +347,10 @@ namespace SolveLio
 
                 _dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(nIDUser, nIDBht, IdTask, CarKod, string.Empty,
                                                                     string.Empty, 0, 0, string.Empty, 1, 1, 0, 0,
-                                                                    string.Empty, 0, 0, out szIdLS, out szObal,
-                                                                    out szKusovnik, out szLogo, out lIDKusovnik, out szDodavatelVSCH, out szError,
-                                                                    out fObsah, out fPOC, out nIDVyrobnaLinka, out nIDZboziNakup,
-                                                                    out nIDObjem, out lIDSarze, out szSarzeCislo, out nError);
+                                                                    string.Empty, 0, 0, ref szIdLS, ref szObal,
+                                                                    ref szKusovnik, ref szLogo, ref lIDKusovnik, ref szDodavatelVSCH, ref szError,
+                                                                    ref fObsah, ref fPOC, ref nIDVyrobnaLinka, ref nIDZboziNakup,
+                                                                    ref nIDObjem, ref lIDSarze, ref szSarzeCislo, ref nError);
 
                 if (nError != (int)Errors.RET_OK)
                 {
@@ -413,7 +414,7 @@ namespace SolveLio
                lIDSarze = 0;
                szSarzeCislo = "";
 
-               dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(nIDUser, nIDBht, IdTask, CarKod, string.Empty, string.Empty, 0, 0, string.Empty, 2, 1, 0, 0, string.Empty, 0, 0, out szIdLS, out szObal, out szKusovnik, out szLogo, out lIDKusovnik, out szDodavatelVSCH, out szObalBarCode, out fObsah, out fPOC, out nIDVyrobnaLinka, out nIDZboziNakup, out nIDObjem, out lIDSarze, out szSarzeCislo, out nError);
+               dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(nIDUser, nIDBht, IdTask, CarKod, string.Empty, string.Empty, 0, 0, string.Empty, 2, 1, 0, 0, string.Empty, 0, 0, ref szIdLS, ref szObal, ref szKusovnik, ref szLogo, ref lIDKusovnik, ref szDodavatelVSCH, ref szObalBarCode, ref fObsah, ref fPOC, ref nIDVyrobnaLinka, ref nIDZboziNakup, ref nIDObjem, ref lIDSarze, ref szSarzeCislo, ref nError);
                
                if (nError != (int)Errors.RET_OK)
                {
@@ -445,7 +446,7 @@ namespace SolveLio
                    lIDSarze = 0;
                    szSarzeCislo = "";
 
-                   _dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(nIDUser, nIDBht, IdTask, deklaredform.CisloFromHD, string.Empty, string.Empty, 0, 0, string.Empty, 1, 1, 0, 0, string.Empty, 0, 0, out szIdLS, out szObal, out szKusovnik, out szLogo, out lIDKusovnik, out szDodavatelVSCH, out szObalBarCode, out fObsah, out fPOC, out nIDVyrobnaLinka, out nIDZboziNakup, out nIDObjem, out lIDSarze, out szSarzeCislo, out nError);
+                   _dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(nIDUser, nIDBht, IdTask, deklaredform.CisloFromHD, string.Empty, string.Empty, 0, 0, string.Empty, 1, 1, 0, 0, string.Empty, 0, 0, ref szIdLS, ref szObal, ref szKusovnik, ref szLogo, ref lIDKusovnik, ref szDodavatelVSCH, ref szObalBarCode, ref fObsah, ref fPOC, ref nIDVyrobnaLinka, ref nIDZboziNakup, ref nIDObjem, ref lIDSarze, ref szSarzeCislo, ref nError);
 
                    if (nError != (int)Errors.RET_OK)
                    {

@@ -33,6 +33,8 @@ namespace DevTerminal.Library
 			{ 1015, "Neznámý obal." },
 			{ 1016, "Neplatné rozměry nebo hmotnost." },
 			{ 1017, "Na inventovaných pozicích nebyly načteny všechny zásilky. Ukončit inventuru?" },
+			{ 1018, "Zásilka již byla složena." },
+			{ 1019, "Zásilka nemá nenaskladněné kusy." },
 			{ 2001, "Neznámý hromadný doklad." },
 			{ 2002, "Hromadný doklad je již uzavřen." },
 			{ 2003, "Neznámá paleta." },

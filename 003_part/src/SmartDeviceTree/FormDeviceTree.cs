@@ -49,6 +49,9 @@ namespace SmartDeviceTree
         private void NaplnStrom()
         {
             // Křížový sklad (004_DeviceDialogs)
+            PridejUlohu("Křížový sklad", "Přesuny", () => new DeviceDialogs.FrmCrosDokPresuny { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
+            PridejUlohu("Křížový sklad", "Inventura", () => new DeviceDialogs.FrmCrosDokInv { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
+            PridejUlohu("Křížový sklad", "Vratka", () => new DeviceDialogs.FrmCrosDokVratka { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
 
             // Kompletace (005_BHT)
 

@@ -322,9 +322,9 @@ namespace DeviceDialogs
 			{
 				i = 0;
 				string XMLcesta;
-				XMLcesta = Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+				XMLcesta = Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
-				m_dsCisSkoda.ReadXml(XMLcesta + "\\BHTCisSkodaCrosDok.xml");
+				m_dsCisSkoda.ReadXml(Path.Combine(XMLcesta, "BHTCisSkodaCrosDok.xml"));
 				DataTable tabSkoda = m_dsCisSkoda.Tables[0];
 				if (tabSkoda != null)
 				{
@@ -415,7 +415,7 @@ namespace DeviceDialogs
 					nError = 0;
 					szSkladZPrep = "";
 
-					if (cboSkoda.Text.Length > 0 || cboSkoda2.Text.Length > 0 || cboSkoda.Text.Length > 0)
+					if (cboSkoda.Text.Length > 0 || cboSkoda2.Text.Length > 0 || cboSkoda3.Text.Length > 0)
 					{
 						nCisSkoda = 0;
 						nCisSkoda2 = 0;

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Collections;
 using System.Windows.Forms;
 using System.Data;
-using ELLEMEX.Utils;
 using ELLEMEX.WindowsCE.Interop;
 
 namespace DeviceDialogs

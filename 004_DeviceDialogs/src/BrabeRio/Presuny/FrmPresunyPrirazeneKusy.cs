@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using ELLEMEX.Utils;
 using System.Collections;
 using System.Data;
 using ELLEMEX.WindowsCE.Interop;

@@ -571,10 +571,10 @@ namespace DeviceDialogs
 			{
 				int nPocZaz = 0;
 				string szDiakritika = "";
-				szDiakritika = System.IO.Path.GetDirectoryName(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase);
+				szDiakritika = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
                 // Drop down box
-                m_dsCisBaleni.ReadXml(szDiakritika + @"\BHTCisBaleni.xml");
+                m_dsCisBaleni.ReadXml(System.IO.Path.Combine(szDiakritika, "BHTCisBaleni.xml"));
                 DataTable dataTable = m_dsCisBaleni.Tables[0];
                 if (dataTable != null)
                 {
@@ -687,7 +687,6 @@ namespace DeviceDialogs
 			{
 				DialogResult = DialogResult.OK;
 			}
-			DialogResult = DialogResult.OK;
 		}
 
 		private void cboBaleni_SelectedIndexChanged(object sender, System.EventArgs e)

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using CallWebServicesProject;
 using System.Globalization;
-using ELLEMEX.Utils;
 using DevTerminal.Library;
 using System.Data;
 using ELLEMEX.WindowsCE.Interop;

@@ -378,6 +378,7 @@ namespace DeviceDialogs
                     skoda.nIDUser = m_nIDUser;
                     skoda.nIDTask = m_nIDTask;
                     skoda.szInfo = "Zásilka: " + m_szZasilka;
+                    skoda.Vratka = true;
 
                     skoda.ShowDialog();
                     RegisterEventScanner();
@@ -414,15 +415,16 @@ namespace DeviceDialogs
                 if (nError == 0)
                 {
                     UnRegisterEventScanner();
-                    FrmZasilkaPozicePend pozice = new FrmZasilkaPozicePend(_scanner, wsCrosDok);
+                    FrmPozicePend pozice = new FrmPozicePend(_scanner, wsCrosDok);
                     pozice.szIPAdresa = m_szIPAdresa;
-                    pozice.szZasilka = m_szZasilka;
+                    pozice.CisloZasilky = m_szZasilka;
                     pozice.szSluzba = m_szSluzba;
                     pozice.nIDBht = m_nIDBht;
                     pozice.nIDUser = m_nIDUser;
                     pozice.nIDTask = m_nIDTask;
                     pozice.szInfo = lblInfo.Text;
                     pozice.dsZasilkaPozice = dsZasilkaPozice;
+                    pozice.Vratka = true;
 
                     pozice.ShowDialog();
                     RegisterEventScanner();
@@ -504,6 +506,7 @@ namespace DeviceDialogs
                                 nesoulad.nIDUser = m_nIDUser;
                                 nesoulad.nIDTask = m_nIDTask;
                                 nesoulad.dsZasilka = dsZasilka;
+                                nesoulad.Vratka = true;
                                 nesoulad.szInfo = lblInfo.Text;
                                 nesoulad.ShowDialog();
                                 nesoulad.Dispose();
@@ -638,7 +641,7 @@ namespace DeviceDialogs
             }
             finally
             {
-                _scanner.EnableBar();// scanner on
+                if (DialogResult == DialogResult.None) _scanner.EnableBar();// scanner on
             }
         }
         private void SendKod(string kod)
@@ -821,4 +824,29 @@ namespace DeviceDialogs
             set { m_szText = value; }
         }
     }//end of struCisSkoda
+
+    public struct struCisBaleni
+    {
+        private int m_nIDBaleni;
+        private string m_szText;
+        private string m_szRozmery;
+
+        public int nIDBaleni
+        {
+            get { return m_nIDBaleni; }
+            set { m_nIDBaleni = value; }
+        }
+
+        public string szText
+        {
+            get { return m_szText; }
+            set { m_szText = value; }
+        }
+
+        public string szRozmery
+        {
+            get { return m_szRozmery; }
+            set { m_szRozmery = value; }
+        }
+    }//end of struCisBaleni
 }

@@ -1,0 +1,274 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Linq;
+using CallWebServicesProject;
+using DeviceDialogs;
+using SkladServer;
+using Xunit;
+
+namespace CidMenu.Tests
+{
+	/// <summary>Cross-dock tasks (004) opened from the task tree, and their dialogs, against the server stand-in.</summary>
+	[Collection("terminal")]
+	public class CrosDokTests
+	{
+		private static XElement Data
+		{
+			get { return Sklad.Sekce("CrosDok"); }
+		}
+
+		private static string[] Rows(Form form, string list)
+		{
+			return Modal.Find<ListView>(form, list).Items.Cast<ListViewItem>()
+				.Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
+		}
+
+		private static void ScanAndWait(string code, Func<bool> done)
+		{
+			Terminal.Scan(code);
+			Assert.True(Terminal.PumpUntil(done), "the scan of " + code + " was not handled");
+		}
+
+		[Fact]
+		public void PresunyMovesTwoShipmentsToTheScannedPositionAndListsThem()
+		{
+			TaskTree.Run<FrmCrosDokPresuny>("Přesuny", (form, modal) =>
+			{
+				Label info = Modal.Find<Label>(form, "InfoLabel");
+				ScanAndWait("A-01-01", () => info.Text.StartsWith("Pozice A-01-01"));
+				ScanAndWait("Z1002", () => info.Text.Contains("Z1002 (3 ks) přesunuta na pozici A-01-01"));
+				ScanAndWait("Z1003", () => info.Text.Contains("Z1003 (1 ks) přesunuta na pozici A-01-01"));
+
+				string[] rows = null;
+				modal.On<FrmPresunyPrirazeneKusy>(d =>
+				{
+					rows = Rows(d, "lstZasilka");
+					Modal.Find<Button>(d, "btnKonec").PerformClick();
+				});
+				Modal.Find<Button>(form, "btnPrirazeneKusy").PerformClick();
+				Assert.Equal(new[] { "Z1001 2 2", "Z1002 3 3", "Z1003 1 1" }, rows);
+
+				ScanAndWait("X999", () => modal.Messages.Count == 1);
+				Assert.Equal("Neznámý kód.", modal.Messages[0]);
+			});
+		}
+
+		[Fact]
+		public void InventuraRecordsShipmentsListsThemAndEndsWithOneMissing()
+		{
+			TaskTree.Run<FrmCrosDokInv>("Inventura", (form, modal) =>
+			{
+				Assert.StartsWith("Inventura č. 2,", Modal.Find<Label>(form, "lblInfo").Text);
+				TextBox zasilka = Modal.Find<TextBox>(form, "txtZasilka");
+				ScanAndWait("Z1004", () => zasilka.Text == "Z1004");
+				ScanAndWait("Z1005", () => zasilka.Text == "Z1005");
+
+				string[] rows = null;
+				modal.On<FrmZasilkaInvList>(l =>
+				{
+					rows = Rows(l, "lstZasilka");
+					Modal.Find<Button>(l, "btnKonec").PerformClick();
+				});
+				Modal.Find<Button>(form, "btnSeznam").PerformClick();
+				Assert.Equal(new[] { "Z1004", "Z1005" }, rows);
+
+				modal.Answers.Enqueue(DialogResult.Yes);
+				Modal.Find<Button>(form, "btnStop").PerformClick();
+				Assert.Equal(new[] { "Na inventovaných pozicích nebyly načteny všechny zásilky. Ukončit inventuru?" }, modal.Messages);
+				Assert.Equal(DialogResult.OK, form.DialogResult);
+			});
+		}
+
+		[Fact]
+		public void VratkaReturnsShipmentsRecordsDamageAndPositionShowsTheDiscrepancyAndCancels()
+		{
+			TaskTree.Run<FrmCrosDokVratka>("Vratka", (form, modal) =>
+			{
+				Label info = Modal.Find<Label>(form, "lblInfo");
+				ScanAndWait("1AB2345", () => Modal.Find<Button>(form, "butSkoda").Visible);
+				ScanAndWait("Z2001", () => info.Text.StartsWith("Zásilka Z2001 vrácena na pozici V-01"));
+				ScanAndWait("Z2002", () => info.Text.StartsWith("Zásilka Z2002 vrácena na pozici V-01"));
+
+				modal.On<FrmSkodaPend>(s =>
+				{
+					Modal.Find<ComboBox>(s, "cboSkoda").SelectedValue = 2;
+					Modal.Find<Button>(s, "butUlozit").PerformClick();
+				});
+				Modal.Find<Button>(form, "butSkoda").PerformClick();
+
+				bool stored = false;
+				modal.On<FrmPozicePend>(p =>
+				{
+					Assert.Equal("Zásilka Z2002, pozice V-01.", p.szInfo);
+					ScanAndWait("V-02", () => p.DialogResult == DialogResult.OK);
+					stored = true;
+				});
+				Modal.Find<Button>(form, "butPozice").PerformClick();
+				Assert.True(stored);
+
+				string[] rows = null, pieces = null;
+				modal.Answers.Enqueue(DialogResult.Yes);
+				modal.On<FrmNesouladPend>(n =>
+				{
+					rows = Rows(n, "lstZasilka");
+					modal.On<FrmDetailZasilky>(d =>
+					{
+						pieces = Rows(d, "lstZasilky");
+						Modal.Find<Button>(d, "btnStorno").PerformClick();
+					});
+					Modal.Find<Button>(n, "btnDetail").PerformClick();
+					Modal.Find<Button>(n, "butStorno").PerformClick();
+				});
+				Modal.Find<Button>(form, "butUkoncit").PerformClick();
+				Assert.Equal(new[] { "Nebyly vráceny všechny zásilky. Zobrazit nesoulad?" }, modal.Messages);
+				Assert.Equal(new[] { "Z2003 1 0 V-02 CZ" }, rows);
+				Assert.Equal(new[] { "14 Z2003-1" }, pieces);
+
+				XElement vratka = Data.Elements("Vratka").Single(v => (string)v.Attribute("kamion") == "1AB2345");
+				XElement z2002 = vratka.Elements("Vracena").Single(v => (string)v.Attribute("zasilka") == "Z2002");
+				Assert.Equal(new[] { "2" }, z2002.Elements("Skoda").Select(s => (string)s.Attribute("kod")));
+				Assert.Equal("V-02", (string)z2002.Attribute("pozice"));
+
+				Modal.Find<Button>(form, "butStorno").PerformClick();
+				Assert.Equal(DialogResult.Cancel, form.DialogResult);
+				Assert.Equal("zrusena", (string)vratka.Attribute("stav"));
+			});
+		}
+
+		[Fact]
+		public void TheExampleDialogsSaveDimensionsUnloadAShipmentAndListItsShuttle()
+		{
+			WithDialogs((ws, scanner, modal) =>
+			{
+				modal.On<FrmRozmery>(r =>
+				{
+					Assert.Equal("60", Modal.Find<TextBox>(r, "txtDelka").Text);
+					Modal.Find<TextBox>(r, "txtHmotnost").Text = "6";
+					Modal.Find<Button>(r, "butUkoncit").PerformClick();
+				});
+				using (var rozmery = new FrmRozmery(ws) { szZasilka = "Z3001", IDBaleniINT = 2, szDelkaConst = "0", szSirkaConst = "0", szVyskaConst = "0", szHmotnostConst = "0" })
+					Assert.Equal(DialogResult.OK, rozmery.ShowDialog());
+
+				modal.On<FrmZasilkaSlozitPend>(s => ScanAndWait("Z3001", () => s.DialogResult == DialogResult.OK));
+				DataSet seznam;
+				using (var slozit = new FrmZasilkaSlozitPend(scanner, ws))
+				{
+					slozit.ShowDialog();
+					seznam = slozit.dsZasilkaPozice;
+				}
+				scanner.DisableBar();
+
+				string[] rows = null;
+				modal.On<FrmDispSeznamZasilek>(d =>
+				{
+					rows = Rows(d, "lstZasilky");
+					Modal.Find<Button>(d, "btnOK").PerformClick();
+				});
+				using (var list = new FrmDispSeznamZasilek { DsZasilky = seznam })
+					list.ShowDialog();
+				DateTime today = DateTime.Today;
+				Assert.Equal(new[] { "301 Z3001 2 Krabice 6 " + 0.096 + " P12 " + today.Day + "." + today.Month + "." + today.Year,
+					"302 Z3002 1 Krabice 5 " + 0.096 + " P12 ", "303 Z3003 1 Europaleta 25 " + 0.96 + " P12 9.12.2026" }, rows);
+			});
+		}
+
+		[Fact]
+		public void PresunyAndInventuraRefuseCodesOutOfOrderUnknownOrRepeated()
+		{
+			TaskTree.Run<FrmCrosDokPresuny>("Přesuny", (form, modal) =>
+			{
+				ScanAndWait("Z1001", () => modal.Messages.Count == 1);
+				Modal.Find<Button>(form, "btnPrirazeneKusy").PerformClick();
+				Assert.Equal(new[] { "Nejdříve naskenujte pozici.", "Nejdříve naskenujte pozici." }, modal.Messages);
+			});
+			TaskTree.Run<FrmCrosDokInv>("Inventura", (form, modal) =>
+			{
+				ScanAndWait("Z9999", () => modal.Messages.Count == 1);
+				ScanAndWait("Z1001", () => Modal.Find<TextBox>(form, "txtZasilka").Text == "Z1001");
+				ScanAndWait("Z1001", () => modal.Messages.Count == 2);
+				Assert.Equal(new[] { "Neznámá zásilka.", "Zásilka již byla načtena." }, modal.Messages);
+			});
+		}
+
+		[Fact]
+		public void VratkaRefusesAnUnknownTruckAndWrongShipmentsAndResumesAnOpenReturn()
+		{
+			TaskTree.Run<FrmCrosDokVratka>("Vratka", (form, modal) =>
+			{
+				ScanAndWait("9XX9999", () => modal.Messages.Count == 1);
+				Assert.Equal("Neznámý kamion.", modal.Messages[0]);
+				Assert.Equal(DialogResult.Cancel, form.DialogResult);
+			});
+			TaskTree.Run<FrmCrosDokVratka>("Vratka", (form, modal) =>
+			{
+				TextBox kod = Modal.Find<TextBox>(form, "txtKod");
+				modal.Answers.Enqueue(DialogResult.Yes);
+				ScanAndWait("2CD6789", () => Modal.Find<Button>(form, "butSkoda").Visible);
+				Assert.StartsWith("Vratka č. 1, kamion 2CD6789: vráceno 1 z 2", Modal.Find<Label>(form, "lblInfo").Text);
+				ScanAndWait("Z2004", () => modal.Messages.Count == 2);
+				Assert.Equal("", kod.Text);
+				ScanAndWait("Z1001", () => modal.Messages.Count == 3);
+				Assert.Equal(new[] { "Kamion má otevřenou vratku. Pokračovat v ní?", "Zásilka již byla vrácena.", "Zásilka nebyla na kamionu." }, modal.Messages);
+
+				ScanAndWait("Z2005", () => kod.Text == "Z2005");
+				Modal.Find<Button>(form, "butUkoncit").PerformClick();
+				Assert.Equal(3, modal.Messages.Count);
+				Assert.Equal(DialogResult.OK, form.DialogResult);
+			});
+		}
+
+		[Fact]
+		public void DialogsShowTheServersErrorAndStayOpen()
+		{
+			WithDialogs((ws, scanner, modal) =>
+			{
+				modal.On<FrmRozmery>(r =>
+				{
+					Modal.Find<Button>(r, "butUkoncit").PerformClick();
+					Assert.Equal(DialogResult.None, r.DialogResult);
+					Modal.Find<Button>(r, "butStorno").PerformClick();
+				});
+				using (var rozmery = new FrmRozmery(ws) { szZasilka = "Z3001", IDBaleniINT = 9999, szDelkaConst = "0", szSirkaConst = "0", szVyskaConst = "0", szHmotnostConst = "0" })
+					Assert.Equal(DialogResult.Cancel, rozmery.ShowDialog());
+
+				modal.On<FrmZasilkaSlozitPend>(s =>
+				{
+					ScanAndWait("Z3003", () => modal.Messages.Count == 2);
+					Assert.Equal(DialogResult.None, s.DialogResult);
+					Modal.Find<Button>(s, "butStorno").PerformClick();
+				});
+				using (var slozit = new FrmZasilkaSlozitPend(scanner, ws))
+					slozit.ShowDialog();
+				scanner.DisableBar();
+				Assert.Equal(new[] { "Neplatné rozměry nebo hmotnost.", "Zásilka již byla složena." }, modal.Messages);
+			});
+		}
+
+		// the dialogs as the README's example opens them: the server stand-in, its client and the scanner
+		private static void WithDialogs(Action<CrosDokWebService, Scanner.InterfaceDevice.IScanner, Modal> drive)
+		{
+			int port = TaskTree.FreePort();
+			Server.Start(port, Server.VychoziData);
+			var scanner = Scanner.InterfaceDevice.Scanner.CreateScanner();
+			scanner.RegisteredEventScanner();
+			try
+			{
+				var ws = new CrosDokWebService { IPAdress = "127.0.0.1:" + port, ServiceName = "DevTerminal" };
+				ws.InitializeWebService();
+				using (var modal = new Modal())
+				{
+					drive(ws, scanner, modal);
+					modal.ThrowIfFailed();
+				}
+			}
+			finally
+			{
+				scanner.DisableBar();
+				scanner.UnRegisteredEventScanner();
+				Server.Stop();
+			}
+		}
+	}
+}

@@ -42,20 +42,22 @@ namespace SolveLio
 
         private void CallKompletace()
         {
-            FrmKompletace frmKompletace = new FrmKompletace(_scanner, _eanKusWs);
-            frmKompletace.User = User;
-            frmKompletace.Sluzba = Sluzba;
-            frmKompletace.Heslo = Heslo;
-            frmKompletace.IpAdresa = IpAdresa;
-            frmKompletace.IdUser = IdUser;
-            frmKompletace.Typ = Typ;
-            frmKompletace.IdBht = IdBht;
-            frmKompletace.IdTask = IdTask;
-            frmKompletace.HrDoklad = HrDoklad;
-            frmKompletace.Paleta = Paleta;
-            //obal zvolený k paletě
-            frmKompletace.BaleniTypId = Convert.ToInt32(((ComboBox)Controls["cbCisBaleni"]).SelectedValue);
-            frmKompletace.ShowDialog();
+            using (FrmKompletace frmKompletace = new FrmKompletace(_scanner, _eanKusWs))
+            {
+                frmKompletace.User = User;
+                frmKompletace.Sluzba = Sluzba;
+                frmKompletace.Heslo = Heslo;
+                frmKompletace.IpAdresa = IpAdresa;
+                frmKompletace.IdUser = IdUser;
+                frmKompletace.Typ = Typ;
+                frmKompletace.IdBht = IdBht;
+                frmKompletace.IdTask = IdTask;
+                frmKompletace.HrDoklad = HrDoklad;
+                frmKompletace.Paleta = Paleta;
+                //obal zvolený k paletě
+                frmKompletace.BaleniTypId = Convert.ToInt32(((ComboBox)Controls["cbCisBaleni"]).SelectedValue);
+                frmKompletace.ShowDialog();
+            }
         }
         #endregion
     }

@@ -133,7 +133,7 @@ namespace CidMenu.Tests
 		[Theory]
 		[InlineData("0")]
 		[InlineData("1")]
-		public void PlannedMoveIsConfirmedByPalletEanAndTargetAndTheNextRowComes(string big)
+		public void PlannedMoveIsConfirmedByPalletEanAndTargetTheNextRowComesAndTheLastEndsTheTask(string big)
 		{
 			Planovane(big, (form, modal) =>
 			{
@@ -151,10 +151,17 @@ namespace CidMenu.Tests
 				Assert.Equal("Přesun 3, zbývá 1", info.Text);
 				Click(form, "btnStorno");
 				Assert.Equal(new[] { "P1001", "A-01-01", "311", "Lepidlo Herkules 250 g", "5", "P1004", "B-02-02", "8594001003112" }, Radek(form));
-				Click(form, "btnKonec");
-				Assert.False(form.Visible);
-				Assert.Empty(modal.Messages);
+				Scan("P1001", () => Text(form, "tbxEanZbozi").Focused);
+				Scan("8594001003112", () => Text(form, "tbxNaPaletu").Focused);
+				Scan("P1004", () => form.DialogResult == DialogResult.OK);
+				Assert.Equal(new[] { "Žádný další přesun." }, modal.Messages);
 			});
+			// the scanner is free for the next task
+			TaskTree.Run<DeviceDialogs.FrmCrosDokPresuny>("Přesuny", (form, modal) =>
+			{
+				Scan("A-01-01", () => Modal.Find<Label>(form, "InfoLabel").Text.StartsWith("Pozice A-01-01"));
+				Assert.Empty(modal.Messages);
+			}, "BigScanner", big);
 		}
 
 		[Fact]

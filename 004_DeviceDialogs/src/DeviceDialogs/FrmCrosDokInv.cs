@@ -235,7 +235,8 @@ namespace DeviceDialogs
                 else DialogResult = System.Windows.Forms.DialogResult.Cancel;
 
                 // enable sken v BHT terminalu
-                _scanner.EnableBar();
+                if (DialogResult == System.Windows.Forms.DialogResult.None)
+                    _scanner.EnableBar();
 
             }
             catch (Exception ex)

@@ -692,7 +692,8 @@ namespace DevPreskladZboziEAN
             }
             finally
             {
-                _scanner.EnableBar();
+                if (DialogResult == DialogResult.None)
+                    _scanner.EnableBar();
             }
         }
 

@@ -685,7 +685,8 @@ namespace DevPreskladZboziEAN
             }
             finally
             {
-                _scanner.EnableBar();
+                if (DialogResult == DialogResult.None)
+                    _scanner.EnableBar();
             }
         }
 

@@ -69,6 +69,8 @@ namespace SkladServer
 			catch (Chyba chyba)
 			{
 				nError = chyba.Cislo;
+				if (nFce == 1)
+					szInfo = PresunVyzva(szPozice);
 			}
 			return null;
 		}
@@ -110,7 +112,7 @@ namespace SkladServer
 			if (Prvek("Pozice", "kod", szKod) != null)
 			{
 				szPoziceVystup = szKod;
-				szInfo = "Pozice " + szKod + ". Naskenujte zásilku.";
+				szInfo = PresunVyzva(szKod);
 				return;
 			}
 			XElement zasilka = Prvek("Zasilka", "kod", szKod);
@@ -122,6 +124,12 @@ namespace SkladServer
 			nVraceno = (int)zasilka.Attribute("id");
 			szPoziceVystup = "";
 			szInfo = "Zásilka " + szKod + " (" + zasilka.Elements("Kus").Count() + " ks) přesunuta na pozici " + szPozice + ".";
+		}
+
+		// aktuální pozice a co naskenovat dál (terminál text ukáže i po chybě)
+		private static string PresunVyzva(string szPozice)
+		{
+			return string.IsNullOrEmpty(szPozice) ? "Naskenujte pozici." : "Pozice " + szPozice + ". Naskenujte zásilku.";
 		}
 
 		// zásilky s kusy na pozici: ID, zásilka, kusů na pozici, kusů celkem
@@ -144,9 +152,11 @@ namespace SkladServer
 
 		#region Inventura
 
-		// otevřená inventura terminálu, jinak nová
+		// otevřená inventura terminálu, jinak nová; ukončení potvrzené po 1017 (bez dalšího volání) se tu dokončí
 		private static void InventuraOtevri(int nIDBht, ref string szInfo, ref int nVystup)
 		{
+			foreach (XElement potvrzena in Data.Elements("Inventura").Where(i => (int)i.Attribute("bht") == nIDBht && (string)i.Attribute("stav") == "ukoncovana"))
+				potvrzena.SetAttributeValue("stav", "ukoncena");
 			XElement inventura = Data.Elements("Inventura")
 				.FirstOrDefault(i => (int)i.Attribute("bht") == nIDBht && (string)i.Attribute("stav") == "otevrena");
 			if (inventura == null)
@@ -170,6 +180,8 @@ namespace SkladServer
 		}
 
 		// ukončí inventuru; chybí-li zásilky, které leží na inventovaných pozicích (pozicích načtených zásilek), odpoví 1017
+		// a inventura čeká na odpověď uživatele: Ano terminál serveru nehlásí (ukončí ji až další GETINVENTURA),
+		// Ne vypíše inventuru (FLUSHINVENTURA), která ji tím znovu otevře
 		private static void InventuraUkonci(int lIDInventura, ref string szInfo, ref int nVystup)
 		{
 			XElement inventura = Inventura(lIDInventura, true);
@@ -179,20 +191,23 @@ namespace SkladServer
 			string[] chybi = Data.Elements("Zasilka")
 				.Where(z => z.Elements("Kus").Any(k => pozice.Contains((string)k.Attribute("pozice"))))
 				.Select(z => (string)z.Attribute("kod")).Where(k => !nactene.Contains(k)).ToArray();
-			inventura.SetAttributeValue("stav", "ukoncena");
 			nVystup = nactene.Length;
-			szInfo = "Inventura č. " + lIDInventura + " ukončena, načteno zásilek: " + nVystup + ".";
 			if (chybi.Length > 0)
 			{
-				szInfo += " Nenačteno: " + string.Join(", ", chybi) + ".";
+				inventura.SetAttributeValue("stav", "ukoncovana");
+				szInfo = "Inventura č. " + lIDInventura + ", načteno zásilek: " + nVystup + ". Nenačteno: " + string.Join(", ", chybi) + ".";
 				throw new Chyba(NENACTENE_ZASILKY);
 			}
+			inventura.SetAttributeValue("stav", "ukoncena");
+			szInfo = "Inventura č. " + lIDInventura + " ukončena, načteno zásilek: " + nVystup + ".";
 		}
 
 		// načtené zásilky inventury: ID, zásilka
 		private static DataSet InventuraSeznam(int lIDInventura, ref string szInfo, ref int nVystup)
 		{
 			XElement inventura = Inventura(lIDInventura, false);
+			if ((string)inventura.Attribute("stav") == "ukoncovana")
+				inventura.SetAttributeValue("stav", "otevrena");
 			DataSet ds = Tabulka("Zasilky", "ID", typeof(int), "Zasilka", typeof(string));
 			foreach (XElement nactena in inventura.Elements("Nactena"))
 			{
@@ -251,6 +266,15 @@ namespace SkladServer
 		{
 			foreach (XElement kus in kusy)
 				kus.SetAttributeValue("pozice", szPozice);
+		}
+
+		// zásilka, kde leží, a výzva ke skenu pozice (dialog pozice text ukáže i po chybě)
+		private static string ZasilkaVyzva(string szZasilka, int nIDZasilka)
+		{
+			XElement zasilka = nIDZasilka != 0 ? Prvek("Zasilka", "id", nIDZasilka) : Prvek("Zasilka", "kod", szZasilka ?? "");
+			if (zasilka == null)
+				return "Naskenujte pozici.";
+			return "Zásilka " + (string)zasilka.Attribute("kod") + ", pozice " + PoziceZasilky(zasilka) + ". Naskenujte pozici.";
 		}
 
 		// pozice, kde zásilka leží (jejího prvního kusu)

@@ -94,6 +94,10 @@ namespace SkladServer
 			catch (Chyba chyba)
 			{
 				nError = chyba.Cislo;
+				if (nFce == 7 || nFce == 8 || nFce == 15)
+					szInfo = ZasilkaVyzva(szZasilka, nIDZasilka);
+				else if (nFce == 17 || nFce == 18)
+					szInfo = "Naskenujte zásilku.";
 			}
 			return null;
 		}

@@ -110,6 +110,11 @@ namespace SkladServer
 			catch (Chyba chyba)
 			{
 				nError = chyba.Cislo;
+				XElement vratka = Prvek("Vratka", "id", nIDTask);
+				if ((nFce == 3 || nFce == 4 || nFce == 15) && vratka != null)
+					szInfo = StavVratky(vratka) + " Naskenujte zásilku.";
+				else if (nFce == 11 || nFce == 12)
+					szInfo = ZasilkaVyzva(szZasilka, 0);
 			}
 			return null;
 		}

@@ -52,11 +52,12 @@ namespace CidMenu.Tests
 
 				ScanAndWait("X999", () => modal.Messages.Count == 1);
 				Assert.Equal("Neznámý kód.", modal.Messages[0]);
+				Assert.Equal("Pozice A-01-01. Naskenujte zásilku.", info.Text);
 			});
 		}
 
 		[Fact]
-		public void InventuraRecordsShipmentsListsThemAndEndsWithOneMissing()
+		public void InventuraRecordsShipmentsListsThemAndGoesOnWhenTheMissingOneIsNotAccepted()
 		{
 			TaskTree.Run<FrmCrosDokInv>("Inventura", (form, modal) =>
 			{
@@ -66,15 +67,22 @@ namespace CidMenu.Tests
 				ScanAndWait("Z1005", () => zasilka.Text == "Z1005");
 
 				string[] rows = null;
-				modal.On<FrmZasilkaInvList>(l =>
+				Action<FrmZasilkaInvList> seznam = l =>
 				{
 					rows = Rows(l, "lstZasilka");
 					Modal.Find<Button>(l, "btnKonec").PerformClick();
-				});
+				};
+				modal.On(seznam);
 				Modal.Find<Button>(form, "btnSeznam").PerformClick();
 				Assert.Equal(new[] { "Z1004", "Z1005" }, rows);
 
-				modal.Answers.Enqueue(DialogResult.Yes);
+				// No: the list, then the missing Z1006 goes into the same inventory, which then ends cleanly
+				rows = null;
+				modal.Answers.Enqueue(DialogResult.No);
+				modal.On(seznam);
+				Modal.Find<Button>(form, "btnStop").PerformClick();
+				Assert.Equal(new[] { "Z1004", "Z1005" }, rows);
+				ScanAndWait("Z1006", () => zasilka.Text == "Z1006");
 				Modal.Find<Button>(form, "btnStop").PerformClick();
 				Assert.Equal(new[] { "Na inventovaných pozicích nebyly načteny všechny zásilky. Ukončit inventuru?" }, modal.Messages);
 				Assert.Equal(DialogResult.OK, form.DialogResult);

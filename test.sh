@@ -1,6 +1,8 @@
 #!/usr/bin/env bash
 # Builds everything (program, stand-ins, tests) and runs the tests under a display:
 # Xvfb is started when DISPLAY is not set. Ends with the line "N passed, N failed".
+# The tests run in the runner's own domain (-noappdomain): unloading a test domain runs the finalizers
+# of forms a first-commit dialog left undisposed, which Mono's GDI+ can hang on ("Finalization timed out").
 set -eu
 cd "$(dirname "$0")"
 if [ -z "${DISPLAY:-}" ]; then
@@ -11,7 +13,7 @@ packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //'
 log=$(mktemp)
 status=0
 timeout 1800 mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" \
-	tests/CidMenu.Tests/bin/Debug/net48/CidMenu.Tests.dll -noshadow "$@" 2>&1 | tee "$log" || status=$?
+	tests/CidMenu.Tests/bin/Debug/net48/CidMenu.Tests.dll -noshadow -noappdomain "$@" 2>&1 | tee "$log" || status=$?
 summary=$(grep -E 'Total: [0-9]+' "$log" | tail -1)
 rm -f "$log"
 total=$(echo "$summary" | sed -E 's/.*Total: ([0-9]+).*/\1/')
@@ -23,4 +25,5 @@ if [ -z "$summary" ]; then
 	exit 1
 fi
 echo "$((total - failed - errors - skipped)) passed, $((failed + errors)) failed"
+[ $((failed + errors)) -eq 0 ] || status=1
 exit $status

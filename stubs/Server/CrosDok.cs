@@ -249,10 +249,15 @@ namespace SkladServer
 		// zásilka podle id (je-li dáno), jinak podle kódu
 		private static XElement Zasilka(string szKod, int nID)
 		{
-			XElement zasilka = nID != 0 ? Prvek("Zasilka", "id", nID) : Prvek("Zasilka", "kod", szKod ?? "");
+			XElement zasilka = ZasilkaNebo(szKod, nID);
 			if (zasilka == null)
 				throw new Chyba(NEZNAMA_ZASILKA);
 			return zasilka;
+		}
+
+		private static XElement ZasilkaNebo(string szKod, int nID)
+		{
+			return nID != 0 ? Prvek("Zasilka", "id", nID) : Prvek("Zasilka", "kod", szKod ?? "");
 		}
 
 		private static string Pozice(string szPozice)
@@ -271,7 +276,7 @@ namespace SkladServer
 		// zásilka, kde leží, a výzva ke skenu pozice (dialog pozice text ukáže i po chybě)
 		private static string ZasilkaVyzva(string szZasilka, int nIDZasilka)
 		{
-			XElement zasilka = nIDZasilka != 0 ? Prvek("Zasilka", "id", nIDZasilka) : Prvek("Zasilka", "kod", szZasilka ?? "");
+			XElement zasilka = ZasilkaNebo(szZasilka, nIDZasilka);
 			if (zasilka == null)
 				return "Naskenujte pozici.";
 			return "Zásilka " + (string)zasilka.Attribute("kod") + ", pozice " + PoziceZasilky(zasilka) + ". Naskenujte pozici.";

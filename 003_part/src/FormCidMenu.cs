@@ -28,6 +28,8 @@ namespace CidMenu
         private void FormCidMenu_Load(object sender, EventArgs e)
         {
             ReadConfigFromXml();
+            if (AppSettings == null)
+                return;
 
             NastavDialogPodleKultury();
 
@@ -75,6 +77,7 @@ namespace CidMenu
                 if (!configExists)
                 {
                     MessageBox.Show("Config file does not exist");
+                    AppSettings = null;
                     Application.Exit();
                     return;
                 }
@@ -88,6 +91,8 @@ namespace CidMenu
                 {
                     foreach (XmlNode childNode in xmlNode.ChildNodes)
                     {
+                        if (childNode.NodeType != XmlNodeType.Element)
+                            continue;
                         AppSettings.Add(childNode.Attributes["key"].Value, childNode.Attributes["value"].Value);
                     }
                 }
@@ -113,15 +118,17 @@ namespace CidMenu
             //use smartdevicetree dll
             if (AppSettings["BigScanner"] == "1")
             {
-                var form = new SmartDeviceTree.FormDeviceTree_Big();
+                var form = new SmartDeviceTree.FormDeviceTree_Big(_cultureInfo);
 
                 form.ShowDialog();
+                form.Dispose();
             }
             else
             {
                 var form = new SmartDeviceTree.FormDeviceTree(_cultureInfo);
 
                 form.ShowDialog();
+                form.Dispose();
             }
             
             btnStart.Enabled = true;
@@ -135,6 +142,7 @@ namespace CidMenu
             formPassword.CultureInfo = _cultureInfo;
 
             var dr = formPassword.ShowDialog();
+            formPassword.Dispose();
 
             if (dr == DialogResult.OK)
                 this.Close();
@@ -217,7 +225,9 @@ namespace CidMenu
             }
             catch (Exception ex)
             {
+                timerSignal.Enabled = false;
                 MessageBox.Show(ex.Message);
+                timerSignal.Enabled = true;
                 pictureSignalStrength.Image = Properties.Resources.noAdapter;
             }
         }
@@ -303,7 +313,7 @@ namespace CidMenu
                                 }
                             }
                             // 2 battery
-                            if (baterriesStatus1.Battery2_Status != 0)
+                            if (baterriesStatus1.Battery2_Status != -1)
                             {
 
                                 if (baterriesStatus1.Battery2_Status == 5)
@@ -354,7 +364,7 @@ namespace CidMenu
                                 }
                                 if (baterriesStatus1.Battery1_Status == 3)
                                 {
-                                    this.lblBattery.Text = "Bat:30%";
+                                    this.lblBattery.Text = "Bat:35%";
                                 }
                                 if (baterriesStatus1.Battery1_Status == 2)
                                 {
@@ -403,7 +413,7 @@ namespace CidMenu
                                 }
                             }
                             // 2 battery
-                            if (baterriesStatus1.Battery2_Status != 0)
+                            if (baterriesStatus1.Battery2_Status != -1)
                             {
 
                                 if (baterriesStatus1.Battery2_Status == 5)

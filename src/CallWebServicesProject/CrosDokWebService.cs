@@ -9,7 +9,7 @@ namespace CallWebServicesProject
 	/// <summary>Klient služby křížového skladu (CrosDok.asmx): přesuny, inventura, vratky, zásilky.</summary>
 	public class CrosDokWebService : WebServiceKlient
 	{
-		/// <summary>Režimy BHTCrosDokInvent (ukončení inventury se volá číslem 3).</summary>
+		/// <summary>Režimy BHTCrosDokInvent (ukončení inventury se volá číslem 3, bez členu; FLUSHINVENTURA vypíše načtené zásilky).</summary>
 		public enum CrosDok
 		{
 			GETINVENTURA = 1,

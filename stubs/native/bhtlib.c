@@ -491,10 +491,10 @@ unsigned BHT_GetNLedStatusEx(unsigned device, unsigned *status)
 	return SUCCESS;
 }
 
-/* colours: red 0x01, green/blue 0x02, yellow 0x10 */
+/* colours: red 0x01, green 0x02, blue 0x04, yellow 0x10 */
 static unsigned led_switch(unsigned device, unsigned colours, int on)
 {
-	if (device > 1 || colours == 0 || (colours & ~0x13u) != 0)
+	if (device > 1 || colours == 0 || (colours & ~0x17u) != 0)
 		return INVALID_PARAMETER;
 	pthread_mutex_lock(&lock);
 	led_lit[device] = on ? led_lit[device] | colours : led_lit[device] & ~colours;

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using CallWebServicesProject;
@@ -205,7 +206,12 @@ namespace CidMenu.Tests
 		{
 			TaskTree.Run<FrmCrosDokVratka>("Vratka", (form, modal) =>
 			{
-				ScanAndWait("9XX9999", () => modal.Messages.Count == 1);
+				// typed by hand and Enter
+				TextBox kod = Modal.Find<TextBox>(form, "txtKod");
+				kod.Text = "9XX9999";
+				typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
+					.Invoke(kod, new object[] { new KeyPressEventArgs('\r') });
+				Assert.True(Terminal.PumpUntil(() => modal.Messages.Count == 1));
 				Assert.Equal("Neznámý kamion.", modal.Messages[0]);
 				Assert.Equal(DialogResult.Cancel, form.DialogResult);
 			});
@@ -250,7 +256,20 @@ namespace CidMenu.Tests
 				using (var slozit = new FrmZasilkaSlozitPend(scanner, ws))
 					slozit.ShowDialog();
 				scanner.DisableBar();
-				Assert.Equal(new[] { "Neplatné rozměry nebo hmotnost.", "Zásilka již byla složena." }, modal.Messages);
+
+				// OK stocks in the pieces without a position, as a scan does: Z3003 has none
+				modal.On<FrmPozicePend>(p =>
+				{
+					Modal.Find<TextBox>(p, "txtPozice").Text = "A-01-01";
+					Modal.Find<Button>(p, "btnOk").PerformClick();
+					Assert.Equal(DialogResult.None, p.DialogResult);
+					Modal.Find<Button>(p, "butStorno").PerformClick();
+				});
+				using (var pozice = new FrmPozicePend(scanner, ws) { CisloZasilky = "Z3003", bNaskladnit = true })
+					pozice.ShowDialog();
+				scanner.DisableBar();
+				Assert.Equal(new[] { "Neplatné rozměry nebo hmotnost.", "Zásilka již byla složena.", "Zásilka nemá nenaskladněné kusy." }, modal.Messages);
+				Assert.Equal("B-01-01", (string)Data.Elements("Zasilka").Single(z => (string)z.Attribute("kod") == "Z3003").Element("Kus").Attribute("pozice"));
 			});
 		}
 

@@ -1,5 +1,7 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
+using System.Xml.Linq;
 using SmartDeviceTree;
 using Xunit;
 
@@ -49,10 +51,16 @@ namespace CidMenu.Tests
 		public void EnglishCultureTranslatesTheButtonsAndOthersKeepCzech()
 		{
 			using (new ConfigFile("culture", "en-US"))
-			using (FormCidMenu form = Start())
 			{
-				Assert.Equal("Start", Modal.Find<Button>(form, "btnStart").Text);
-				Assert.Equal("Exit", Modal.Find<Button>(form, "btnKonec").Text);
+				// a comment among the settings is no setting
+				XDocument config = XDocument.Load(ConfigFile.FilePath);
+				config.Descendants("appSettings").Single().AddFirst(new XComment(" terminál "));
+				config.Save(ConfigFile.FilePath);
+				using (FormCidMenu form = Start())
+				{
+					Assert.Equal("Start", Modal.Find<Button>(form, "btnStart").Text);
+					Assert.Equal("Exit", Modal.Find<Button>(form, "btnKonec").Text);
+				}
 			}
 			using (new ConfigFile("culture", "de-DE"))
 			using (FormCidMenu form = Start())
@@ -66,7 +74,7 @@ namespace CidMenu.Tests
 		[InlineData("1", typeof(FormDeviceTree_Big))]
 		public void StartOpensTheTaskTreeAndTheMenuComesBackWhenItCloses(string bigScanner, System.Type tree)
 		{
-			using (new ConfigFile("BigScanner", bigScanner))
+			using (new ConfigFile("BigScanner", bigScanner, "culture", "en-US"))
 			using (FormCidMenu form = Start())
 			using (var modal = new Modal())
 			{
@@ -74,14 +82,17 @@ namespace CidMenu.Tests
 				Button konec = Modal.Find<Button>(form, "btnKonec");
 				System.Type opened = null;
 				bool menuDisabled = false;
+				string zpet = null;
 				modal.On<FormDeviceTree>(t =>
 				{
 					opened = t.GetType();
 					menuDisabled = !start.Enabled && !konec.Enabled;
+					zpet = Modal.Find<Button>(t, "btnZpet").Text;
 					Modal.Find<Button>(t, "btnZpet").PerformClick();
 				});
 				start.PerformClick();
 				Assert.Equal(tree, opened);
+				Assert.Equal("Exit", zpet);
 				Assert.True(menuDisabled);
 				Assert.True(start.Enabled && konec.Enabled);
 			}
@@ -124,13 +135,7 @@ namespace CidMenu.Tests
 			{
 				config.Remove();
 				var form = new FormCidMenu(Scanner.InterfaceDevice.Scanner.CreateScanner());
-				try
-				{
-					form.Show();
-				}
-				catch (System.NullReferenceException)
-				{
-				}
+				form.Show();
 				Assert.Equal(new[] { "Config file does not exist" }, modal.Messages);
 				form.Dispose();
 			}

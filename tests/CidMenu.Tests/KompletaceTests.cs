@@ -52,8 +52,15 @@ namespace CidMenu.Tests
 		{
 			TextBox pocet = Modal.Find<TextBox>(form, "txtPocet");
 			pocet.Text = count;
-			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(pocet, new object[] { new KeyPressEventArgs('\r') });
+			Klavesa(pocet, '\r');
+		}
+
+		/// <summary>A key pressed in a box; true when the box refused it.</summary>
+		private static bool Klavesa(Control box, char key)
+		{
+			var args = new KeyPressEventArgs(key);
+			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { args });
+			return args.Handled;
 		}
 
 		private static void Klik(Form form, string button)
@@ -179,16 +186,31 @@ namespace CidMenu.Tests
 		}
 
 		[Fact]
-		public void AnUnknownGoodsCodeAndAWrongCountShowTheirErrors()
+		public void AnUnknownGoodsCodeAWrongCountAndALostSignalShowTheirErrors()
 		{
 			Modal modal = Kompletace("HD0001", "PAL0001", (k, m) =>
 			{
 				Zbozi(k, m, "8590000000000");
 				Zbozi(k, m, "100200");
+				TextBox pocet = Modal.Find<TextBox>(k, "txtPocet");
+				Assert.False(Klavesa(pocet, '\b'));
 				Pocet(k, "4");
+
+				// OK in the new-packaging dialog without the server: the dialog says so and stays open
+				m.On<FrmJinaPaleta>(j =>
+				{
+					Modal.Find<TextBox>(j, "txtPaleta").Text = "PAL0002";
+					using (TaskTree.WithoutSignal())
+						Klik(j, "btnOK");
+					Assert.Equal(DialogResult.None, j.DialogResult);
+					Klik(j, "btnPrerusit");
+				});
+				Klik(k, "btnJinaPaleta");
 				Klik(k, "butPrerusit");
 			});
-			Assert.Equal(new[] { "Zboží není v hromadném dokladu.", "Špatný počet kusů" }, modal.Messages);
+			Assert.Equal(4, modal.Messages.Count);
+			Assert.Equal(new[] { "Zboží není v hromadném dokladu.", "Špatný počet kusů" }, modal.Messages.Take(2));
+			Assert.Equal("Není signál. Nelze zpracovat požadavek.", modal.Messages[3]);
 			Assert.Empty(Zaznamy("HD0001"));
 		}
 

@@ -96,6 +96,8 @@ namespace CidMenu.Tests
 				Scan("P1002", () => Text(form, "tbxZPalety").Text == "");
 
 				PaletaZbozi(form, "P1002", "248", "15");
+				using (TaskTree.WithoutSignal())
+					Click(form, "btnSeznam");
 				string[] seznam = null;
 				modal.On<FrmSeznam>(s =>
 				{
@@ -107,6 +109,36 @@ namespace CidMenu.Tests
 				Assert.Equal(new[] { "248 Šroub M6x40 15 " }, seznam);
 				Click(form, "btnStorno");
 
+				// the expiry typed as no number, confirmed without the signal, scanned as no date; then the
+				// signal is lost after the parameters: the form says so and goes on reading the scanner
+				Scan("P1001", () => Text(form, "tbxZPalety").Text == "P1001");
+				IDisposable bezSignalu = null;
+				modal.On<FrmParametrDataSet>(d =>
+				{
+					Parametr(modal, big, p =>
+					{
+						Text(p, "tbxParametr").Text = "25ab31";
+						Click(p, "btnOk");
+						Text(p, "tbxParametr").Text = "251231";
+						using (TaskTree.WithoutSignal())
+							Click(p, "btnOk");
+						Text(p, "tbxParametr").Focus();		// the terminal gives it back after a message; Mono without a window manager does not
+						Scan("251399", () => modal.Messages.Count == 6);
+						Terminal.Scan("251231");
+					});
+					Parametr(modal, big, p =>
+					{
+						Text(p, "tbxParametr").Text = "S17";
+						Click(p, "btnOk");
+						bezSignalu = TaskTree.WithoutSignal();
+					});
+					Click(d, "btnOk");
+					if (d.DialogResult == DialogResult.None)
+						Click(d, "btnStorno");		// a parameter dialog failed
+				});
+				Scan("8594001003112", () => modal.Messages.Count == 8);
+				bezSignalu.Dispose();
+				Click(form, "btnStorno");
 				Scan("P1001", () => Text(form, "tbxZPalety").Text == "P1001");
 				modal.On<FrmParametrDataSet>(d =>
 				{
@@ -126,7 +158,10 @@ namespace CidMenu.Tests
 				Scan("C-03-01", () => Text(form, "txtPozice").Text == "C-03-01");
 				Scan("P2001", () => Text(form, "tbxZPalety").Text == "");
 				Scan("P2001", () => Text(form, "tbxZPalety").Text == "P2001");
-				Assert.Equal(new[] { "Naskenujte pozici pro novou paletu." }, modal.Messages);
+				string chyba = "Špatný fotmát datumu expirace. Zadejte znovu.", spojeni = "Nelze otevřít dialog složit zásilku, protože není signál!!";
+				Assert.Equal(9, modal.Messages.Count);
+				Assert.Equal(new[] { spojeni, chyba, spojeni, chyba, spojeni, "Naskenujte pozici pro novou paletu." },
+					new[] { 1, 2, 4, 5, 7, 8 }.Select(i => modal.Messages[i]));
 			});
 		}
 

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
@@ -16,9 +17,11 @@ namespace CidMenu.Tests
 	/// </summary>
 	public static class TaskTree
 	{
+		private static int m_port;
+
 		public static void Run<T>(string task, Action<T, Modal> drive, params string[] config) where T : Form
 		{
-			int port = FreePort();
+			int port = m_port = FreePort();
 			Server.Start(port, Server.VychoziData);
 			try
 			{
@@ -51,6 +54,31 @@ namespace CidMenu.Tests
 			finally
 			{
 				Server.Stop();
+			}
+		}
+
+		/// <summary>Stops the server stand-in (no signal) until disposed; it then goes on with its data as they were.</summary>
+		public static IDisposable WithoutSignal()
+		{
+			string stav = Path.GetTempFileName();
+			Sklad.Sekce("Verze").Parent.Save(stav);
+			Server.Stop();
+			return new Signal(stav);
+		}
+
+		private sealed class Signal : IDisposable
+		{
+			private readonly string m_stav;
+
+			public Signal(string stav)
+			{
+				m_stav = stav;
+			}
+
+			public void Dispose()
+			{
+				Server.Start(m_port, m_stav);
+				File.Delete(m_stav);
 			}
 		}
 

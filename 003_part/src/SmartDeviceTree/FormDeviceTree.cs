@@ -183,7 +183,7 @@ namespace SmartDeviceTree
     /// </summary>
     public class FormDeviceTree_Big : FormDeviceTree
     {
-        public FormDeviceTree_Big() : base(null, true)
+        public FormDeviceTree_Big(CultureInfo cultureInfo) : base(cultureInfo, true)
         {
         }
     }

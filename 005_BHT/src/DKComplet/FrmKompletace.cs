@@ -762,7 +762,7 @@ namespace SolveLio
 						}
 					}
 				}
-				else if (!Char.IsDigit(e.KeyChar) && e.KeyChar != '.')
+				else if (!Char.IsDigit(e.KeyChar) && e.KeyChar != '.' && e.KeyChar != (char)8)
 				{
 					e.Handled = true;
 				}

@@ -280,7 +280,17 @@ namespace SolveLio
                 int lIDCisBaleni = Convert.ToInt32(cbCisBaleni.SelectedValue);
                 string szHrDoklad = "";
 
-                DsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, _codeScanner, string.Empty, 0, 0, string.Empty, 3, 1, 0, 0, string.Empty, lIDCisBaleni, 0, ref szHrDoklad, ref szNazevZbozi, ref szEAN, ref szReferencniCislo, ref lnMnozstvi, ref szJednotka, ref szDodavatel, ref lnCena, ref lnHmotnost, ref lnStav, ref lnVyskladneno, ref lnDiferenceMnoz, ref lnDatumExpirace, ref szSkupina, ref error_number);
+                try
+                {
+                    DsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, _codeScanner, string.Empty, 0, 0, string.Empty, 3, 1, 0, 0, string.Empty, lIDCisBaleni, 0, ref szHrDoklad, ref szNazevZbozi, ref szEAN, ref szReferencniCislo, ref lnMnozstvi, ref szJednotka, ref szDodavatel, ref lnCena, ref lnHmotnost, ref lnStav, ref lnVyskladneno, ref lnDiferenceMnoz, ref lnDatumExpirace, ref szSkupina, ref error_number);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                    MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK,
+                       MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                    return;
+                }
 
                 if (error_number != 0)
                 {
@@ -335,7 +345,17 @@ namespace SolveLio
                     int lIDCisBaleni = Convert.ToInt32(cbCisBaleni.SelectedValue);
                     string szHrDoklad = "";
 
-                    DsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, _codeScanner, string.Empty, 0, 0, string.Empty, 3, 1, 0, 0, string.Empty, lIDCisBaleni, 0, ref szHrDoklad, ref szNazevZbozi, ref szEAN, ref szReferencniCislo, ref lnMnozstvi, ref szJednotka, ref szDodavatel, ref lnCena, ref lnHmotnost, ref lnStav, ref lnVyskladneno, ref lnDiferenceMnoz, ref lnDatumExpirace, ref szSkupina, ref error_number);
+                    try
+                    {
+                        DsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, _codeScanner, string.Empty, 0, 0, string.Empty, 3, 1, 0, 0, string.Empty, lIDCisBaleni, 0, ref szHrDoklad, ref szNazevZbozi, ref szEAN, ref szReferencniCislo, ref lnMnozstvi, ref szJednotka, ref szDodavatel, ref lnCena, ref lnHmotnost, ref lnStav, ref lnVyskladneno, ref lnDiferenceMnoz, ref lnDatumExpirace, ref szSkupina, ref error_number);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                        MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK,
+                           MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                        return;
+                    }
 
                     if (error_number != 0)
                     {
@@ -383,7 +403,17 @@ namespace SolveLio
                 int lIDCisBaleni = Convert.ToInt32(cbCisBaleni.SelectedValue);
                 string szHrDoklad = "";
 
-                DsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, _codeScanner, string.Empty, 0, 0, string.Empty, 3, 1, 0, 0, string.Empty, lIDCisBaleni, 0, ref szHrDoklad, ref szNazevZbozi, ref szEAN, ref szReferencniCislo, ref lnMnozstvi, ref szJednotka, ref szDodavatel, ref lnCena, ref lnHmotnost, ref lnStav, ref lnVyskladneno, ref lnDiferenceMnoz, ref lnDatumExpirace, ref szSkupina, ref error_number);
+                try
+                {
+                    DsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, _codeScanner, string.Empty, 0, 0, string.Empty, 3, 1, 0, 0, string.Empty, lIDCisBaleni, 0, ref szHrDoklad, ref szNazevZbozi, ref szEAN, ref szReferencniCislo, ref lnMnozstvi, ref szJednotka, ref szDodavatel, ref lnCena, ref lnHmotnost, ref lnStav, ref lnVyskladneno, ref lnDiferenceMnoz, ref lnDatumExpirace, ref szSkupina, ref error_number);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                    MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ", MessageBoxButtons.OK,
+                       MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                    return;
+                }
 
                 if (error_number != 0)
                 {

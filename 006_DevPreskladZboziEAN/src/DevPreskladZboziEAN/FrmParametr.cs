@@ -242,6 +242,7 @@ namespace DevPreskladZboziEAN
                         if (IsExpiraceDate(m_szCodeScanner) == false)
                         {
                             tbxParametr.Focus();
+                            return;
                         }
                     }
 
@@ -282,6 +283,7 @@ namespace DevPreskladZboziEAN
         #endregion
         /// <summary>
         /// Kontrola zadaného datuma expirace
+        /// (nečíselný rok, měsíc nebo den se čte jako 0, takže datum neprojde)
         /// </summary>
         private bool IsExpiraceDate(string szText)
         {
@@ -304,13 +306,13 @@ namespace DevPreskladZboziEAN
                         {
                             string sRok = szParametr.Substring(0, 2);
                             sRok = "20" + sRok;
-                            int iRok = System.Convert.ToInt32(sRok);
+                            int.TryParse(sRok, out int iRok);
 
                             string sMesic = szParametr.Substring(2, 2);
                             string sDen = szParametr.Substring(4, 2);
 
-                            int iMesic = System.Convert.ToInt32(sMesic);
-                            int iDen = System.Convert.ToInt32(sDen);
+                            int.TryParse(sMesic, out int iMesic);
+                            int.TryParse(sDen, out int iDen);
 
                             if (iMesic > 0 && iMesic < 13)
                             {
@@ -356,13 +358,13 @@ namespace DevPreskladZboziEAN
                             {
                                 string sRok = szParametr.Substring(0, 2);
                                 sRok = "20" + sRok;
-                                int iRok = System.Convert.ToInt32(sRok);
+                                int.TryParse(sRok, out int iRok);
 
                                 string sMesic = szParametr.Substring(2, 2);
                                 string sDen = szParametr.Substring(4, 2);
 
-                                int iMesic = System.Convert.ToInt32(sMesic);
-                                int iDen = System.Convert.ToInt32(sDen);
+                                int.TryParse(sMesic, out int iMesic);
+                                int.TryParse(sDen, out int iDen);
 
                                 if (iMesic > 0 && iMesic < 13)
                                 {
@@ -417,13 +419,13 @@ namespace DevPreskladZboziEAN
                     string szParametr = szText;
                     string sRok = szParametr.Substring(0, 2);
                     sRok = "20" + sRok;
-                    int iRok = System.Convert.ToInt32(sRok);
+                    int.TryParse(sRok, out int iRok);
 
                     string sMesic = szParametr.Substring(2, 2);
                     string sDen = szParametr.Substring(4, 2);
 
-                    int iMesic = System.Convert.ToInt32(sMesic);
-                    int iDen = System.Convert.ToInt32(sDen);
+                    int.TryParse(sMesic, out int iMesic);
+                    int.TryParse(sDen, out int iDen);
 
                     if (iMesic > 0 && iMesic < 13)
                     {
@@ -479,12 +481,21 @@ namespace DevPreskladZboziEAN
             {
                 if (IsExpiraceDate(tbxParametr.Text) == true)
                 {
-                    eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 4,
-                        m_szCarKodZb, m_szPaletaIn,
-                        0, "", tbxParametr.Text,
-                        ref m_szInfo,
-                        ref szPaleta, ref szIP, ref szIDEan,
-                        ref fPocet, ref szMJK, ref szKodZbExt, ref nIDKodZbExt, ref errNum);
+                    try
+                    {
+                        eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 4,
+                            m_szCarKodZb, m_szPaletaIn,
+                            0, "", tbxParametr.Text,
+                            ref m_szInfo,
+                            ref szPaleta, ref szIP, ref szIDEan,
+                            ref fPocet, ref szMJK, ref szKodZbExt, ref nIDKodZbExt, ref errNum);
+                    }
+                    catch (Exception ex)
+                    {
+                        System.Windows.Forms.MessageBox.Show(ex.Message);
+                        System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                        return;
+                    }
 
                     if (errNum != 0)
                     {
@@ -502,12 +513,21 @@ namespace DevPreskladZboziEAN
             }
             else
             {
-                eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 4,
-                     m_szCarKodZb, m_szPaletaIn,
-                     0, "", tbxParametr.Text,
-                     ref m_szInfo,
-                     ref szPaleta, ref szIP, ref szIDEan,
-                     ref fPocet, ref szMJK, ref szKodZbExt, ref nIDKodZbExt, ref errNum);
+                try
+                {
+                    eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 4,
+                         m_szCarKodZb, m_szPaletaIn,
+                         0, "", tbxParametr.Text,
+                         ref m_szInfo,
+                         ref szPaleta, ref szIP, ref szIDEan,
+                         ref fPocet, ref szMJK, ref szKodZbExt, ref nIDKodZbExt, ref errNum);
+                }
+                catch (Exception ex)
+                {
+                    System.Windows.Forms.MessageBox.Show(ex.Message);
+                    System.Windows.Forms.MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Exclamation, System.Windows.Forms.MessageBoxDefaultButton.Button2);
+                    return;
+                }
 
                 if (errNum != 0)
                 {

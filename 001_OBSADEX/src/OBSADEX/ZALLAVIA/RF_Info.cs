@@ -122,7 +122,7 @@ namespace OBSADEX.ZALLAVIA
 				}
 					// Win32 API の戻り値に DEV_NOT_EXIST が設定された場合
 				else if ( enError == Win32.EN_ERROR.DEV_NOT_EXIST )
-					throw new OBSADEX.Exception.ArgumentException("Nic device is not found.");
+					throw new OBSADEX.Exception.DeviceNotFoundException("Nic device is not found.");
 					// Win32 API の戻り値に NOT_READY が設定された場合
 				else if ( enError == Win32.EN_ERROR.NOT_READY )
 					throw new OBSADEX.Exception.DeviceLoadException("Nic device is not ready.");

@@ -370,7 +370,7 @@ namespace DeviceDialogs
 						}
 						else if(txt == txtHmotnost)
 						{
-							if(!Char.IsDigit(e.KeyChar))
+							if(!Char.IsDigit(e.KeyChar) && e.KeyChar.ToString() != System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator)
 							{
 								e.Handled = true;
 							}

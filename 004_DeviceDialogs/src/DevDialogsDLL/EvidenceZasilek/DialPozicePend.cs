@@ -480,14 +480,15 @@ namespace DeviceDialogs
 
                 if (m_bVratka == false)
                 {
-                    this.wsCrosDok.WebServicesCrosDok.BHTCrosDokPend(m_nIDUser, this.m_nIDBht, this.m_nIDTask, "", 8, 1, this.m_szCisloZasilky, 0, txtPozice.Text, this.m_nIDZasilka, 0, 0, 0, 0, 0, 0, 0, 0, _language, ref szInfo, ref nIDSklad, ref nIDPracoviste, ref nIDZamestnanec, ref nStavBunky, ref nIDMJ, ref fMnozstvi, ref szTable, ref nError);
+                    this.wsCrosDok.WebServicesCrosDok.BHTCrosDokPend(m_nIDUser, this.m_nIDBht, this.m_nIDTask, "", m_bNaskladnit ? 15 : 8, 1, this.m_szCisloZasilky, 0, txtPozice.Text, this.m_nIDZasilka, 0, 0, 0, 0, 0, 0, 0, 0, _language, ref szInfo, ref nIDSklad, ref nIDPracoviste, ref nIDZamestnanec, ref nStavBunky, ref nIDMJ, ref fMnozstvi, ref szTable, ref nError);
                     lblInfo.Text = szInfo;
                     if (nError == 0)
                     {
                         m_dsZasilkaPozice = this.wsCrosDok.WebServicesCrosDok.BHTCrosDokPend(m_nIDUser, this.m_nIDBht, this.m_nIDTask, "", 6, 1, this.m_szCisloZasilky, 0, txtPozice.Text, this.m_nIDZasilka, 0, 0, 0, 0, 0, 0, 0, 0, _language, ref szInfo, ref nIDSklad, ref nIDPracoviste, ref nIDZamestnanec, ref nStavBunky, ref nIDMJ, ref fMnozstvi, ref szTable, ref nError);
-                        this.DialogResult = System.Windows.Forms.DialogResult.OK;
+                        if (nError == 0)
+                            this.DialogResult = System.Windows.Forms.DialogResult.OK;
                     }
-                    else
+                    if (nError != 0)
                     {
                         this._scanner.ErrorBeep();
                         System.Windows.Forms.MessageBox.Show(m_cisChyba.GetErrText(nError));
@@ -501,9 +502,10 @@ namespace DeviceDialogs
                     if (nError == 0)
                     {
                         m_dsZasilkaPozice = this.wsCrosDok.WebServicesCrosDok.BHTCrosDokVratka(m_nIDUser, this.m_nIDBht, m_nIDTask, "", 15, 1, m_szCisloZasilky, txtPozice.Text, 0, 0, 0, ref szInfo, ref nIDSklad, ref szTable, ref nError);
-                        this.DialogResult = System.Windows.Forms.DialogResult.OK;
+                        if (nError == 0)
+                            this.DialogResult = System.Windows.Forms.DialogResult.OK;
                     }
-                    else
+                    if (nError != 0)
                     {
                         this._scanner.ErrorBeep();
                         System.Windows.Forms.MessageBox.Show(m_cisChyba.GetErrText(nError));

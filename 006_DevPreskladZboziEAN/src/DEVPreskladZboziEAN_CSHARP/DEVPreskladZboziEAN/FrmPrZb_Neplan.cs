@@ -473,7 +473,7 @@ namespace DevPreskladZboziEAN
                                 {
                                     if (IsDouble(tbxPocet.Text))
                                     {
-                                        pocet = double.Parse(tbxPocet.Text, NumberStyles.Any, CultureInfo.CurrentCulture.NumberFormat);
+                                        pocet = double.Parse(tbxPocet.Text, NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat);
                                     }
                                     else
                                     {
@@ -516,7 +516,7 @@ namespace DevPreskladZboziEAN
                                         _scanner.ErrorBeep();
                                         MessageBox.Show(m_cisChyba.GetErrText(nIDError));
                                         tbxZb_CarKod.Focus();
-
+                                        return;
                                     }
                                     else if (_dsBaleni != null)
                                     {
@@ -593,12 +593,21 @@ namespace DevPreskladZboziEAN
             string szCislo = ""; string szEAN = "";
             int nIDButoven = 0;
             DataSet dsParametry;
-            dsParametry = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 5,
-                                                                              tbxZb_CarKod.Text, tbxZPalety.Text, 0, "", szParametrZbozi,
+            try
+            {
+                dsParametry = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 5,
+                                                                                  tbxZb_CarKod.Text, tbxZPalety.Text, 0, "", szParametrZbozi,
                                                     
-                                                                              ref m_szInfo, ref szC_SklKarty,ref szCislo,
-                                                                              ref szC_Sarze, ref fMnozstvi, ref szPozice,
-                                                                              ref szEAN, ref nIDButoven,ref nIDError);
+                                                                                  ref m_szInfo, ref szC_SklKarty,ref szCislo,
+                                                                                  ref szC_Sarze, ref fMnozstvi, ref szPozice,
+                                                                                  ref szEAN, ref nIDButoven,ref nIDError);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                return;
+            }
 
 
             if (nIDError != 0)
@@ -614,6 +623,7 @@ namespace DevPreskladZboziEAN
                 FrmSeznam frmSeznam = new FrmSeznam();
                 frmSeznam.dsDataSet = dsParametry;
                 frmSeznam.ShowDialog();
+                frmSeznam.Dispose();
                 _scanner.EnableBar();
             }
             tbxPocet.Focus();
@@ -757,6 +767,7 @@ namespace DevPreskladZboziEAN
                         frmParam.nIDTask = m_nIDTask;
                         frmParam.ParametrDataset = _dsParametry;
                         DialogResult txtResult = frmParam.ShowDialog();
+                        frmParam.Dispose();
                         if (txtResult == DialogResult.OK)
                         {
                             _ParametrZbozi = frmParam.ReturnParametry;
@@ -776,7 +787,7 @@ namespace DevPreskladZboziEAN
                             }
                             else
                             {
-                                tbxPocet.Text = fMnozstvi.ToString();
+                                tbxPocet.Text = fMnozstvi.ToString(CultureInfo.InvariantCulture);
                                 m_fMaxPocet = fMnozstvi;
                                 tbxPocet.Focus();
                                 tbxPocet.SelectAll();
@@ -794,7 +805,7 @@ namespace DevPreskladZboziEAN
                     else
                     {
 
-                        tbxPocet.Text = fMnozstvi.ToString();
+                        tbxPocet.Text = fMnozstvi.ToString(CultureInfo.InvariantCulture);
                         m_fMaxPocet = fMnozstvi;
                         tbxPocet.Focus();
                         tbxPocet.SelectAll();
@@ -808,7 +819,7 @@ namespace DevPreskladZboziEAN
                     {
                         if (IsDouble(tbxPocet.Text))
                         {
-                            Pocet = double.Parse(tbxPocet.Text, NumberStyles.Any, CultureInfo.CurrentCulture.NumberFormat);
+                            Pocet = double.Parse(tbxPocet.Text, NumberStyles.Any, CultureInfo.InvariantCulture.NumberFormat);
                         }
                         else
                         {
@@ -901,6 +912,9 @@ namespace DevPreskladZboziEAN
         }
         catch (Exception ex)
             {
+                // the parameter dialog may have failed with the handler off: registered once again
+                UnRegisterEventScanner();
+                RegisterEventScanner();
                 MessageBox.Show(ex.Message);
                 DialogResult Result = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
             }

@@ -488,6 +488,7 @@ namespace DevPreskladZboziEAN
         #endregion
 
         #region IsExpiraceDate
+        // nečíselný rok, měsíc nebo den se čte jako 0, takže datum neprojde
         private bool IsExpiraceDate(string szText)
         {
             //pokud jsem zadal 6 znaku nebo mam 128
@@ -512,12 +513,12 @@ namespace DevPreskladZboziEAN
 
                         string ssYYYY = szOrez6Znaku.Substring(0, 2);
                         ssYYYY = "20" + ssYYYY;
-                        int nRok = Convert.ToInt32(ssYYYY);
+                        int.TryParse(ssYYYY, out int nRok);
 
                         string ssMM = szOrez6Znaku.Substring(2, 2);
                         string ssDD = szOrez6Znaku.Substring(4, 2);
-                        int nMesic = Convert.ToInt32(ssMM);
-                        int nDenMesice = Convert.ToInt32(ssDD);
+                        int.TryParse(ssMM, out int nMesic);
+                        int.TryParse(ssDD, out int nDenMesice);
 
                         if (nMesic > 0 && nMesic < 13)
                         {
@@ -567,12 +568,12 @@ namespace DevPreskladZboziEAN
 
                             string ssYYYY = szOrez6Znaku.Substring(0, 2);
                             ssYYYY = "20" + ssYYYY;
-                            int nRok = Convert.ToInt32(ssYYYY);
+                            int.TryParse(ssYYYY, out int nRok);
 
                             string ssMM = szOrez6Znaku.Substring(2, 2);
                             string ssDD = szOrez6Znaku.Substring(4, 2);
-                            int nMesic = Convert.ToInt32(ssMM);
-                            int nDenMesice = Convert.ToInt32(ssDD);
+                            int.TryParse(ssMM, out int nMesic);
+                            int.TryParse(ssDD, out int nDenMesice);
 
                             if (nMesic > 0 && nMesic < 13)
                             {
@@ -634,12 +635,12 @@ namespace DevPreskladZboziEAN
 
                     string ssYYYY = szOrez6Znaku.Substring(0, 2);
                     ssYYYY = "20" + ssYYYY;
-                    int nRok = Convert.ToInt32(ssYYYY);
+                    int.TryParse(ssYYYY, out int nRok);
 
                     string ssMM = szOrez6Znaku.Substring(2, 2);
                     string ssDD = szOrez6Znaku.Substring(4, 2);
-                    int nMesic = Convert.ToInt32(ssMM);
-                    int nDenMesice = Convert.ToInt32(ssDD);
+                    int.TryParse(ssMM, out int nMesic);
+                    int.TryParse(ssDD, out int nDenMesice);
 
                     if (nMesic > 0 && nMesic < 13)
                     {
@@ -719,8 +720,17 @@ namespace DevPreskladZboziEAN
                 if (IsExpiraceDate(tbxParametr.Text))
                 {
                     //pokud je typ 200, tak se jedna o expiraci data - zpracovat samostatne
-                    eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 4, m_szCarKodZb, m_szPaletaIn, 0, "", tbxParametr.Text,
-                        ref m_szInfo, ref szPorCislo, ref szCisSaze, ref szCisloList, ref fKusyCelkem, ref szCarKodZbAcc, ref szCisloPaletAcc, ref nIDRadku, ref nStav);
+                    try
+                    {
+                        eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 4, m_szCarKodZb, m_szPaletaIn, 0, "", tbxParametr.Text,
+                            ref m_szInfo, ref szPorCislo, ref szCisSaze, ref szCisloList, ref fKusyCelkem, ref szCarKodZbAcc, ref szCisloPaletAcc, ref nIDRadku, ref nStav);
+                    }
+                    catch (Exception ex)
+                    {
+                        MessageBox.Show(ex.Message);
+                        MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                        return;
+                    }
 
                     if (nStav != 0)
                     {
@@ -740,8 +750,17 @@ namespace DevPreskladZboziEAN
             }
             else
             {
-                eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 4, m_szCarKodZb, m_szPaletaIn, 0, "", tbxParametr.Text,
-                    ref m_szInfo, ref szPorCislo, ref szCisSaze, ref szCisloList, ref fKusyCelkem, ref szCarKodZbAcc, ref szCisloPaletAcc, ref nIDRadku, ref nStav);
+                try
+                {
+                    eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 4, m_szCarKodZb, m_szPaletaIn, 0, "", tbxParametr.Text,
+                        ref m_szInfo, ref szPorCislo, ref szCisSaze, ref szCisloList, ref fKusyCelkem, ref szCarKodZbAcc, ref szCisloPaletAcc, ref nIDRadku, ref nStav);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message);
+                    MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                    return;
+                }
 
                if (nStav != 0)
                {

@@ -488,7 +488,7 @@ namespace DevPreskladZboziEAN
                                 if (IsDouble(tbxPocet.Text))
                                 {
                                     fMnozstvi = double.Parse(tbxPocet.Text, System.Globalization.NumberStyles.Any, 
-                                        System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                                        System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                                 }
                                 else
                                 {
@@ -534,6 +534,7 @@ namespace DevPreskladZboziEAN
                                     _scanner.ErrorBeep();
                                     MessageBox.Show(cisChyba.GetErrText(nErr));
                                     tbxZb_CarKod.Focus();
+                                    return;
                                 }
                                 else
                                 {
@@ -610,23 +611,33 @@ namespace DevPreskladZboziEAN
             double fZZe_Mnozstvi = 0;
             string szEAN = "", szPozice = "";
             int nCisBaleni = 0;
-            DataSet ds = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser,     // user kod
-                     m_nIDBht,					    // bht kod	
-                    5,							    // volba 	
-                    tbxZb_CarKod.Text,    // Z_CarKod
-                    tbxZPalety.Text,    // z palety 
-                    0,							    // Pocet
-                    "",						    // typ ean - sdílet 2 typ volby
-                    _ParametrZbozi,							    // Parametry
-                    ref m_szInfo,				    // Info
-                    ref szZ_ObjCislo,			    // Z_ObjCislo
-                    ref szZ_ObjNazev,			    // Z_ObjNazev
-                    ref szZType,				    // Z_type
-                    ref fZZe_Mnozstvi,			    // Z_Mnozstvi
-                    ref szEAN,					    // EAN
-                    ref szPozice,				// Pozice
-                    ref nCisBaleni,             // LIDCisBalni (Faktura, Objednávka, Kusovník)
-                    ref nErr);
+            DataSet ds;
+            try
+            {
+                ds = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser,     // user kod
+                         m_nIDBht,					    // bht kod	
+                        5,							    // volba 	
+                        tbxZb_CarKod.Text,    // Z_CarKod
+                        tbxZPalety.Text,    // z palety 
+                        0,							    // Pocet
+                        "",						    // typ ean - sdílet 2 typ volby
+                        _ParametrZbozi,							    // Parametry
+                        ref m_szInfo,				    // Info
+                        ref szZ_ObjCislo,			    // Z_ObjCislo
+                        ref szZ_ObjNazev,			    // Z_ObjNazev
+                        ref szZType,				    // Z_type
+                        ref fZZe_Mnozstvi,			    // Z_Mnozstvi
+                        ref szEAN,					    // EAN
+                        ref szPozice,				// Pozice
+                        ref nCisBaleni,             // LIDCisBalni (Faktura, Objednávka, Kusovník)
+                        ref nErr);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+                MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
+                return;
+            }
 
             if (nErr != 0)
             {
@@ -640,6 +651,7 @@ namespace DevPreskladZboziEAN
                 FrmSeznam_Big seznam = new FrmSeznam_Big();
                 seznam.dsDataSet = ds;
                 seznam.ShowDialog();
+                seznam.Dispose();
                 _scanner.EnableBar();
             }
 
@@ -820,6 +832,7 @@ namespace DevPreskladZboziEAN
                             parametr.ParametrDataset = _dsParametry;
 
                             DialogResult nDr = parametr.ShowDialog();
+                            parametr.Dispose();
                             if (nDr == DialogResult.OK)
                             {
                                 // vyplnim globalní promennou szParametrZbozi parametr, které jsem vratil z formu FrmParametrDataSet_Big
@@ -855,7 +868,7 @@ namespace DevPreskladZboziEAN
                                 }
                                 else
                                 {
-                                    tbxPocet.Text = f.ToString();
+                                    tbxPocet.Text = f.ToString(System.Globalization.CultureInfo.InvariantCulture);
                                     m_fMaxPocet = f;
                                     tbxPocet.Focus();
                                     tbxPocet.SelectAll();
@@ -873,7 +886,7 @@ namespace DevPreskladZboziEAN
                         }
                         else
                         {
-                            tbxPocet.Text = f.ToString();
+                            tbxPocet.Text = f.ToString(System.Globalization.CultureInfo.InvariantCulture);
                             m_fMaxPocet = f;
                             tbxPocet.Focus();
                             tbxPocet.SelectAll();
@@ -889,7 +902,7 @@ namespace DevPreskladZboziEAN
                     {
                         if (IsDouble(tbxPocet.Text))
                         {
-                            fMnozstvi = double.Parse(tbxPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.CurrentCulture.NumberFormat);
+                            fMnozstvi = double.Parse(tbxPocet.Text, System.Globalization.NumberStyles.Any, System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                         }
                         else
                         {
@@ -1035,6 +1048,9 @@ namespace DevPreskladZboziEAN
             }
             catch (System.Exception exc)
             {
+                // the parameter dialog may have failed with the handler off: registered once again
+                UnRegisterEventScanner();
+                RegisterEventScanner();
                 MessageBox.Show(exc.Message);
                 DialogResult dr = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button2);
             }

@@ -779,6 +779,7 @@ namespace DevPreskladZboziEAN
                     _scanner.ErrorBeep();
                     MessageBox.Show(cisChyba.GetErrText(d));
                     tbxEanZbozi.Focus();
+                    return;
                 }
 
                 if (tbxEanZbozi.Text == NazevZb)
@@ -1353,6 +1354,11 @@ namespace DevPreskladZboziEAN
                     tbxEanZbozi.Text = m_szCarKodZbozi;
                     m_lEAN = EAN;
                     tbxZPalety.Focus();
+                }
+                else
+                {
+                    _scanner.ErrorBeep();
+                    MessageBox.Show(cisChyba.GetErrText(rc));
                 }
             }
             catch (Exception ex)

@@ -754,6 +754,7 @@ namespace DevPreskladZboziEAN
                     _scanner.ErrorBeep();
                     MessageBox.Show(cisChyba.GetErrText(chyba));
                     tbxEanZbozi.Focus();
+                    return;
                 }
 
                 if (tbxEanZbozi.Text == nazev)
@@ -1213,6 +1214,11 @@ namespace DevPreskladZboziEAN
                     this.m_lEAN = m_lEAN;
 
                     tbxZPalety.Focus();
+                }
+                else
+                {
+                    _scanner.ErrorBeep();
+                    MessageBox.Show(cisChyba.GetErrText(chyba));
                 }
             }
             catch (Exception ex)

@@ -45,7 +45,7 @@ namespace OBSADEX.ZALLAVIA
             ///
             /// 青色
             ///
-            BLUE = 0x0002,
+            BLUE = 0x0004,
 
             ///
             /// 黄色
@@ -229,8 +229,8 @@ namespace OBSADEX.ZALLAVIA
                 switch (ret)
                 {
                     case Win32.EN_ERROR.SUCCESS:
-                    case Win32.EN_ERROR.INVALID_PARAMETER:
                         break;
+                    case Win32.EN_ERROR.INVALID_PARAMETER:
                     default:
                         throw new ArgumentException("The specified device \"" + device.ToString() + "\" is invalid.");
                 }

@@ -77,6 +77,9 @@ namespace OBSADEX.ZALLAVIA
 
                 case Win32.EN_ERROR.INVALID_PARAMETER:
                     throw new ArgumentException("Specified mode for ShutDown \"" + mode.ToString() + "\" is invalid.");
+
+                default:
+                    throw new SystemException();
             }
             return;
         }

@@ -238,6 +238,7 @@ namespace SolveLio
                 deklaredform.HrDoklad = txtDoklad.Text;
                 deklaredform.DsBaleni = _dsBaleni;
                 dslgResult = deklaredform.ShowDialog();
+                deklaredform.Dispose();
                 if (dslgResult == System.Windows.Forms.DialogResult.OK || dslgResult == System.Windows.Forms.DialogResult.Cancel)
                 {
                     RegisterEventScanner();
@@ -246,6 +247,7 @@ namespace SolveLio
             }
             catch (Exception e)
             {
+                RegisterEventScanner();
                 MessageBox.Show(e.Message);
                 dslgResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
                                             MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
@@ -426,7 +428,9 @@ namespace SolveLio
 
                FrmSeznamHD deklaredform = new FrmSeznamHD();
                deklaredform.SeznamDH = dsBaleni;
-               if (deklaredform.ShowDialog() == DialogResult.OK)
+               DialogResult vysledek = deklaredform.ShowDialog();
+               deklaredform.Dispose();
+               if (vysledek == DialogResult.OK)
                {
                    IdTask = deklaredform.HromadnyDokladID;
 

@@ -367,6 +367,7 @@ namespace DeviceDialogs
                   FrmPresunyPrirazeneKusy FrmDialog = new FrmPresunyPrirazeneKusy();
                   FrmDialog.dsZasilka = _DsZasilka;
                   FrmDialog.ShowDialog();
+                  FrmDialog.Dispose();
               }
           }
           catch (Exception ex)

@@ -394,7 +394,8 @@ namespace OBSADEX.ZALLAVIA
 				// Generate an array of struct that stores UI information
 				ST_CODE_INFO[] stInfo = new ST_CODE_INFO[uiNum];
 				// Get UI information
-				GET_INFO(out stInfo[0], ref uiNum);
+				if (GET_INFO(out stInfo[0], ref uiNum) != Win32.EN_ERROR.SUCCESS)
+					throw new SystemException();
 
 				// Initialize field to store UI information
 				this.m_LastCodeInfo.Initialize();
@@ -434,7 +435,8 @@ namespace OBSADEX.ZALLAVIA
 				// Generate an array of struct that stores UI information
 				ST_CODE_INFO[] stInfo = new ST_CODE_INFO[uiNum];
 				// Get UI information
-				GET_INFO(out stInfo[0], ref uiNum);
+				if (GET_INFO(out stInfo[0], ref uiNum) != Win32.EN_ERROR.SUCCESS)
+					throw new SystemException();
 
 				return (int)uiNum;
 			}

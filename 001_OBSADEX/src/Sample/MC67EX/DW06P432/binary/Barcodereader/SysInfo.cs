@@ -264,7 +264,7 @@ namespace OBSADEX.ZALLAVIA
 				{
 					get
 					{
-						return System.Text.Encoding.Unicode.GetString(ByteArray, (int)EN_OFFSET_OSVERSIONINFO_STRUCTURE.CSD_VERSION, m_BytesCSDVersion);
+						return System.Text.Encoding.Unicode.GetString(ByteArray, (int)EN_OFFSET_OSVERSIONINFO_STRUCTURE.CSD_VERSION, m_BytesCSDVersion).Split('\0')[0];
 					}
 				}
 

@@ -291,7 +291,7 @@ namespace DeviceDialogs
             this.Text = "Vratka";
             this.Load += new System.EventHandler(this.FrmCrosDokVratka_Load);
             this.Closed += new System.EventHandler(this.FrmCrosDokVratka_Closed);
-            this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.FrmCrosDokVratka_KeyPress);
+            this.txtKod.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.FrmCrosDokVratka_KeyPress);
             this.ResumeLayout(false);
         }
         #endregion
@@ -381,6 +381,7 @@ namespace DeviceDialogs
                     skoda.Vratka = true;
 
                     skoda.ShowDialog();
+                    skoda.Dispose();
                     RegisterEventScanner();
                     txtKod.Focus();
                 }
@@ -427,6 +428,7 @@ namespace DeviceDialogs
                     pozice.Vratka = true;
 
                     pozice.ShowDialog();
+                    pozice.Dispose();
                     RegisterEventScanner();
                     txtKod.Focus();
                 }

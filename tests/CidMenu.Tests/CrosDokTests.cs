@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using CallWebServicesProject;
@@ -209,8 +208,7 @@ namespace CidMenu.Tests
 				// typed by hand and Enter
 				TextBox kod = Modal.Find<TextBox>(form, "txtKod");
 				kod.Text = "9XX9999";
-				typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
-					.Invoke(kod, new object[] { new KeyPressEventArgs('\r') });
+				Modal.Key(kod, '\r');
 				Assert.True(Terminal.PumpUntil(() => modal.Messages.Count == 1));
 				Assert.Equal("Neznámý kamion.", modal.Messages[0]);
 				Assert.Equal(DialogResult.Cancel, form.DialogResult);

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using System.Xml.Linq;
 using SkladServer;
@@ -52,15 +51,7 @@ namespace CidMenu.Tests
 		{
 			TextBox pocet = Modal.Find<TextBox>(form, "txtPocet");
 			pocet.Text = count;
-			Klavesa(pocet, '\r');
-		}
-
-		/// <summary>A key pressed in a box; true when the box refused it.</summary>
-		private static bool Klavesa(Control box, char key)
-		{
-			var args = new KeyPressEventArgs(key);
-			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { args });
-			return args.Handled;
+			Modal.Key(pocet, '\r');
 		}
 
 		private static void Klik(Form form, string button)
@@ -193,7 +184,7 @@ namespace CidMenu.Tests
 				Zbozi(k, m, "8590000000000");
 				Zbozi(k, m, "100200");
 				TextBox pocet = Modal.Find<TextBox>(k, "txtPocet");
-				Assert.False(Klavesa(pocet, '\b'));
+				Assert.False(Modal.Key(pocet, '\b'));
 				Pocet(k, "4");
 
 				// OK in the new-packaging dialog without the server: the dialog says so and stays open

@@ -91,6 +91,14 @@ namespace CidMenu.Tests
 			m_timer.Dispose();
 		}
 
+		/// <summary>A key pressed in a box, as the terminal's keyboard gives it; true when the box refused it.</summary>
+		public static bool Key(Control box, char key)
+		{
+			var args = new KeyPressEventArgs(key);
+			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { args });
+			return args.Handled;
+		}
+
 		/// <summary>A named control of a form.</summary>
 		public static T Find<T>(Control form, string name) where T : Control
 		{

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using DevPreskladZboziEAN;
 using Xunit;
@@ -53,8 +52,7 @@ namespace CidMenu.Tests
 		// the key Enter in a text box, as the terminal's keyboard gives it
 		private static void Enter(TextBox box)
 		{
-			typeof(Control).GetMethod("OnKeyPress", BindingFlags.NonPublic | BindingFlags.Instance)
-				.Invoke(box, new object[] { new KeyPressEventArgs('\r') });
+			Modal.Key(box, '\r');
 		}
 
 		private static void Scan(string code, Func<bool> then)

@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace OBSADEX
+namespace DNWA
 {
     class Win32
     {
@@ -39,11 +39,11 @@ namespace OBSADEX
 
                 if (err == Win32.EN_ERROR.TOO_MANY_OPEN_FILES)
                 {
-                    throw new OBSADEX.Exception.SecurityException(deviceName + " is already opened.");
+                    throw new DNWA.Exception.SecurityException(deviceName + " is already opened.");
                 }
                 else if (err == Win32.EN_ERROR.DEV_NOT_EXIST)
                 {
-                    throw new OBSADEX.Exception.DeviceNotFoundException(deviceName + "is not exist");
+                    throw new DNWA.Exception.DeviceNotFoundException(deviceName + "is not exist");
                 }
                 else
                 {
@@ -66,7 +66,7 @@ namespace OBSADEX
                 
                 if(err == Win32.EN_ERROR.INVALID_HANDLE_VALUE)
                 {
-                    throw new OBSADEX.Exception.ObjectDisposedException(deviceName + " is not opened");
+                    throw new DNWA.Exception.ObjectDisposedException(deviceName + " is not opened");
                 }
                 else
                 {
@@ -95,7 +95,7 @@ namespace OBSADEX
 
                 if (err == Win32.EN_ERROR.INVALID_HANDLE_VALUE )
                 {
-                    throw new OBSADEX.Exception.ObjectDisposedException(deviceName + " is not opened.");
+                    throw new DNWA.Exception.ObjectDisposedException(deviceName + " is not opened.");
                 }
                 else
                 {
@@ -124,7 +124,7 @@ namespace OBSADEX
 
                 if (err == Win32.EN_ERROR.INVALID_HANDLE_VALUE)
                 {
-                    throw new OBSADEX.Exception.ObjectDisposedException(deviceName + " is not opened.");
+                    throw new DNWA.Exception.ObjectDisposedException(deviceName + " is not opened.");
                 }
                 else
                 {

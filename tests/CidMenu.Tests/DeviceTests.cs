@@ -1,9 +1,9 @@
 using System.IO;
 using System.Linq;
-using OBSADEX.ZALLAVIA;
+using DNWA.BHTCL;
 using Xunit;
-using ArgumentException = OBSADEX.Exception.ArgumentException;
-using DeviceLoadException = OBSADEX.Exception.DeviceLoadException;
+using ArgumentException = DNWA.Exception.ArgumentException;
+using DeviceLoadException = DNWA.Exception.DeviceLoadException;
 
 namespace CidMenu.Tests
 {
@@ -277,7 +277,7 @@ namespace CidMenu.Tests
 		[Fact]
 		public void MissingDevicesProfilesAndWrongModesAreRefused()
 		{
-			Assert.Throws<OBSADEX.Exception.DeviceNotFoundException>(() => new BatteryCollection.Battery(BatteryCollection.COUNT));
+			Assert.Throws<DNWA.Exception.DeviceNotFoundException>(() => new BatteryCollection.Battery(BatteryCollection.COUNT));
 			var probe = new RF.Profile("SONDA", RF.Profile.EN_INFRA_MODE.INFRASTRUCTURE);
 			try
 			{

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using BHTScannerDevice;
-using OBSADEX.ZALLAVIA;
+using DNWA.BHTCL;
 using OpenNETCF.Net;
 using Scanner.InterfaceDevice;
 using Xunit;
@@ -89,7 +89,7 @@ namespace CidMenu.Tests
 			proxy.RF_Open();
 			Assert.Equal(1, RF.Synchronize(RF.SYNC_CHECK));
 			proxy.RF_Close();
-			Assert.Throws<OBSADEX.Exception.DeviceLoadException>(() => RF.Synchronize(RF.SYNC_CHECK));
+			Assert.Throws<DNWA.Exception.DeviceLoadException>(() => RF.Synchronize(RF.SYNC_CHECK));
 
 			proxy.EnableBar();
 			proxy.EndScanner();

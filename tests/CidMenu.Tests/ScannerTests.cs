@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
-using BarcodeScanner = OBSADEX.ZALLAVIA.Scanner;
+using BarcodeScanner = DNWA.BHTCL.Scanner;
 using Xunit;
 
 namespace CidMenu.Tests
@@ -78,8 +78,8 @@ namespace CidMenu.Tests
 		public void ReadingAClosedPortIsRefused()
 		{
 			var scanner = new BarcodeScanner();
-			Assert.Throws<OBSADEX.Exception.ObjectDisposedException>(() => scanner.Input(5));
-			Assert.Throws<OBSADEX.Exception.ObjectDisposedException>(() => scanner.PortOpen = false);
+			Assert.Throws<DNWA.Exception.ObjectDisposedException>(() => scanner.Input(5));
+			Assert.Throws<DNWA.Exception.ObjectDisposedException>(() => scanner.PortOpen = false);
 		}
 
 		[Fact]
@@ -87,7 +87,7 @@ namespace CidMenu.Tests
 		{
 			var scanner = new BarcodeScanner();
 			scanner.RdMode = "";
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => scanner.PortOpen = true);
+			Assert.Throws<DNWA.Exception.ArgumentException>(() => scanner.PortOpen = true);
 			Assert.False(scanner.PortOpen);
 		}
 
@@ -98,9 +98,9 @@ namespace CidMenu.Tests
 			Assert.Equal(4, BarcodeScanner.GetChkDigit("9638507", 'E'));
 			// Code 39 modulo 43: C(12) + O(24) + D(13) + E(14) + space(38) + 3(3) + 9(9) = 113, 113 mod 43 = 27
 			Assert.Equal(27, BarcodeScanner.GetChkDigit("CODE 39", 'A'));
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit("12345", 'Q'));
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit("12A45", 'E'));
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit(null, 'E'));
+			Assert.Throws<DNWA.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit("12345", 'Q'));
+			Assert.Throws<DNWA.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit("12A45", 'E'));
+			Assert.Throws<DNWA.Exception.ArgumentException>(() => BarcodeScanner.GetChkDigit(null, 'E'));
 		}
 
 		[Fact]
@@ -114,7 +114,7 @@ namespace CidMenu.Tests
 			Assert.Equal(BarcodeScanner.Settings.EN_MARKER.AHEAD, BarcodeScanner.Settings.Marker);
 			Assert.Equal(BarcodeScanner.Settings.EN_SCAN_MODE.POINT, BarcodeScanner.Settings.ScanMode);
 			Assert.Equal(6, BarcodeScanner.Settings.MinDigitITF);
-			Assert.Throws<OBSADEX.Exception.ArgumentException>(() => BarcodeScanner.Settings.CRTime = 16);
+			Assert.Throws<DNWA.Exception.ArgumentException>(() => BarcodeScanner.Settings.CRTime = 16);
 			Assert.Equal(7, BarcodeScanner.Settings.CRTime);
 		}
 	}

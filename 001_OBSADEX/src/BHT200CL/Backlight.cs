@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	#region Backlight
 
@@ -44,7 +44,7 @@ namespace OBSADEX.ZALLAVIA
 				{
 					if ( en_Err == Win32.EN_ERROR.INVALID_PARAMETER )
 					{
-						throw new OBSADEX.Exception.ArgumentException(
+						throw new DNWA.Exception.ArgumentException(
 							"The value \"" +
 							value.ToString() +
 							"\" of the parameter which shows the lighting state of a backlight is invalid."

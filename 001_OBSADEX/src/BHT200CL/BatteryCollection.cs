@@ -1,6 +1,6 @@
 using System;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	#region BatteryCollection
 
@@ -163,7 +163,7 @@ namespace OBSADEX.ZALLAVIA
 			public Battery( int battID )
 			{
 				if ( battID >= COUNT || battID < 0 )
-					throw new OBSADEX.Exception.DeviceNotFoundException( "Battery ID is less than " + COUNT.ToString() + "." );
+					throw new DNWA.Exception.DeviceNotFoundException( "Battery ID is less than " + COUNT.ToString() + "." );
 
 				m_ID = battID;
 			}
@@ -249,7 +249,7 @@ namespace OBSADEX.ZALLAVIA
 				}
 				else
 				{	// There is not the index.
-					throw new OBSADEX.Exception.DeviceNotFoundException( "Battery ID is less than " + COUNT.ToString() + "." );
+					throw new DNWA.Exception.DeviceNotFoundException( "Battery ID is less than " + COUNT.ToString() + "." );
 				}
 
 				// returns information.

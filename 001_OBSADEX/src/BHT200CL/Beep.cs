@@ -1,7 +1,7 @@
 using System;
-using OBSADEX.Exception;
+using DNWA.Exception;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	#region Beep
 
@@ -266,7 +266,7 @@ namespace OBSADEX.ZALLAVIA
 				// Check the param.
 				if ( (Device & ~DEVICE_MASK) != 0 || Device == 0 )
 				{
-					throw new OBSADEX.Exception.ArgumentException(
+					throw new DNWA.Exception.ArgumentException(
 						"The specified device \"" +
 						Device.ToString() +
 						"\" is invalid." );
@@ -274,7 +274,7 @@ namespace OBSADEX.ZALLAVIA
 				bool blRet = System.Enum.IsDefined( typeof( EN_CTRL ), value );
 				if ( !blRet )
 				{
-					throw new OBSADEX.Exception.ArgumentException(
+					throw new DNWA.Exception.ArgumentException(
 						"The specified value \"" +
 						value.ToString() +
 						"\" is invalid." );
@@ -309,7 +309,7 @@ namespace OBSADEX.ZALLAVIA
 				{
 					if ( en_Err == Win32.EN_ERROR.INVALID_PARAMETER )
 					{
-						throw new OBSADEX.Exception.ArgumentException(
+						throw new DNWA.Exception.ArgumentException(
 							"On Time\"" +
 							_OnTime.ToString() +
 							"\" or Off Time\"" +

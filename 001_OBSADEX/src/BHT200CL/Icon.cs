@@ -1,4 +1,4 @@
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	#region Icon
 

@@ -1,6 +1,6 @@
 using System;
 
-namespace OBSADEX.Exception
+namespace DNWA.Exception
 {
 	/// <summary>
 	/// An argument given to the device library is invalid.

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	/// <summary>
 	/// このクラスでは、無線 LAN (RF) デバイスのオープン・クローズと設定を行います。
@@ -111,10 +111,10 @@ namespace OBSADEX.ZALLAVIA
 					}
 						// Win32 API の戻り値に DEV_NOT_EXIST が設定された場合
 					else if( enError == Win32.EN_ERROR.DEV_NOT_EXIST )
-						throw new OBSADEX.Exception.DeviceNotFoundException("Nic device is not found.");
+						throw new DNWA.Exception.DeviceNotFoundException("Nic device is not found.");
 						// Win32 API の戻り値に INVALID_PARAMETER が設定された場合
 					else if( enError == Win32.EN_ERROR.INVALID_PARAMETER )
-						throw new OBSADEX.Exception.ArgumentException("The specified value for OpenMode \"" + m_OpenMode.ToString() + "\" is invalid.");
+						throw new DNWA.Exception.ArgumentException("The specified value for OpenMode \"" + m_OpenMode.ToString() + "\" is invalid.");
 						// Win32 API の戻り値が不明な場合
 					else
 						throw new SystemException();
@@ -143,7 +143,7 @@ namespace OBSADEX.ZALLAVIA
 					}
 						// Win32 API の戻り値に INVALID_PARAMETER が設定された場合
 					else if( enError == Win32.EN_ERROR.INVALID_PARAMETER )
-						throw new OBSADEX.Exception.ArgumentException("The specified value for OpenMode \"" + m_OpenMode.ToString() + " is invalid.");
+						throw new DNWA.Exception.ArgumentException("The specified value for OpenMode \"" + m_OpenMode.ToString() + " is invalid.");
 						// Win32 API の戻り値が不明な場合
 					else
 						throw new SystemException();
@@ -186,7 +186,7 @@ namespace OBSADEX.ZALLAVIA
 			set{ m_Prof = value; }
 		}
 
-		internal static Profile InnerSelectedProfile { get{ if (m_Prof == null) throw new OBSADEX.Exception.ArgumentException("The profile is not selected."); else return SelectedProfile; } }
+		internal static Profile InnerSelectedProfile { get{ if (m_Prof == null) throw new DNWA.Exception.ArgumentException("The profile is not selected."); else return SelectedProfile; } }
 		internal static EN_EDIT_MODE InnerEditMode
 		{
 			get{ return m_Editor; }
@@ -219,13 +219,13 @@ namespace OBSADEX.ZALLAVIA
 			}
 				// Win32 API の戻り値に DEV_NOT_EXIST が設定された場合
 			else if ( enError == Win32.EN_ERROR.DEV_NOT_EXIST )
-				throw new OBSADEX.Exception.DeviceNotFoundException("Nic device is not found.");
+				throw new DNWA.Exception.DeviceNotFoundException("Nic device is not found.");
 				// Win32 API の戻り値に NOT_READY が設定された場合
 			else if ( enError == Win32.EN_ERROR.NOT_READY )
-				throw new OBSADEX.Exception.DeviceLoadException("Nic device is not ready.");
+				throw new DNWA.Exception.DeviceLoadException("Nic device is not ready.");
 				// Win32 API の戻り値に INVALID_PARAMETER が設定された場合
 			else if ( enError == Win32.EN_ERROR.INVALID_PARAMETER )
-				throw new OBSADEX.Exception.ArgumentException("Specified timeout value \"" + TimeOut.ToString() + "\" is invalid.");
+				throw new DNWA.Exception.ArgumentException("Specified timeout value \"" + TimeOut.ToString() + "\" is invalid.");
 				// Win32 API の戻り値が不明な場合
 			else
 				throw new SystemException();
@@ -256,19 +256,19 @@ namespace OBSADEX.ZALLAVIA
 			}
 				// Win32 API の戻り値に NOT_SUPPORTED が設定された場合
 			else if ( Win32.EN_ERROR.NOT_SUPPORTED == enError )
-				throw new OBSADEX.Exception.NotSupportedException("Specified function " + code.ToString() + " is not supported.");
+				throw new DNWA.Exception.NotSupportedException("Specified function " + code.ToString() + " is not supported.");
 				// Win32 API の戻り値に INVALID_PARAMETER が設定された場合
 			else if ( Win32.EN_ERROR.INVALID_PARAMETER == enError )
-				throw new OBSADEX.Exception.ArgumentException("Specified parameter is invalid.");
+				throw new DNWA.Exception.ArgumentException("Specified parameter is invalid.");
 				// Win32 API の戻り値に NOT_FOUND が設定された場合
 			else if ( Win32.EN_ERROR.NOT_FOUND == enError )
-				throw new OBSADEX.Exception.ArgumentException("Profile is not found.");
+				throw new DNWA.Exception.ArgumentException("Profile is not found.");
 				// Win32 API の戻り値に FILE_NOT_FOUND が設定された場合
 			else if ( Win32.EN_ERROR.FILE_NOT_FOUND == enError )
 				throw new System.IO.FileNotFoundException("Specified file is not found.");
 				// Win32 API の戻り値に NOT_READY が設定された場合
 			else if ( Win32.EN_ERROR.NOT_READY == enError )
-				throw new OBSADEX.Exception.DeviceLoadException("Nic device is not ready.");
+				throw new DNWA.Exception.DeviceLoadException("Nic device is not ready.");
 				// プロファイルの数が最大数を超えた場合
 			else if ( Win32.EN_ERROR.NOT_ENOUGHT_MEMORY == enError && EN_IOCONTROL_CODE.SET_PROFILE == code)
 				throw new System.IO.IOException("The number of profiles has exceeded the maximum.Please remove unnecessary profiles.");

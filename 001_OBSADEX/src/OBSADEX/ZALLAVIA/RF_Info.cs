@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	public partial class RF
 	{
@@ -95,13 +95,13 @@ namespace OBSADEX.ZALLAVIA
 				}
 					// Win32 API の戻り値に DEV_NOT_EXIST が設定された場合
 				else if ( enError == Win32.EN_ERROR.DEV_NOT_EXIST )
-					throw new OBSADEX.Exception.DeviceNotFoundException("Nic device is not found.");
+					throw new DNWA.Exception.DeviceNotFoundException("Nic device is not found.");
 					// Win32 API の戻り値に NOT_READY が設定された場合
 				else if ( enError == Win32.EN_ERROR.NOT_READY )
-					throw new OBSADEX.Exception.DeviceLoadException("Nic device is not ready.");
+					throw new DNWA.Exception.DeviceLoadException("Nic device is not ready.");
 					// Win32 API の戻り値に NOT_SUPPORTED が設定された場合
 				else if ( enError == Win32.EN_ERROR.NOT_SUPPORTED )
-					throw new OBSADEX.Exception.NotSupportedException("The specified function \"" + type.ToString() + "\" is not supported.");
+					throw new DNWA.Exception.NotSupportedException("The specified function \"" + type.ToString() + "\" is not supported.");
 					// Win32 API の戻り値が不明な場合
 				else
 					throw new System.SystemException();
@@ -122,13 +122,13 @@ namespace OBSADEX.ZALLAVIA
 				}
 					// Win32 API の戻り値に DEV_NOT_EXIST が設定された場合
 				else if ( enError == Win32.EN_ERROR.DEV_NOT_EXIST )
-					throw new OBSADEX.Exception.DeviceNotFoundException("Nic device is not found.");
+					throw new DNWA.Exception.DeviceNotFoundException("Nic device is not found.");
 					// Win32 API の戻り値に NOT_READY が設定された場合
 				else if ( enError == Win32.EN_ERROR.NOT_READY )
-					throw new OBSADEX.Exception.DeviceLoadException("Nic device is not ready.");
+					throw new DNWA.Exception.DeviceLoadException("Nic device is not ready.");
 					// Win32 API の戻り値に NOT_SUPPORTED が設定された場合
 				else if ( enError == Win32.EN_ERROR.NOT_SUPPORTED )
-					throw new OBSADEX.Exception.NotSupportedException("The specified function \"" + type.ToString() + "\" is not supported.");
+					throw new DNWA.Exception.NotSupportedException("The specified function \"" + type.ToString() + "\" is not supported.");
 					// Win32 API の戻り値が不明な場合
 				else
 					throw new SystemException();

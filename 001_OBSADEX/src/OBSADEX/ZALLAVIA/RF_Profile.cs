@@ -1,6 +1,6 @@
 using System;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	public partial class RF
 	{
@@ -73,9 +73,9 @@ namespace OBSADEX.ZALLAVIA
 			public Profile(string ssid, EN_INFRA_MODE infraMode)
 			{
 				if (ssid == null) 
-					throw new OBSADEX.Exception.ArgumentException("The specified parameter to SSID references null.");
+					throw new DNWA.Exception.ArgumentException("The specified parameter to SSID references null.");
 				if (ssid.Length > MAX_LENGTH_SSID)
-					throw new OBSADEX.Exception.ArgumentException("SSID \"" + ssid + "\" is too long.");
+					throw new DNWA.Exception.ArgumentException("SSID \"" + ssid + "\" is too long.");
 
 				m_InnferProf	= new innerProfile(ssid, infraMode);
 				m_InnerProfArray = m_InnferProf.ToByteArray();
@@ -188,7 +188,7 @@ namespace OBSADEX.ZALLAVIA
 			public static void Remove(string ssid, EN_INFRA_MODE infra)
 			{
 				if (ssid == null)
-					throw new OBSADEX.Exception.ArgumentException("The specified parameter to ssid references null.");
+					throw new DNWA.Exception.ArgumentException("The specified parameter to ssid references null.");
 
 				innerProfile inner	= new innerProfile(ssid, infra);
 				byte[] removeProf	= inner.ToByteArray();
@@ -198,7 +198,7 @@ namespace OBSADEX.ZALLAVIA
 			private void CheckEditModeZC()
 			{
 				if (EN_EDIT_MODE.ZEROCONFIG != RF.InnerEditMode)
-					throw new OBSADEX.Exception.DeviceLoadException("The current EditMode is NIC.");
+					throw new DNWA.Exception.DeviceLoadException("The current EditMode is NIC.");
 			}
 
 			#endregion

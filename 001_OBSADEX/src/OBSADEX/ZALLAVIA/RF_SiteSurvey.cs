@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	public partial class RF
 	{
@@ -69,13 +69,13 @@ namespace OBSADEX.ZALLAVIA
 				}
 					// Win32 API の戻り値に INVALID_PARAMETER が設定された場合
 				else if ( enError == Win32.EN_ERROR.INVALID_PARAMETER )
-					throw new OBSADEX.Exception.ArgumentException("Index\"" + enIndex.ToString() + "\" is invalid.");
+					throw new DNWA.Exception.ArgumentException("Index\"" + enIndex.ToString() + "\" is invalid.");
 					// Win32 API の戻り値に DEV_NOT_EXIST が設定された場合
 				else if ( enError == Win32.EN_ERROR.DEV_NOT_EXIST )
-					throw new OBSADEX.Exception.DeviceNotFoundException("Nic Device is not found.");
+					throw new DNWA.Exception.DeviceNotFoundException("Nic Device is not found.");
 					// Win32 API の戻り値に NOT_READY が設定された場合
 				else if ( enError == Win32.EN_ERROR.NOT_READY )
-					throw new OBSADEX.Exception.DeviceLoadException("Nic Device is not ready.");
+					throw new DNWA.Exception.DeviceLoadException("Nic Device is not ready.");
 					// Win32 API の戻り値が不明な場合
 				else
 					throw new System.SystemException();

@@ -1,6 +1,6 @@
 using System;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	public partial class RF
 	{
@@ -23,7 +23,7 @@ namespace OBSADEX.ZALLAVIA
 						if (enError == Win32.EN_ERROR.SUCCESS) return;
 							// Win32 API の戻り値に INVALID_PARAMETER が設定された場合
 						else if ( enError == Win32.EN_ERROR.INVALID_PARAMETER )
-							throw new OBSADEX.Exception.ArgumentException("Wepkey\"" + wep_index.ToString() + "\" is invalid.");
+							throw new DNWA.Exception.ArgumentException("Wepkey\"" + wep_index.ToString() + "\" is invalid.");
 							// Win32 API の戻り値が不明な場合
 						else
 							throw new SystemException();
@@ -76,7 +76,7 @@ namespace OBSADEX.ZALLAVIA
 						if (enError == Win32.EN_ERROR.SUCCESS) return;
 							// Win32 API の戻り値に INVALID_PARAMETER が設定された場合
 						else if ( enError == Win32.EN_ERROR.INVALID_PARAMETER )
-							throw new OBSADEX.Exception.ArgumentException("The specified value \"" + value.ToString() +  "\" is invalid.");
+							throw new DNWA.Exception.ArgumentException("The specified value \"" + value.ToString() +  "\" is invalid.");
 							// Win32 API の戻り値が不明な場合
 						else
 							throw new SystemException();

@@ -1,7 +1,7 @@
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
     using System;
-    using ArgumentException = OBSADEX.Exception.ArgumentException;
+    using ArgumentException = DNWA.Exception.ArgumentException;
     using System.Runtime.InteropServices;
 
     ///

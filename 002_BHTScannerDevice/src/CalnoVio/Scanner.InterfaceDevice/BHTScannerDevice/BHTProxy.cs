@@ -1,6 +1,6 @@
 using System;
 using Scanner.InterfaceDevice;
-using OBSADEX.ZALLAVIA;
+using DNWA.BHTCL;
 using OpenNETCF.Net;
 
 namespace BHTScannerDevice
@@ -10,14 +10,14 @@ namespace BHTScannerDevice
 
         static readonly Beep beep = new Beep();
 
-        private  readonly OBSADEX.ZALLAVIA.Scanner m_scanner;
+        private  readonly DNWA.BHTCL.Scanner m_scanner;
         private  readonly RF radionFrequency;
 
         public BHTProxy()
         {
 
             this.radionFrequency = new RF();
-            this.m_scanner = new OBSADEX.ZALLAVIA.Scanner();
+            this.m_scanner = new DNWA.BHTCL.Scanner();
 
 
 
@@ -77,7 +77,7 @@ namespace BHTScannerDevice
 
         public void ErrorBeep()
         {
-            BHTProxy.beep[OBSADEX.ZALLAVIA.Beep.Settings.EN_DEVICE.BUZZER | OBSADEX.ZALLAVIA.Beep.Settings.EN_DEVICE.VIBRATOR] = OBSADEX.ZALLAVIA.Beep.EN_CTRL.ON;
+            BHTProxy.beep[DNWA.BHTCL.Beep.Settings.EN_DEVICE.BUZZER | DNWA.BHTCL.Beep.Settings.EN_DEVICE.VIBRATOR] = DNWA.BHTCL.Beep.EN_CTRL.ON;
         }
 
         public void EndScanner()

@@ -1,9 +1,9 @@
 using System;
 using System.Threading;
-using OBSADEX.Exception;
+using DNWA.Exception;
 using Microsoft.WindowsCE.Forms;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	/// <summary>
 	/// Class to control the barcode scanner
@@ -280,12 +280,12 @@ namespace OBSADEX.ZALLAVIA
 						// When the port is already open
 					else if (result == Win32.EN_ERROR.TOO_MANY_OPEN_FILES)
 					{
-						throw new OBSADEX.Exception.SecurityException("Barcode device file is already opened.");
+						throw new DNWA.Exception.SecurityException("Barcode device file is already opened.");
 					}
 						// When file name of specifying "ReadMode" and "ReadType" is incorrect
 					else if (result == Win32.EN_ERROR.INVALID_PARAMETER)
 					{
-						throw new OBSADEX.Exception.ArgumentException("String specifying \"ReadMode\" = "+this.m_RdMode.ToString() + "or \"ReadType\" = "+this.m_RdType.ToString()+" is invalid.");
+						throw new DNWA.Exception.ArgumentException("String specifying \"ReadMode\" = "+this.m_RdMode.ToString() + "or \"ReadType\" = "+this.m_RdType.ToString()+" is invalid.");
 					}
 						// In other cases, an abnormal termination of the enable process
 					else
@@ -327,7 +327,7 @@ namespace OBSADEX.ZALLAVIA
 						// When you try to close without open port
 					else if (result1 == Win32.EN_ERROR.INVALID_HANDLE_VALUE)
 					{
-						throw new OBSADEX.Exception.ObjectDisposedException("Barcode device file already closed.");
+						throw new DNWA.Exception.ObjectDisposedException("Barcode device file already closed.");
 					}
 						// In other cases, an abnormal termination of the disable process
 					else
@@ -537,9 +537,9 @@ namespace OBSADEX.ZALLAVIA
 
 			if (bardata == null)
 			{
-				throw new OBSADEX.Exception.ArgumentException("Barcode data is not set.");
+				throw new DNWA.Exception.ArgumentException("Barcode data is not set.");
 			}
-			result = OBSADEX.ZALLAVIA.Scanner.GetChkdgt(bardata, type, out uiCheckDigit);
+			result = DNWA.BHTCL.Scanner.GetChkdgt(bardata, type, out uiCheckDigit);
 
 
 			// Normal completion of the Get Check Digit
@@ -550,7 +550,7 @@ namespace OBSADEX.ZALLAVIA
 			// When the wrong check digits type is specified
 			else if (result == Win32.EN_ERROR.INVALID_PARAMETER)
 			{
-				throw new OBSADEX.Exception.ArgumentException("Barcode data = " + bardata + " or check digit type = "+type.ToString()+" is invalid.");
+				throw new DNWA.Exception.ArgumentException("Barcode data = " + bardata + " or check digit type = "+type.ToString()+" is invalid.");
 			}
 				// In other cases, an abnormal termination of the Get Check Digit
 			else
@@ -654,7 +654,7 @@ namespace OBSADEX.ZALLAVIA
 				// Abnormal end if the port is closed
 			else if (result == Win32.EN_ERROR.INVALID_HANDLE_VALUE)
 			{
-				throw new OBSADEX.Exception.ObjectDisposedException("Barcode device file not opened");
+				throw new DNWA.Exception.ObjectDisposedException("Barcode device file not opened");
 			}
 				// In other cases, an abnormal termination of the Input
 			else
@@ -726,7 +726,7 @@ namespace OBSADEX.ZALLAVIA
 				// Abnormal end if the port is closed
 			else if (result == Win32.EN_ERROR.INVALID_HANDLE_VALUE)
 			{
-				throw new OBSADEX.Exception.ObjectDisposedException("Barcode device file not opened");
+				throw new DNWA.Exception.ObjectDisposedException("Barcode device file not opened");
 			}
 				// In other cases, the scanner abnormal termination of the read
 			else

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using System.Runtime.InteropServices;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	/// <summary>
 	/// Class represents wrapper function for obtaining the static library and the operating system information

@@ -1,8 +1,8 @@
 using System;
 using System.IO;
-using OBSADEX.Exception;
+using DNWA.Exception;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	/// <summary>
 	/// System Package generation class
@@ -78,7 +78,7 @@ namespace OBSADEX.ZALLAVIA
 				// Specifying a null update file
 			else if (result == Win32.EN_ERROR.INVALID_PARAMETER)
 			{
-				throw new OBSADEX.Exception.ArgumentException("The specified file name \"" + _FileName + "\" or the mode \"" + this.Mode.ToString() + "\" is invalid.");
+				throw new DNWA.Exception.ArgumentException("The specified file name \"" + _FileName + "\" or the mode \"" + this.Mode.ToString() + "\" is invalid.");
 			}
 				// In other cases, an abnormal termination of the file replacement
 			else

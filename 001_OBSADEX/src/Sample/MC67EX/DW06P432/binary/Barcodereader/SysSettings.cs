@@ -1,8 +1,8 @@
 using System;
 using System.Text;
-using OBSADEX.Exception;
+using DNWA.Exception;
 
-namespace OBSADEX.ZALLAVIA
+namespace DNWA.BHTCL
 {
 	/// <summary>
 	/// Class wrapping an external function of the System Settings
@@ -79,7 +79,7 @@ namespace OBSADEX.ZALLAVIA
 			else if ((result == Win32.EN_ERROR.GEN_FAILURE)
 				|| (result == Win32.EN_ERROR.NOT_SUPPORTED))
 			{
-				throw new OBSADEX.Exception.NotSupportedException("The specified function \"" + funcName + "\" is not supported.");
+				throw new DNWA.Exception.NotSupportedException("The specified function \"" + funcName + "\" is not supported.");
 			}
 				// Otherwise, to abnormally terminate the function
 			else
@@ -111,7 +111,7 @@ namespace OBSADEX.ZALLAVIA
 			else if ((result == Win32.EN_ERROR.GEN_FAILURE)
 				|| (result == Win32.EN_ERROR.NOT_SUPPORTED))
 			{
-				throw new OBSADEX.Exception.NotSupportedException("The specified function \"" + funcName + "\" is not supported.");
+				throw new DNWA.Exception.NotSupportedException("The specified function \"" + funcName + "\" is not supported.");
 			}
 				// Otherwise, to abnormally terminate the function
 			else
@@ -141,12 +141,12 @@ namespace OBSADEX.ZALLAVIA
 			else if ((result == Win32.EN_ERROR.GEN_FAILURE)
 				|| (result == Win32.EN_ERROR.NOT_SUPPORTED))
 			{
-				throw new OBSADEX.Exception.NotSupportedException("The specified function \"" + funcName + "\" is not supported.");
+				throw new DNWA.Exception.NotSupportedException("The specified function \"" + funcName + "\" is not supported.");
 			}
 				// If the function failed setting value indicates an illegal
 			else if (result == Win32.EN_ERROR.INVALID_PARAMETER)
 			{
-				throw new OBSADEX.Exception.ArgumentException("The setting value \"" + setValue.ToString() + "\" specified to the function \"" + funcName + "\" is invalid.");
+				throw new DNWA.Exception.ArgumentException("The setting value \"" + setValue.ToString() + "\" specified to the function \"" + funcName + "\" is invalid.");
 			}
 				// Otherwise, to abnormally terminate the function
 			else
@@ -175,12 +175,12 @@ namespace OBSADEX.ZALLAVIA
 			else if ((result == Win32.EN_ERROR.GEN_FAILURE)
 				|| (result == Win32.EN_ERROR.NOT_SUPPORTED))
 			{
-				throw new OBSADEX.Exception.NotSupportedException("The specified function \"" + funcName + "\" is not supported.");
+				throw new DNWA.Exception.NotSupportedException("The specified function \"" + funcName + "\" is not supported.");
 			}
 				// If the function failed setting value indicates an illegal
 			else if (result == Win32.EN_ERROR.INVALID_PARAMETER)
 			{
-				throw new OBSADEX.Exception.ArgumentException("The setting value \"" + setValue.ToString() + "\" specified to the function \"" + funcName + "\" is invalid.");
+				throw new DNWA.Exception.ArgumentException("The setting value \"" + setValue.ToString() + "\" specified to the function \"" + funcName + "\" is invalid.");
 			}
 				// Otherwise, to abnormally terminate the function
 			else

@@ -1,7 +1,7 @@
 /*
  * Stand-in for Denso's bhtlib.dll (the BHT terminal's device library): only the entry points that
- * 001_OBSADEX calls. It keeps the device's state in memory, so what is set reads back; what the
- * device reports comes from environment variables with defaults, read at each call.
+ * Denso's class library (src/DNWA) calls. It keeps the device's state in memory, so what is set reads
+ * back; what the device reports comes from environment variables with defaults, read at each call.
  * Scanning: while the bar is enabled, each new line appended to the scan file (BHT_SCAN_FILE,
  * default scan.txt in the working folder) is one barcode; it is stored and the named event
  * EVT_BAR_END is set. A line appended while the bar is disabled waits for the next enable.

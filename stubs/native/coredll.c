@@ -1,7 +1,7 @@
 /*
  * Stand-in for Windows CE's coredll.dll on a Denso BHT terminal: only the entry points that
- * 001_OBSADEX calls. Events and waits are real (pthreads); PostMessage is handed to the managed
- * MessageWindow stand-in through the callback it registers (StubSetPostMessageCallback).
+ * Denso's class library (src/DNWA) calls. Events and waits are real (pthreads); PostMessage is handed
+ * to the managed MessageWindow stand-in through the callback it registers (StubSetPostMessageCallback).
  * Built by stubs/native/Native.targets into libcoredll.so beside the program.
  */
 #include <errno.h>

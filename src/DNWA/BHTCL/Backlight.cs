@@ -88,11 +88,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return SysSettings.GetSysSettingDW( 0x0400, EN_SETTINGS_INT.ON_TIME_BATT.ToString() );
+					return SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.ON_TIME_BATT, EN_SETTINGS_INT.ON_TIME_BATT.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0400, value, EN_SETTINGS_INT.ON_TIME_BATT.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.ON_TIME_BATT, value, EN_SETTINGS_INT.ON_TIME_BATT.ToString() );
 				}
 			}
 			/// <summary>
@@ -102,11 +102,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return SysSettings.GetSysSettingDW( 0x0403, EN_SETTINGS_INT.ON_TIME_AC.ToString() );
+					return SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.ON_TIME_AC, EN_SETTINGS_INT.ON_TIME_AC.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0403, value, EN_SETTINGS_INT.ON_TIME_AC.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.ON_TIME_AC, value, EN_SETTINGS_INT.ON_TIME_AC.ToString() );
 				}
 			}
 			/// <summary>
@@ -116,11 +116,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return SysSettings.GetSysSettingDW( 0x0401, EN_SETTINGS_INT.KEY.ToString() );
+					return SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.KEY, EN_SETTINGS_INT.KEY.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0401, value, EN_SETTINGS_INT.KEY.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.KEY, value, EN_SETTINGS_INT.KEY.ToString() );
 				}
 			}
 			/// <summary>
@@ -130,11 +130,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return SysSettings.GetSysSettingDW( 0x0404, EN_SETTINGS_INT.BRIGHTNESS.ToString() );
+					return SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.BRIGHTNESS, EN_SETTINGS_INT.BRIGHTNESS.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0404, value, EN_SETTINGS_INT.BRIGHTNESS.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.BRIGHTNESS, value, EN_SETTINGS_INT.BRIGHTNESS.ToString() );
 				}
 			}
 			/// <summary>
@@ -144,11 +144,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return SysSettings.GetSysSettingDW( 0x0405, EN_SETTINGS_INT.POWERSAVE.ToString() );
+					return SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.POWERSAVE, EN_SETTINGS_INT.POWERSAVE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0405, value, EN_SETTINGS_INT.POWERSAVE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.POWERSAVE, value, EN_SETTINGS_INT.POWERSAVE.ToString() );
 				}
 			}
 

@@ -75,11 +75,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_DEVICE)SysSettings.GetSysSettingDW( 0x0300, EN_SETTINGS_INT.DEVICE.ToString() );
+					return	(EN_DEVICE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.DEVICE, EN_SETTINGS_INT.DEVICE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0300, (int)value, EN_SETTINGS_INT.DEVICE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.DEVICE, (int)value, EN_SETTINGS_INT.DEVICE.ToString() );
 				}
 			}
 			/// <summary>
@@ -89,11 +89,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_VOLUME)SysSettings.GetSysSettingDW( 0x0301, EN_SETTINGS_INT.VOLUME.ToString() );
+					return	(EN_VOLUME)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.VOLUME, EN_SETTINGS_INT.VOLUME.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0301, (int)value, EN_SETTINGS_INT.VOLUME.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.VOLUME, (int)value, EN_SETTINGS_INT.VOLUME.ToString() );
 				}
 			}
 			/// <summary>
@@ -103,11 +103,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_VOLUME)SysSettings.GetSysSettingDW( 0x0302, EN_SETTINGS_INT.VOLUME_KEY.ToString() );
+					return	(EN_VOLUME)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.VOLUME_KEY, EN_SETTINGS_INT.VOLUME_KEY.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0302, (int)value, EN_SETTINGS_INT.VOLUME_KEY.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.VOLUME_KEY, (int)value, EN_SETTINGS_INT.VOLUME_KEY.ToString() );
 				}
 			}
 			/// <summary>
@@ -117,11 +117,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_VOLUME)SysSettings.GetSysSettingDW( 0x0303, EN_SETTINGS_INT.VOLUME_TAP.ToString() );
+					return	(EN_VOLUME)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.VOLUME_TAP, EN_SETTINGS_INT.VOLUME_TAP.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0303, (int)value, EN_SETTINGS_INT.VOLUME_TAP.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.VOLUME_TAP, (int)value, EN_SETTINGS_INT.VOLUME_TAP.ToString() );
 				}
 			}
 			/// <summary>
@@ -131,11 +131,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_ON_OFF)SysSettings.GetSysSettingDW( 0x0304, EN_SETTINGS_INT.SWITCH_TRG.ToString() );
+					return	(EN_ON_OFF)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.SWITCH_TRG, EN_SETTINGS_INT.SWITCH_TRG.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0304, (int)value, EN_SETTINGS_INT.SWITCH_TRG.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.SWITCH_TRG, (int)value, EN_SETTINGS_INT.SWITCH_TRG.ToString() );
 				}
 			}
 			/// <summary>
@@ -145,11 +145,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_VOLUME)SysSettings.GetSysSettingDW( 0x0305, EN_SETTINGS_INT.VOLUME_HALFKEY.ToString() );
+					return	(EN_VOLUME)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.VOLUME_HALFKEY, EN_SETTINGS_INT.VOLUME_HALFKEY.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0305, (int)value, EN_SETTINGS_INT.VOLUME_HALFKEY.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.VOLUME_HALFKEY, (int)value, EN_SETTINGS_INT.VOLUME_HALFKEY.ToString() );
 				}
 			}
 			/// <summary>
@@ -159,11 +159,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_ON_OFF)SysSettings.GetSysSettingDW( 0x0306, EN_SETTINGS_INT.SWITCH_LASER.ToString() );
+					return	(EN_ON_OFF)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.SWITCH_LASER, EN_SETTINGS_INT.SWITCH_LASER.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0306, (int)value, EN_SETTINGS_INT.SWITCH_LASER.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.SWITCH_LASER, (int)value, EN_SETTINGS_INT.SWITCH_LASER.ToString() );
 				}
 			}
 

@@ -78,11 +78,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_STATUS)SysSettings.GetSysSettingDW( 0x0700, EN_SETTINGS_INT.BATTERY.ToString() );
+					return	(EN_STATUS)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.BATTERY, EN_SETTINGS_INT.BATTERY.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0700, (int)value, EN_SETTINGS_INT.BATTERY.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.BATTERY, (int)value, EN_SETTINGS_INT.BATTERY.ToString() );
 				}
 			}
 			/// <summary>
@@ -92,11 +92,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_STATUS)SysSettings.GetSysSettingDW( 0x0701, EN_SETTINGS_INT.SHIFTKEY.ToString() );
+					return	(EN_STATUS)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.SHIFTKEY, EN_SETTINGS_INT.SHIFTKEY.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0701, (int)value, EN_SETTINGS_INT.SHIFTKEY.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.SHIFTKEY, (int)value, EN_SETTINGS_INT.SHIFTKEY.ToString() );
 				}
 			}
 			/// <summary>
@@ -106,11 +106,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_STATUS)SysSettings.GetSysSettingDW( 0x0702, EN_SETTINGS_INT.STANDBY.ToString() );
+					return	(EN_STATUS)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.STANDBY, EN_SETTINGS_INT.STANDBY.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0702, (int)value, EN_SETTINGS_INT.STANDBY.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.STANDBY, (int)value, EN_SETTINGS_INT.STANDBY.ToString() );
 				}
 			}
 			/// <summary>
@@ -120,11 +120,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_STATUS)SysSettings.GetSysSettingDW( 0x0703, EN_SETTINGS_INT.WIRELESS.ToString() );
+					return	(EN_STATUS)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.WIRELESS, EN_SETTINGS_INT.WIRELESS.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0703, (int)value, EN_SETTINGS_INT.WIRELESS.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.WIRELESS, (int)value, EN_SETTINGS_INT.WIRELESS.ToString() );
 				}
 			}
 			/// <summary>
@@ -134,11 +134,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_STATUS)SysSettings.GetSysSettingDW( 0x0704, EN_SETTINGS_INT.SIP.ToString() );
+					return	(EN_STATUS)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.SIP, EN_SETTINGS_INT.SIP.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0704, (int)value, EN_SETTINGS_INT.SIP.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.SIP, (int)value, EN_SETTINGS_INT.SIP.ToString() );
 				}
 			}
 			/// <summary>
@@ -148,11 +148,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_STATUS)SysSettings.GetSysSettingDW( 0x0705, EN_SETTINGS_INT.ALPHABET.ToString() );
+					return	(EN_STATUS)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.ALPHABET, EN_SETTINGS_INT.ALPHABET.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0705, (int)value, EN_SETTINGS_INT.ALPHABET.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.ALPHABET, (int)value, EN_SETTINGS_INT.ALPHABET.ToString() );
 				}
 			}
 		}	// class Settings

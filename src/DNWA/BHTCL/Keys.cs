@@ -176,11 +176,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_SHIFT_MODE)SysSettings.GetSysSettingDW( 0x0600, EN_SETTINGS_INT.SHIFT_MODE.ToString() );
+					return	(EN_SHIFT_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.SHIFT_MODE, EN_SETTINGS_INT.SHIFT_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0600, (int)value, EN_SETTINGS_INT.SHIFT_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.SHIFT_MODE, (int)value, EN_SETTINGS_INT.SHIFT_MODE.ToString() );
 				}
 			}
 			/// <summary>
@@ -190,11 +190,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( 0x0601, EN_SETTINGS_INT.M1_MODE.ToString() );
+					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.M1_MODE, EN_SETTINGS_INT.M1_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0601, (int)value, EN_SETTINGS_INT.M1_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.M1_MODE, (int)value, EN_SETTINGS_INT.M1_MODE.ToString() );
 				}
 			}
 			/// <summary>
@@ -204,11 +204,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( 0x0602, EN_SETTINGS_INT.M2_MODE.ToString() );
+					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.M2_MODE, EN_SETTINGS_INT.M2_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0602, (int)value, EN_SETTINGS_INT.M2_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.M2_MODE, (int)value, EN_SETTINGS_INT.M2_MODE.ToString() );
 				}
 			}
 			/// <summary>
@@ -218,11 +218,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( 0x0603, EN_SETTINGS_INT.M3_MODE.ToString() );
+					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.M3_MODE, EN_SETTINGS_INT.M3_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0603, (int)value, EN_SETTINGS_INT.M3_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.M3_MODE, (int)value, EN_SETTINGS_INT.M3_MODE.ToString() );
 				}
 			}
 			/// <summary>
@@ -232,11 +232,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( 0x0604, EN_SETTINGS_INT.M4_MODE.ToString() );
+					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.M4_MODE, EN_SETTINGS_INT.M4_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0604, (int)value, EN_SETTINGS_INT.M4_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.M4_MODE, (int)value, EN_SETTINGS_INT.M4_MODE.ToString() );
 				}
 			}
 			/// <summary>
@@ -246,11 +246,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( 0x0605, EN_SETTINGS_INT.M5_MODE.ToString() );
+					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.M5_MODE, EN_SETTINGS_INT.M5_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0605, (int)value, EN_SETTINGS_INT.M5_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.M5_MODE, (int)value, EN_SETTINGS_INT.M5_MODE.ToString() );
 				}
 			}
 
@@ -261,11 +261,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( 0x0608, EN_SETTINGS_INT.M3H_MODE.ToString() );
+					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.M3H_MODE, EN_SETTINGS_INT.M3H_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0608, (int)value, EN_SETTINGS_INT.M3H_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.M3H_MODE, (int)value, EN_SETTINGS_INT.M3H_MODE.ToString() );
 				}
 			}
 			/// <summary>
@@ -275,11 +275,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( 0x0609, EN_SETTINGS_INT.M4H_MODE.ToString() );
+					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.M4H_MODE, EN_SETTINGS_INT.M4H_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0609, (int)value, EN_SETTINGS_INT.M4H_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.M4H_MODE, (int)value, EN_SETTINGS_INT.M4H_MODE.ToString() );
 				}
 			}
 			/// <summary>
@@ -289,11 +289,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( 0x060a, EN_SETTINGS_INT.M5H_MODE.ToString() );
+					return	(EN_MX_MODE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.M5H_MODE, EN_SETTINGS_INT.M5H_MODE.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x060a, (int)value, EN_SETTINGS_INT.M5H_MODE.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.M5H_MODE, (int)value, EN_SETTINGS_INT.M5H_MODE.ToString() );
 				}
 			}
 
@@ -304,11 +304,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	(EN_INPUT_METHOD)SysSettings.GetSysSettingDW( 0x0606, EN_SETTINGS_INT.INPUT_METHOD.ToString() );
+					return	(EN_INPUT_METHOD)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.INPUT_METHOD, EN_SETTINGS_INT.INPUT_METHOD.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0606, (int)value, EN_SETTINGS_INT.INPUT_METHOD.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.INPUT_METHOD, (int)value, EN_SETTINGS_INT.INPUT_METHOD.ToString() );
 				}
 			}
 			/// <summary>
@@ -318,11 +318,11 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					return	SysSettings.GetSysSettingDW( 0x0607, EN_SETTINGS_INT.PWRDOWN_TIME.ToString() );
+					return	SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.PWRDOWN_TIME, EN_SETTINGS_INT.PWRDOWN_TIME.ToString() );
 				}
 				set
 				{
-					SysSettings.SetSysSettingDW( 0x0607, value, EN_SETTINGS_INT.PWRDOWN_TIME.ToString() );
+					SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.PWRDOWN_TIME, value, EN_SETTINGS_INT.PWRDOWN_TIME.ToString() );
 				}
 			}
 
@@ -340,7 +340,7 @@ namespace DNWA.BHTCL
 					}
 					else
 					{
-						return	(EN_CHANGE_IM)SysSettings.GetSysSettingDW( 0x060c, EN_SETTINGS_INT.ALLOW_CHANGE_IM.ToString() );
+						return	(EN_CHANGE_IM)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.ALLOW_CHANGE_IM, EN_SETTINGS_INT.ALLOW_CHANGE_IM.ToString() );
 					}
 				}
 				set
@@ -352,7 +352,7 @@ namespace DNWA.BHTCL
 					}
 					else
 					{
-						SysSettings.SetSysSettingDW( 0x060c, (int)value, EN_SETTINGS_INT.ALLOW_CHANGE_IM.ToString() );
+						SysSettings.SetSysSettingDW( (uint)EN_SETTINGS_INT.ALLOW_CHANGE_IM, (int)value, EN_SETTINGS_INT.ALLOW_CHANGE_IM.ToString() );
 					}
 				}
 			}
@@ -371,7 +371,7 @@ namespace DNWA.BHTCL
 					}
 					else
 					{
-						return	(EN_KEYBOARD_TYPE)SysSettings.GetSysSettingDW( 0x060e, EN_SETTINGS_INT.KEYBOARD_TYPE.ToString() );
+						return	(EN_KEYBOARD_TYPE)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.KEYBOARD_TYPE, EN_SETTINGS_INT.KEYBOARD_TYPE.ToString() );
 					}
 				}
 			}
@@ -389,7 +389,7 @@ namespace DNWA.BHTCL
 					}
 					else
 					{
-						return	(EN_HANDLE_STATUS)SysSettings.GetSysSettingDW( 0x060f, EN_SETTINGS_INT.HANDLE_STATUS.ToString() );
+						return	(EN_HANDLE_STATUS)SysSettings.GetSysSettingDW( (uint)EN_SETTINGS_INT.HANDLE_STATUS, EN_SETTINGS_INT.HANDLE_STATUS.ToString() );
 					}
 				}
 			}

@@ -271,7 +271,7 @@ namespace DNWA.BHTCL
 
 						// Generate message window to receive notification of decoding completion
 						m_Window = new ScannerMessageWindow(this);
-						m_dcdMsg = Message.Create(m_Window.Hwnd, 0x0401, IntPtr.Zero, IntPtr.Zero);
+						m_dcdMsg = Message.Create(m_Window.Hwnd, ScannerMessageWindow.WM_DECODE, IntPtr.Zero, IntPtr.Zero);
 						// Create a thread waiting for decode completion notification
 						m_scanThread = new ScanThread(this, m_dcdMsg);
 						// Start waiting thread

@@ -333,7 +333,7 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					uint uiMajorVersion = DNWA.BHTCL.SysInfo.Settings.OSVersionInfo.MajorVersion;
+					uint uiMajorVersion = SysInfo.Settings.OSVersionInfo.MajorVersion;
 					if( uiMajorVersion < 5 )
 					{
 						return	(EN_CHANGE_IM)SysSettings.GetSysSettingDW( 0x060b, EN_SETTINGS_INT.ALLOW_CHANGE_IM.ToString() );
@@ -345,7 +345,7 @@ namespace DNWA.BHTCL
 				}
 				set
 				{
-					uint uiMajorVersion = DNWA.BHTCL.SysInfo.Settings.OSVersionInfo.MajorVersion;
+					uint uiMajorVersion = SysInfo.Settings.OSVersionInfo.MajorVersion;
 					if( uiMajorVersion < 5 )
 					{
 						SysSettings.SetSysSettingDW( 0x060b, (int)value, EN_SETTINGS_INT.ALLOW_CHANGE_IM.ToString() );
@@ -364,7 +364,7 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					uint uiMajorVersion = DNWA.BHTCL.SysInfo.Settings.OSVersionInfo.MajorVersion;
+					uint uiMajorVersion = SysInfo.Settings.OSVersionInfo.MajorVersion;
 					if( uiMajorVersion < 5 )
 					{
 						return	(EN_KEYBOARD_TYPE)SysSettings.GetSysSettingDW( 0x060c, EN_SETTINGS_INT.KEYBOARD_TYPE.ToString() );
@@ -382,7 +382,7 @@ namespace DNWA.BHTCL
 			{
 				get
 				{
-					uint uiMajorVersion = DNWA.BHTCL.SysInfo.Settings.OSVersionInfo.MajorVersion;
+					uint uiMajorVersion = SysInfo.Settings.OSVersionInfo.MajorVersion;
 					if( uiMajorVersion < 5 )
 					{
 						return	(EN_HANDLE_STATUS)SysSettings.GetSysSettingDW( 0x060d, EN_SETTINGS_INT.HANDLE_STATUS.ToString() );

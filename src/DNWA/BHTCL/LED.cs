@@ -213,7 +213,7 @@ namespace DNWA.BHTCL
                 if (!Enum.IsDefined(typeof(EN_DEVICE), device))
                     throw new ArgumentException("The specified device \"" + device.ToString() + "\" is invalid.");
 
-                if ((int)value == (int)EN_CTRL.OFF)
+                if (value == EN_CTRL.OFF)
                 {
                     ret = SetOff((uint)device, (uint)color);
                 }

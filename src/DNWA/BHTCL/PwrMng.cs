@@ -194,7 +194,7 @@ namespace DNWA.BHTCL
 
             #endregion
 
-            #region AutpPowerOffExt
+            #region AutoPowerOffExt
 
             ///
             /// 外部電源動作時の自動電源OFFの設定を取得・設定する。

@@ -168,7 +168,7 @@ namespace DNWA.BHTCL
 		public static EN_CONTROLLER Controller
 		{
 			get{ return (EN_CONTROLLER)Settings.GetParameter(Settings.EN_SETTINGS_INT.CONTROLLER); }
-			set{ int vals = (int)value; Settings.SetParameter(Settings.EN_SETTINGS_INT.CONTROLLER, vals); }
+			set{ Settings.SetParameter(Settings.EN_SETTINGS_INT.CONTROLLER, (int)value); }
 		}
 
 		/// <summary>
@@ -190,7 +190,7 @@ namespace DNWA.BHTCL
 		internal static EN_EDIT_MODE InnerEditMode
 		{
 			get{ return m_Editor; }
-			set{ int enEdit = (int)value; byte[] enArray = BitConverter.GetBytes(enEdit); IoCtl(EN_IOCONTROL_CODE.SET_EDIT_MODE, enArray, null); m_Editor = value; }
+			set{ IoCtl(EN_IOCONTROL_CODE.SET_EDIT_MODE, BitConverter.GetBytes((int)value), null); m_Editor = value; }
 		}
 
 		#endregion

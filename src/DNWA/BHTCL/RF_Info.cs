@@ -109,7 +109,6 @@ namespace DNWA.BHTCL
 
 			static private string GetInfo(EN_SETTINGS_STR type)
 			{
-				string strData;
 				StringBuilder sb	= new StringBuilder(512);
 				Win32.EN_ERROR enError	= Win32.EN_ERROR.SUCCESS;
 
@@ -117,8 +116,7 @@ namespace DNWA.BHTCL
 
 				if (Win32.EN_ERROR.SUCCESS == enError)
 				{
-					strData = sb.ToString();
-					return strData;
+					return sb.ToString();
 				}
 					// Win32 API の戻り値に DEV_NOT_EXIST が設定された場合
 				else if ( enError == Win32.EN_ERROR.DEV_NOT_EXIST )

@@ -63,7 +63,7 @@ namespace DNWA.BHTCL
 
 			private readonly string			m_SSID;
 			private readonly EN_INFRA_MODE	m_InfraMode;
-			private readonly innerProfile	m_InnferProf;
+			private readonly innerProfile	m_InnerProf;
 			private readonly byte[]			m_InnerProfArray;
 
 			#endregion
@@ -77,8 +77,8 @@ namespace DNWA.BHTCL
 				if (ssid.Length > MAX_LENGTH_SSID)
 					throw new DNWA.Exception.ArgumentException("SSID \"" + ssid + "\" is too long.");
 
-				m_InnferProf	= new innerProfile(ssid, infraMode);
-				m_InnerProfArray = m_InnferProf.ToByteArray();
+				m_InnerProf	= new innerProfile(ssid, infraMode);
+				m_InnerProfArray = m_InnerProf.ToByteArray();
 				IoCtl(EN_IOCONTROL_CODE.SET_PROFILE, m_InnerProfArray, null);
 
 				m_SSID			= string.Copy(ssid);

@@ -79,12 +79,6 @@ namespace DNWA.BHTCL
 			}
 			#endregion
 
-			#region 定数
-
-			private const int MAX_STR_LEN = 256;
-
-			#endregion
-
 			#region WIN32 API
 			[DllImportAttribute("bhtlib", EntryPoint="BHT_RF_GetParamInt", SetLastError=true)]
 			extern static private Win32.EN_ERROR BHT_RF_GetParamInt(
@@ -259,7 +253,6 @@ namespace DNWA.BHTCL
 
 			internal static string GetParameter(EN_SETTINGS_STR type)
 			{
-				string strData		= new string(System.Convert.ToChar(0), MAX_STR_LEN);
 				StringBuilder sb	= new StringBuilder(512);
 				Win32.EN_ERROR enError = Win32.EN_ERROR.SUCCESS;
 
@@ -268,8 +261,7 @@ namespace DNWA.BHTCL
 
 				if (Win32.EN_ERROR.SUCCESS == enError)
 				{
-					strData = sb.ToString();
-					return strData;
+					return sb.ToString();
 				}
 					// Win32 API の戻り値に DEV_NOT_EXIST が設定された場合
 				else if ( enError == Win32.EN_ERROR.DEV_NOT_EXIST )

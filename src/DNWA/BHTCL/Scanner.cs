@@ -501,9 +501,9 @@ namespace DNWA.BHTCL
 				EN_DEVICE_TYPE result;
 
 				// Get the logo information
-				char mchinecode = SysInfo.Settings.MachineName.ToCharArray()[3];
+				char machineCode = SysInfo.Settings.MachineName.ToCharArray()[3];
 				// Determination model
-				if (mchinecode == 'Q')
+				if (machineCode == 'Q')
 				{
 					result = EN_DEVICE_TYPE.D2;
 				}
@@ -539,7 +539,7 @@ namespace DNWA.BHTCL
 			{
 				throw new DNWA.Exception.ArgumentException("Barcode data is not set.");
 			}
-			result = DNWA.BHTCL.Scanner.GetChkdgt(bardata, type, out uiCheckDigit);
+			result = GetChkdgt(bardata, type, out uiCheckDigit);
 
 
 			// Normal completion of the Get Check Digit
@@ -609,10 +609,7 @@ namespace DNWA.BHTCL
 		public int Input(char[] buffer, int offset, int len)
 		{
 			// Get the barcode data
-			// Barcode string read
-			int intResult = ReadBuffer(buffer, offset, len);
-			// Barcode string read
-			return intResult;
+			return ReadBuffer(buffer, offset, len);
 		}
 
 		/// <summary>
@@ -909,9 +906,7 @@ namespace DNWA.BHTCL
 			/// <param name="msg">Received message</param>
 			protected override void WndProc(ref Microsoft.WindowsCE.Forms.Message msg)
 			{
-				int i = msg.Msg;
-
-				switch (i)
+				switch (msg.Msg)
 				{
 						// Processing of the decoding to the barcode is completed
 					case WM_DECODE:

@@ -11,12 +11,12 @@ namespace BHTScannerDevice
         static readonly Beep beep = new Beep();
 
         private  readonly DNWA.BHTCL.Scanner m_scanner;
-        private  readonly RF radionFrequency;
+        private  readonly RF radioFrequency;
 
         public BHTProxy()
         {
 
-            this.radionFrequency = new RF();
+            this.radioFrequency = new RF();
             this.m_scanner = new DNWA.BHTCL.Scanner();
 
 
@@ -31,7 +31,7 @@ namespace BHTScannerDevice
                 string BarCodeData = string.Empty;
 
                 if (m_scanner.InBufferCount > 0)
-                    BarCodeData = m_scanner.Input(-1);
+                    BarCodeData = m_scanner.Input(DNWA.BHTCL.Scanner.ALL_BUFFER);
 
                 if (!string.IsNullOrEmpty(BarCodeData))
                 {
@@ -52,12 +52,12 @@ namespace BHTScannerDevice
 
 
 
-        private void OnDone(string barCodeScanner)     // 스캔을 읽어 들이기
+        private void OnDone(string scannerCode)     // 스캔을 읽어 들이기
         {
             ActionReadScannerCodeHandler handler = this.Done;
             if (handler != null)
             {
-                handler(this, new ActionReadScannerCodeEventArgs(barCodeScanner));
+                handler(this, new ActionReadScannerCodeEventArgs(scannerCode));
             }
         }
 
@@ -87,15 +87,15 @@ namespace BHTScannerDevice
 
         public void RF_Open()
         {
-            radionFrequency.OpenMode = RF.EN_OPEN_MODE.CONTINUOUSLY;
-            radionFrequency.Open = true;
+            radioFrequency.OpenMode = RF.EN_OPEN_MODE.CONTINUOUSLY;
+            radioFrequency.Open = true;
         }
 
 
 
         public void RF_Close()
         {
-            radionFrequency.Open = false;
+            radioFrequency.Open = false;
         }
 
         public Scanner.InterfaceDevice.BatteryInfo GetBatteryInfo()
@@ -106,55 +106,55 @@ namespace BHTScannerDevice
 
             if (bInfo.Battery_Count == 2)
             {
-                BatteryCollection.Battery batteryInfo = new BatteryCollection.Battery(0);
-                BatteryCollection.Battery batteryInfo1 = new BatteryCollection.Battery(1);
-                if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.HIGH)
+                BatteryCollection.Battery battery1 = new BatteryCollection.Battery(0);
+                BatteryCollection.Battery battery2 = new BatteryCollection.Battery(1);
+                if (battery1.Level == BatteryCollection.Battery.EN_LEVEL.HIGH)
                 {
                     bInfo.Battery1_Status = 5;
                     bInfo.Battery_StatusString = "Bat 1 = 100%";
                 }
-                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.MID)
+                else if (battery1.Level == BatteryCollection.Battery.EN_LEVEL.MID)
                 {
                     bInfo.Battery1_Status = 4;
                     bInfo.Battery_StatusString = "Bat 1 = 80%";
                 }
-                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.LOW)
+                else if (battery1.Level == BatteryCollection.Battery.EN_LEVEL.LOW)
                 {
                     bInfo.Battery1_Status = 3;
                     bInfo.Battery_StatusString = "Bat 1 = 60%";
                 }
-                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.WARNING)
+                else if (battery1.Level == BatteryCollection.Battery.EN_LEVEL.WARNING)
                 {
                     bInfo.Battery1_Status = 2;
                     bInfo.Battery_StatusString = "Bat 1 = 40%";
                 }
-                else if (batteryInfo.Level == BatteryCollection.Battery.EN_LEVEL.CRITICAL)
+                else if (battery1.Level == BatteryCollection.Battery.EN_LEVEL.CRITICAL)
                 {
                     bInfo.Battery1_Status = 1;
                     bInfo.Battery_StatusString = "Bat 1 = 20%";
                 }
 
-                if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.HIGH)
+                if (battery2.Level == BatteryCollection.Battery.EN_LEVEL.HIGH)
                 {
                     bInfo.Battery2_Status = 5;
                     bInfo.Battery_StatusString += ",Bat 2 = 100%";
                 }
-                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.MID)
+                else if (battery2.Level == BatteryCollection.Battery.EN_LEVEL.MID)
                 {
                     bInfo.Battery2_Status = 4;
                     bInfo.Battery_StatusString += ",Bat 2 = 80%";
                 }
-                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.LOW)
+                else if (battery2.Level == BatteryCollection.Battery.EN_LEVEL.LOW)
                 {
                     bInfo.Battery2_Status = 3;
                     bInfo.Battery_StatusString += ",Bat 2 = 60%";
                 }
-                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.WARNING)
+                else if (battery2.Level == BatteryCollection.Battery.EN_LEVEL.WARNING)
                 {
                     bInfo.Battery2_Status = 2;
                     bInfo.Battery_StatusString += ",Bat 2 = 40%";
                 }
-                else if (batteryInfo1.Level == BatteryCollection.Battery.EN_LEVEL.CRITICAL)
+                else if (battery2.Level == BatteryCollection.Battery.EN_LEVEL.CRITICAL)
                 {
                     bInfo.Battery2_Status = 1;
                     bInfo.Battery_StatusString += ",Bat 2 = 20%";

@@ -45,7 +45,7 @@ namespace CidMenu
 
         private void NastavDialogPodleKultury()
         {
-            Boolean nakoufigovano = false;
+            Boolean nakonfigurovano = false;
             string kultura = AppSettings["culture"].ToString();
             switch (kultura)
             {
@@ -54,7 +54,7 @@ namespace CidMenu
                     break;
                 default:                  
                     _cultureInfo = null;
-                    nakoufigovano = true;
+                    nakonfigurovano = true;
                     break;
             }
 
@@ -155,8 +155,7 @@ namespace CidMenu
             try
             {
                 OpenNETCF.Net.StrengthType strength = scanner.GetSignalStrength(NetworkName);
-                Boolean zobrazPictures = false;
-                zobrazPictures = AppSettings["ZobrazImage"] == "1";
+                Boolean zobrazPictures = AppSettings["ZobrazImage"] == "1";
                 if (zobrazPictures)
                 {
                     lblSignal.Visible = false;
@@ -236,11 +235,10 @@ namespace CidMenu
         {
             try
             {
-                BatteryInfo baterriesStatus1 = scanner.GetBatteryInfo();
-                if (baterriesStatus1 != null)
+                BatteryInfo batteryInfo = scanner.GetBatteryInfo();
+                if (batteryInfo != null)
                 {
-                    Boolean zobrazPictures = false;
-                    zobrazPictures = AppSettings["ZobrazImage"] == "1";
+                    Boolean zobrazPictures = AppSettings["ZobrazImage"] == "1";
 
                     if (zobrazPictures)
                     {
@@ -249,32 +247,32 @@ namespace CidMenu
                         pictureBattery2.Visible = true;
 
                         // 1 battery
-                        if (baterriesStatus1.Battery_Count == 1)
+                        if (batteryInfo.Battery_Count == 1)
                         {
                             // 1 battery
-                            if (baterriesStatus1.Battery1_Status != -1)
+                            if (batteryInfo.Battery1_Status != -1)
                             {
-                                if (baterriesStatus1.Battery1_Status == 5)
+                                if (batteryInfo.Battery1_Status == 5)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatHigh;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 4)
+                                if (batteryInfo.Battery1_Status == 4)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatMid;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 3)
+                                if (batteryInfo.Battery1_Status == 3)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatLow;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 2)
+                                if (batteryInfo.Battery1_Status == 2)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatWar;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 1)
+                                if (batteryInfo.Battery1_Status == 1)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatCri;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 0)
+                                if (batteryInfo.Battery1_Status == 0)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatNot;
                                 }
@@ -282,61 +280,61 @@ namespace CidMenu
                         }
 
                         // 2 batterry
-                        if (baterriesStatus1.Battery_Count == 2)
+                        if (batteryInfo.Battery_Count == 2)
                         {
                             // 1 battery
-                            if (baterriesStatus1.Battery1_Status != -1)
+                            if (batteryInfo.Battery1_Status != -1)
                             {
-                                if (baterriesStatus1.Battery1_Status == 5)
+                                if (batteryInfo.Battery1_Status == 5)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatHigh;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 4)
+                                if (batteryInfo.Battery1_Status == 4)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatMid;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 3)
+                                if (batteryInfo.Battery1_Status == 3)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatLow;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 2)
+                                if (batteryInfo.Battery1_Status == 2)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatWar;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 1)
+                                if (batteryInfo.Battery1_Status == 1)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatCri;
                                 }
-                                if (baterriesStatus1.Battery1_Status == 0)
+                                if (batteryInfo.Battery1_Status == 0)
                                 {
                                     this.pictureBattery.Image = Properties.Resources.BatNot;
                                 }
                             }
                             // 2 battery
-                            if (baterriesStatus1.Battery2_Status != -1)
+                            if (batteryInfo.Battery2_Status != -1)
                             {
 
-                                if (baterriesStatus1.Battery2_Status == 5)
+                                if (batteryInfo.Battery2_Status == 5)
                                 {
                                     this.pictureBattery2.Image = Properties.Resources.BatHigh;
                                 }
-                                if (baterriesStatus1.Battery2_Status == 4)
+                                if (batteryInfo.Battery2_Status == 4)
                                 {
                                     this.pictureBattery2.Image = Properties.Resources.BatMid;
                                 }
-                                if (baterriesStatus1.Battery2_Status == 3)
+                                if (batteryInfo.Battery2_Status == 3)
                                 {
                                     this.pictureBattery2.Image = Properties.Resources.BatLow;
                                 }
-                                if (baterriesStatus1.Battery2_Status == 2)
+                                if (batteryInfo.Battery2_Status == 2)
                                 {
                                     this.pictureBattery2.Image = Properties.Resources.BatWar;
                                 }
-                                if (baterriesStatus1.Battery2_Status == 1)
+                                if (batteryInfo.Battery2_Status == 1)
                                 {
                                     this.pictureBattery2.Image = Properties.Resources.BatCri;
                                 }
-                                if (baterriesStatus1.Battery2_Status == 0)
+                                if (batteryInfo.Battery2_Status == 0)
                                 {
                                     this.pictureBattery2.Image = Properties.Resources.BatNot;
                                 }
@@ -349,32 +347,32 @@ namespace CidMenu
                         pictureBattery.Visible = false;
                         pictureBattery2.Visible = false;
                         // 1 battery
-                        if (baterriesStatus1.Battery_Count == 1)
+                        if (batteryInfo.Battery_Count == 1)
                         {
                             // 1 battery
-                            if (baterriesStatus1.Battery1_Status != -1)
+                            if (batteryInfo.Battery1_Status != -1)
                             {
-                                if (baterriesStatus1.Battery1_Status == 5)
+                                if (batteryInfo.Battery1_Status == 5)
                                 {
                                     this.lblBattery.Text = "Bat:100%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 4)
+                                if (batteryInfo.Battery1_Status == 4)
                                 {
                                     this.lblBattery.Text = "Bat:70%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 3)
+                                if (batteryInfo.Battery1_Status == 3)
                                 {
                                     this.lblBattery.Text = "Bat:35%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 2)
+                                if (batteryInfo.Battery1_Status == 2)
                                 {
                                     this.lblBattery.Text = "Bat:15%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 1)
+                                if (batteryInfo.Battery1_Status == 1)
                                 {
                                     this.lblBattery.Text = "Bat:5%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 0)
+                                if (batteryInfo.Battery1_Status == 0)
                                 {
                                     this.lblBattery.Text = "Bat:0%";
                                 }
@@ -382,61 +380,61 @@ namespace CidMenu
                         }
 
                         // 2 battery
-                        if (baterriesStatus1.Battery_Count == 2)
+                        if (batteryInfo.Battery_Count == 2)
                         {
                             // 1 battery
-                            if (baterriesStatus1.Battery1_Status != -1)
+                            if (batteryInfo.Battery1_Status != -1)
                             {
-                                if (baterriesStatus1.Battery1_Status == 5)
+                                if (batteryInfo.Battery1_Status == 5)
                                 {
                                     this.lblBattery.Text = "Bat:100%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 4)
+                                if (batteryInfo.Battery1_Status == 4)
                                 {
                                     this.lblBattery.Text = "Bat:70%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 3)
+                                if (batteryInfo.Battery1_Status == 3)
                                 {
                                     this.lblBattery.Text = "Bat:35%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 2)
+                                if (batteryInfo.Battery1_Status == 2)
                                 {
                                     this.lblBattery.Text = "Bat:15%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 1)
+                                if (batteryInfo.Battery1_Status == 1)
                                 {
                                     this.lblBattery.Text = "Bat:5%";
                                 }
-                                if (baterriesStatus1.Battery1_Status == 0)
+                                if (batteryInfo.Battery1_Status == 0)
                                 {
                                     this.lblBattery.Text = "Bat:0%";
                                 }
                             }
                             // 2 battery
-                            if (baterriesStatus1.Battery2_Status != -1)
+                            if (batteryInfo.Battery2_Status != -1)
                             {
 
-                                if (baterriesStatus1.Battery2_Status == 5)
+                                if (batteryInfo.Battery2_Status == 5)
                                 {
                                     this.lblBattery.Text += "|100%";
                                 }
-                                if (baterriesStatus1.Battery2_Status == 4)
+                                if (batteryInfo.Battery2_Status == 4)
                                 {
                                     this.lblBattery.Text += "|70%";
                                 }
-                                if (baterriesStatus1.Battery2_Status == 3)
+                                if (batteryInfo.Battery2_Status == 3)
                                 {
                                     this.lblBattery.Text += "|35%";
                                 }
-                                if (baterriesStatus1.Battery2_Status == 2)
+                                if (batteryInfo.Battery2_Status == 2)
                                 {
                                     this.lblBattery.Text += "|15%";
                                 }
-                                if (baterriesStatus1.Battery2_Status == 1)
+                                if (batteryInfo.Battery2_Status == 1)
                                 {
                                     this.lblBattery.Text += "|5%";
                                 }
-                                if (baterriesStatus1.Battery2_Status == 0)
+                                if (batteryInfo.Battery2_Status == 0)
                                 {
                                     this.lblBattery.Text += "|0%";
                                 }

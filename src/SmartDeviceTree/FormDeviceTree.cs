@@ -48,15 +48,15 @@ namespace SmartDeviceTree
         /// </summary>
         private void NaplnStrom()
         {
-            // Křížový sklad (004_DeviceDialogs)
+            // Křížový sklad (DeviceDialogs)
             PridejUlohu("Křížový sklad", "Přesuny", () => new DeviceDialogs.FrmCrosDokPresuny { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
             PridejUlohu("Křížový sklad", "Inventura", () => new DeviceDialogs.FrmCrosDokInv { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
             PridejUlohu("Křížový sklad", "Vratka", () => new DeviceDialogs.FrmCrosDokVratka { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
 
-            // Kompletace (005_BHT)
+            // Kompletace (SolveLio)
             PridejUlohu("Kompletace", "Hromadný doklad", () => new SolveLio.FrmHrDokladKompletace { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });
 
-            // Přeskladnění (006_DevPreskladZboziEAN)
+            // Přeskladnění (DevPreskladZboziEAN)
             PridejUlohu("Přeskladnění", "Neplánované přeskladnění", () => m_big
                 ? (Form)new DevPreskladZboziEAN.FrmPrZb_Neplan_Big { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo }
                 : new DevPreskladZboziEAN.FrmPrZb_Neplan { szIPAdresa = IPAdresa, szSluzba = Sluzba, szUser = User, nIDUser = IDUser, nIDBht = IDBht, CultureInfo = m_cultureInfo });

@@ -9,6 +9,7 @@ using Scanner.InterfaceDevice;
 using System.Globalization;
 using ResourcesLib;
 using ELLEMEX.WindowsCE.Interop;
+using CrosPlanDatabase35;
 
 namespace DeviceDialogs
 {
@@ -28,12 +29,12 @@ namespace DeviceDialogs
         private int m_nIDZasilka;
         private IScanner _scanner;
         
-        public FrmZasilkaSlozitPend(Scanner.InterfaceDevice.IScanner scanner, CrosDokWebService wsCorsDokService)
+        public FrmZasilkaSlozitPend(Scanner.InterfaceDevice.IScanner scanner, CrosDokWebService wsCrosDokService)
         {           
             _scanner = scanner;
             RegisterEventScanner();          
 
-            wsCrosDok = wsCorsDokService;                      
+            wsCrosDok = wsCrosDokService;                      
 
             m_cisChyba = new CisChyba();
          
@@ -43,7 +44,7 @@ namespace DeviceDialogs
             m_nIDZasilka = 0;
             m_dsZasilkaPozice = null;
 
-            _language = 0;
+            _language = (int)LanguageKeyPendCrosDok.czech;
         }        
                  
        
@@ -151,11 +152,7 @@ namespace DeviceDialogs
         }
         public void SetKey(char cText, System.Windows.Forms.KeyPressEventArgs e)
         {
-            char c;
-
-            c = cText;
-
-            switch (c)
+            switch (cText)
             {
                 case '0': //STORNO
                     butStorno.Focus();
@@ -253,7 +250,7 @@ namespace DeviceDialogs
 
             if (CultureInfo != null)
             {
-                _language = 1;
+                _language = (int)LanguageKeyPendCrosDok.english;
 
                 this.Text = ResourceManagerCf.GetLocalizedString("PopisDialoguSlozitPendl", CultureInfo);                
                 labelZasilka.Text = ResourceManagerCf.GetLocalizedString("slozitPendlZasilka", CultureInfo);                

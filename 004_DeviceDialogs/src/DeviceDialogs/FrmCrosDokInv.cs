@@ -214,14 +214,14 @@ namespace DeviceDialogs
 
                 m_ValidVersion = new ValidVersion(wsTerminal);
 
-                System.Reflection.Assembly asembly = System.Reflection.Assembly.GetExecutingAssembly();
+                System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
 
-                int nReturn = m_ValidVersion.CheckVersion(asembly);
+                int nReturn = m_ValidVersion.CheckVersion(assembly);
 
-                if (nReturn == 1)
+                if (nReturn == (int)ValidVersion.Errors.RET_GET_NEW_VERSION)
                     m_bGetNewVersion = true;
 
-                if (nReturn != 0 && nReturn != 3)
+                if (nReturn != (int)ValidVersion.Errors.RET_VERSION_OK && nReturn != (int)ValidVersion.Errors.RET_SHOULD_UPDATE)
                 {
                     DialogResult = System.Windows.Forms.DialogResult.Cancel;
                     this.Close();
@@ -243,9 +243,9 @@ namespace DeviceDialogs
             {
                 MessageBox.Show(ex.Message);
                 System.Windows.Forms.DialogResult result;
-                System.Windows.Forms.MessageBoxButtons buttons6X = MessageBoxButtons.OK;
+                System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
 
-                result = MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", buttons6X, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                result = MessageBox.Show("Nelze otevřít dialog, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
                 this.Close();
             }
 
@@ -274,8 +274,8 @@ namespace DeviceDialogs
 				MessageBox.Show(ex.Message);
 				System.Windows.Forms.DialogResult result;
 
-				System.Windows.Forms.MessageBoxButtons buttons6X = MessageBoxButtons.OK;
-				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons6X, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+				System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
+				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 			}
             finally
             {
@@ -287,19 +287,19 @@ namespace DeviceDialogs
 		{
 			try{
 				string szInfo = "";
-				int nPocet = 0;
+				int nError = 0;
 				int lID = 0;
 
                 //Vrati hlavička inventura cros dok
-				wsCrosDok.WebServicesCrosDok.BHTCrosDokInvent(nIDUser, nIDBht, (int)CallWebServicesProject.CrosDokWebService.CrosDok.GETINVENTURA, 0, "", ref szInfo, ref lID, ref nPocet);
+				wsCrosDok.WebServicesCrosDok.BHTCrosDokInvent(nIDUser, nIDBht, (int)CallWebServicesProject.CrosDokWebService.CrosDok.GETINVENTURA, 0, "", ref szInfo, ref lID, ref nError);
 
 				m_lIDInventura = lID;
 				lblInfo.Text = szInfo;
 
-				if (nPocet != 0)
+				if (nError != 0)
 				{
 					_scanner.ErrorBeep();
-					MessageBox.Show(cisChyba.GetErrText(nPocet));
+					MessageBox.Show(cisChyba.GetErrText(nError));
 
 					btnSeznam.Enabled = false;
 					btnStop.Enabled = false;
@@ -317,8 +317,8 @@ namespace DeviceDialogs
 				MessageBox.Show(ex.Message);
 				System.Windows.Forms.DialogResult result;
 
-				System.Windows.Forms.MessageBoxButtons buttons6X = MessageBoxButtons.OK;
-				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons6X, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+				System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
+				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 			}
 		}
 
@@ -347,8 +347,8 @@ namespace DeviceDialogs
 				MessageBox.Show(ex.Message);
 				System.Windows.Forms.DialogResult result;
 
-				System.Windows.Forms.MessageBoxButtons buttons6X = MessageBoxButtons.OK;
-				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons6X, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+				System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
+				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 			}
 		}
 		
@@ -403,19 +403,19 @@ namespace DeviceDialogs
 			{
 				case '0':
 					btnStorno.Focus();
-					btnStorno_Click(btnStorno, (System.EventArgs)e);
+					btnStorno_Click(btnStorno, e);
 					e.Handled = true;
 					break;
 					
 				case '1':
 					btnStop.Focus();
-					btnStop_Click(btnStop, (System.EventArgs)e);
+					btnStop_Click(btnStop, e);
 					e.Handled = true;
 					break;
 												
 				case '2':
 					btnSeznam.Focus();
-					btnSeznam_Click(btnSeznam, (System.EventArgs)e);
+					btnSeznam_Click(btnSeznam, e);
 					e.Handled = true;
 					break;
 			}
@@ -438,20 +438,20 @@ namespace DeviceDialogs
 			try 
 			{
 				string szInfo = "";
+				int nError = 0;
 				int nPocet = 0;
-				int nStatus1 = 0;
 				System.Windows.Forms.DialogResult result;
 				System.Windows.Forms.MessageBoxButtons buttonsYesNo = MessageBoxButtons.YesNo;
 
-				wsCrosDok.WebServicesCrosDok.BHTCrosDokInvent(nIDUser, nIDBht, 3, m_lIDInventura, this.txtZasilka.Text, ref szInfo, ref nStatus1, ref nPocet);
+				wsCrosDok.WebServicesCrosDok.BHTCrosDokInvent(nIDUser, nIDBht, 3, m_lIDInventura, this.txtZasilka.Text, ref szInfo, ref nPocet, ref nError);
 
-				if (nPocet == 0)
+				if (nError == 0)
 				{
 					DialogResult = System.Windows.Forms.DialogResult.OK;
 				}
-				else if (nPocet == 1017)
+				else if (nError == 1017)
 				{
-					result = MessageBox.Show(cisChyba.GetErrText(nPocet), "Zásilka", buttonsYesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+					result = MessageBox.Show(cisChyba.GetErrText(nError), "Zásilka", buttonsYesNo, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 
 					if (result == System.Windows.Forms.DialogResult.Yes)
 					{
@@ -461,11 +461,11 @@ namespace DeviceDialogs
 					{
 						System.Data.DataSet dsTmp = null;
 
-						dsTmp = wsCrosDok.WebServicesCrosDok.BHTCrosDokInvent(nIDUser, nIDBht, (int)CallWebServicesProject.CrosDokWebService.CrosDok.FLUSHINVENTURA, m_lIDInventura, this.txtZasilka.Text, ref szInfo, ref nStatus1, ref nPocet);
+						dsTmp = wsCrosDok.WebServicesCrosDok.BHTCrosDokInvent(nIDUser, nIDBht, (int)CallWebServicesProject.CrosDokWebService.CrosDok.FLUSHINVENTURA, m_lIDInventura, this.txtZasilka.Text, ref szInfo, ref nPocet, ref nError);
 
 						lblInfo.Text = szInfo;
 
-						if (nPocet == 0)
+						if (nError == 0)
 						{
 							FrmZasilkaInvList frmZasilkaInvList = new FrmZasilkaInvList();
 							frmZasilkaInvList.szInfo = lblInfo.Text;
@@ -479,14 +479,14 @@ namespace DeviceDialogs
 						else
 						{
 							_scanner.ErrorBeep();
-							MessageBox.Show(cisChyba.GetErrText(nPocet));
+							MessageBox.Show(cisChyba.GetErrText(nError));
 						}
 					}
 				}
 				else
 				{
 					_scanner.ErrorBeep();
-					MessageBox.Show(cisChyba.GetErrText(nPocet));
+					MessageBox.Show(cisChyba.GetErrText(nError));
 				}
 			}
 			catch(Exception ex) 
@@ -494,8 +494,8 @@ namespace DeviceDialogs
 				MessageBox.Show(ex.Message);
 				System.Windows.Forms.DialogResult result;
 
-				System.Windows.Forms.MessageBoxButtons buttons6X = MessageBoxButtons.OK;
-				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons6X, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+				System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
+				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 			}
 		}
 
@@ -509,15 +509,15 @@ namespace DeviceDialogs
 			try 
 			{
 				string szInfo = "";
+				int nError = 0;
 				int nPocet = 0;
-				int nStatus1 = 0;
 				System.Data.DataSet dsTmp = null;
 
-				dsTmp = wsCrosDok.WebServicesCrosDok.BHTCrosDokInvent(nIDUser, nIDBht, (int)CallWebServicesProject.CrosDokWebService.CrosDok.FLUSHINVENTURA, m_lIDInventura, this.txtZasilka.Text, ref szInfo, ref nStatus1, ref nPocet);
+				dsTmp = wsCrosDok.WebServicesCrosDok.BHTCrosDokInvent(nIDUser, nIDBht, (int)CallWebServicesProject.CrosDokWebService.CrosDok.FLUSHINVENTURA, m_lIDInventura, this.txtZasilka.Text, ref szInfo, ref nPocet, ref nError);
 
 				lblInfo.Text = szInfo;
 
-				if (nPocet == 0) 
+				if (nError == 0) 
 				{
 					FrmZasilkaInvList frmZasilkaInvList = new FrmZasilkaInvList();
 					frmZasilkaInvList.szInfo = lblInfo.Text;
@@ -532,7 +532,7 @@ namespace DeviceDialogs
 				else
 				{
 					_scanner.ErrorBeep();
-					MessageBox.Show(cisChyba.GetErrText(nPocet));
+					MessageBox.Show(cisChyba.GetErrText(nError));
 					
 				}
 			}
@@ -541,8 +541,8 @@ namespace DeviceDialogs
 				MessageBox.Show(ex.Message);
 				System.Windows.Forms.DialogResult result;
 
-				System.Windows.Forms.MessageBoxButtons buttons6X = MessageBoxButtons.OK;
-				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons6X, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+				System.Windows.Forms.MessageBoxButtons buttons = MessageBoxButtons.OK;
+				result = MessageBox.Show("Není signál. Nelze zpracovat naskenovaný kód.", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 			}
 		}
 		

@@ -107,7 +107,7 @@ namespace DeviceDialogs
 			{
 				DateTime date;
 				System.Data.DataTable tbTmp = null; 
-				int n3 = 0;
+				int nPocetSloupcu = 0;
 
                 lstZasilky.Items.Clear();
 				this._mLstZasilky.Clear();
@@ -120,11 +120,11 @@ namespace DeviceDialogs
                		
 					foreach( System.Data.DataRow rTmp in tbTmp.Rows ) 
 					{
-						n3= rTmp.ItemArray.Length;
+						nPocetSloupcu= rTmp.ItemArray.Length;
 
-						System.Windows.Forms.ListViewItem lviTmp3 = new System.Windows.Forms.ListViewItem();
+						System.Windows.Forms.ListViewItem lviTmp = new System.Windows.Forms.ListViewItem();
 
-						for (int i = 0; i != n3; i++) 
+						for (int i = 0; i != nPocetSloupcu; i++) 
 						{
 							object oTmp = rTmp[i];
 
@@ -132,16 +132,16 @@ namespace DeviceDialogs
 							{
 								this._mLstZasilky.Add(System.Convert.ToInt32(oTmp));
 								if (oTmp != null) 
-									lviTmp3.Text = oTmp.ToString(); 
+									lviTmp.Text = oTmp.ToString(); 
 								else 
-									lviTmp3.Text = "";
+									lviTmp.Text = "";
 							} 
 							else if (i == 1) 
 							{
 								if (oTmp != null) 
-									lviTmp3.SubItems.Add(oTmp.ToString());
+									lviTmp.SubItems.Add(oTmp.ToString());
 								else 
-									lviTmp3.SubItems.Add("");
+									lviTmp.SubItems.Add("");
 							}
 							else if (i==7)
 							{
@@ -152,26 +152,26 @@ namespace DeviceDialogs
 									{
 										date = (DateTime)oTmp;
 										string szTmpDat = string.Format("{0}.{1}.{2}", date.Day,date.Month, date.Year);
-										lviTmp3.SubItems.Add(szTmpDat);
+										lviTmp.SubItems.Add(szTmpDat);
 									}
 									else 
 									{
-										lviTmp3.SubItems.Add("");
+										lviTmp.SubItems.Add("");
 									}
 								}
 								else 
-									lviTmp3.SubItems.Add("");
+									lviTmp.SubItems.Add("");
 								
 							}
 							else 
 							{
 								if (oTmp != null) 
-									lviTmp3.SubItems.Add(oTmp.ToString());
+									lviTmp.SubItems.Add(oTmp.ToString());
 								else 
-									lviTmp3.SubItems.Add("");
+									lviTmp.SubItems.Add("");
 							}
 						}
-						lstZasilky.Items.Add(lviTmp3);
+						lstZasilky.Items.Add(lviTmp);
 					}
 
 					if (lstZasilky.Items.Count > 0)

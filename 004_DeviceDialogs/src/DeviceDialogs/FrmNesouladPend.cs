@@ -7,6 +7,7 @@ using System.Globalization;
 using CallWebServicesProject;
 using Scanner.InterfaceDevice;
 using ResourcesLib;
+using CrosPlanDatabase35;
 
 namespace DeviceDialogs
 {
@@ -50,7 +51,7 @@ namespace DeviceDialogs
         public FrmNesouladPend(IScanner scanner, CallWebServicesProject.CrosDokWebService wsCrosDokService)
         {
             wsCrosDok = wsCrosDokService;
-            _language = 0;
+            _language = (int)LanguageKeyPendCrosDok.czech;
             _scanner = scanner;
             
             RegisterEventScanner();
@@ -178,7 +179,7 @@ namespace DeviceDialogs
             this.MinimizeBox = false;
             this.Name = "FrmNesouladPend";
             this.Text = "Nesoulad počtu";
-            this.Load += new System.EventHandler(this.FrmZasilka_Load);
+            this.Load += new System.EventHandler(this.FrmNesouladPend_Load);
             this.Closed += new System.EventHandler(this.FrmNesouladPend_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -415,7 +416,7 @@ namespace DeviceDialogs
         }
 
         //*******************************************************************************
-        private void FrmZasilka_Load(object sender, System.EventArgs e)
+        private void FrmNesouladPend_Load(object sender, System.EventArgs e)
         {
             DialogResult res;
             MessageBoxButtons butt;
@@ -425,7 +426,7 @@ namespace DeviceDialogs
 
                 if (CultureInfo != null)
                 {
-                    _language = 1;
+                    _language = (int)LanguageKeyPendCrosDok.english;
                     btnDetail.Text = ResourceManagerCf.GetLocalizedString(btnDetail.Name, CultureInfo);
                     butNenalozeno.Text = ResourceManagerCf.GetLocalizedString(butNenalozeno.Name, CultureInfo);
                     butStorno.Text = ResourceManagerCf.GetLocalizedString("btnKonec", CultureInfo);
@@ -470,7 +471,7 @@ namespace DeviceDialogs
 
         private void NastavVelikostFormulare()
         {
-            ELLEMEX.WindowsCE.Interop.FullScreen.StartFullScreen((System.Windows.Forms.Control)this);
+            ELLEMEX.WindowsCE.Interop.FullScreen.StartFullScreen(this);
             System.Drawing.Size tmpSize = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
             this.Size = tmpSize;
         }
@@ -615,7 +616,7 @@ namespace DeviceDialogs
                 int nDokladWMSDelkaPozice = 0;
                 int nCisloTydneKV = 0;
                 double nProcentoPoctutydneDK = 0;
-                int nVersion = 0;
+                int nError = 0;
                 string szMeziVypocty = "";
                 if (lblInfo.Text[0] == 'S')
                 {
@@ -627,11 +628,11 @@ namespace DeviceDialogs
                         wsCrosDok.WebServicesCrosDok.BHTCrosDokPend(nIDUser, nIDBht, nIDTask, "", 20, 1, szZasilka, 0,
                                                            "", 0, 0, 0, 0, 0, 0, 0, 0, 1, _language, ref szInfo,
                                                            ref nDokladOdcetNaRadek, ref nDokladUplRadOdecet, ref nDokladStorKopiePrik, ref nDokladWMSDelkaPozice,
-                                                           ref nCisloTydneKV, ref nProcentoPoctutydneDK, ref szMeziVypocty, ref nVersion);
+                                                           ref nCisloTydneKV, ref nProcentoPoctutydneDK, ref szMeziVypocty, ref nError);
                         lblInfo.Text = szInfo;
-                        if (nVersion != 0)
+                        if (nError != 0)
                         {
-                            MessageBox.Show(m_cisChyba.GetErrText(nVersion));
+                            MessageBox.Show(m_cisChyba.GetErrText(nError));
                             butNenalozeno.Focus();
                         }
                         else
@@ -655,8 +656,8 @@ namespace DeviceDialogs
         //*******************************************************************************
         private void btnDetail_Click(object sender, System.EventArgs e)
         {
-            ListView.SelectedIndexCollection nSelektedColection = this.lstZasilka.SelectedIndices;
-            foreach (int nPos in nSelektedColection)
+            ListView.SelectedIndexCollection selectedIndices = this.lstZasilka.SelectedIndices;
+            foreach (int nPos in selectedIndices)
             {
                 int nIDPendent = Convert.ToInt32(m_lstZasilka[nPos]);
                 if (nIDPendent != 0)
@@ -668,7 +669,7 @@ namespace DeviceDialogs
                     int nPocetKontejneruPrik = 0;
                     double nObjemPrik = 0;
                     string szCisloDL = "";
-                    int nVersion = 0;
+                    int nError = 0;
                     string szInfo = "";
                     DataSet dsZasilka = wsCrosDok.WebServicesCrosDok.BHTCrosDokPend(nIDUser, nIDBht, nIDTask, "", 23, 1, szZasilka, 0,
                                                               "", nIDPendent, 0, 0, 0, 0, 0, 0, 0, 1, _language, ref szInfo,
@@ -679,11 +680,11 @@ namespace DeviceDialogs
                                                               ref nPocetKontejneruPrik,
                                                               ref nObjemPrik,
                                                               ref szCisloDL,
-                                                              ref nVersion);
+                                                              ref nError);
                     lblInfo.Text = szInfo;
-                    if (nVersion != 0)
+                    if (nError != 0)
                     {
-                        MessageBox.Show(m_cisChyba.GetErrText(nVersion));
+                        MessageBox.Show(m_cisChyba.GetErrText(nError));
                         butNenalozeno.Focus();
                     }
                     else

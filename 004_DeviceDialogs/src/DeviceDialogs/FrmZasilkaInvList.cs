@@ -118,7 +118,7 @@ namespace DeviceDialogs
 
         private void NastavVelikostFormulare()
         {
-            ELLEMEX.WindowsCE.Interop.FullScreen.StartFullScreen((System.Windows.Forms.Control)this);
+            ELLEMEX.WindowsCE.Interop.FullScreen.StartFullScreen(this);
             System.Drawing.Size tmpSize = new System.Drawing.Size(this.Size.Width, this.Size.Height - 20);
             this.Size = tmpSize;
         }

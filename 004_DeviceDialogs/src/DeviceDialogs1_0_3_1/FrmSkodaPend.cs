@@ -162,7 +162,7 @@ namespace DeviceDialogs
 			this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
 			this.Name = "FrmSkodaPend";
 			this.Text = "Kód škody ";
-			this.Load += new System.EventHandler(this.FrmPrijemKos_Load);
+			this.Load += new System.EventHandler(this.FrmSkodaPend_Load);
 			this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
 			this.ResumeLayout(false);
 
@@ -277,22 +277,22 @@ namespace DeviceDialogs
 			set { m_szZasilka = value; }
 		}
 
-		private System.Globalization.CultureInfo m;
+		private System.Globalization.CultureInfo m_cultureInfo;
 
 		public System.Globalization.CultureInfo CultureInfo
 		{
 			get
 			{
-				return m;
+				return m_cultureInfo;
 			}
 			set
 			{
-				m = value;
+				m_cultureInfo = value;
 			}
 		}
 
 
-		private void FrmPrijemKos_Load(object sender, System.EventArgs e)
+		private void FrmSkodaPend_Load(object sender, System.EventArgs e)
 		{
 			NastavVelikostFormulare();
 

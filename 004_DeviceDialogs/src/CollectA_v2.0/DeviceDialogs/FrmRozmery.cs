@@ -7,6 +7,7 @@ using System.Data;
 using System.IO; //knihovna pro praci se soubory
 
 using CallWebServicesProject; 
+using CrosPlanDatabase35;
 
 namespace DeviceDialogs
 {
@@ -64,9 +65,9 @@ namespace DeviceDialogs
         CallWebServicesProject.CrosDokWebService wsCrosDok; 
 
 
-		public FrmRozmery(CallWebServicesProject.CrosDokWebService wsCorsDokService)
+		public FrmRozmery(CallWebServicesProject.CrosDokWebService wsCrosDokService)
 		{
-            wsCrosDok = wsCorsDokService;
+            wsCrosDok = wsCrosDokService;
 
 			m_nIDTask = 0;
 
@@ -278,7 +279,7 @@ namespace DeviceDialogs
             this.MinimizeBox = false;
             this.Name = "FrmRozmery";
             this.Text = "Balení - rozměry";
-            this.Load += new System.EventHandler(this.FrmPrijemKos_Load);
+            this.Load += new System.EventHandler(this.FrmRozmery_Load);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
 
@@ -511,15 +512,15 @@ namespace DeviceDialogs
                 this.m_cultureInfo = value;
             }
         } 
-        private int _language = 0;
+        private int _language = (int)LanguageKeyPendCrosDok.czech;
 
-		private void FrmPrijemKos_Load(object sender, System.EventArgs e)
+		private void FrmRozmery_Load(object sender, System.EventArgs e)
 		{
 			NastavVelikostFormulare();
 
 			if(CultureInfo != null)
 			{
-				_language = 1;
+				_language = (int)LanguageKeyPendCrosDok.english;
 
 				this.Text = ResourcesLib.ResourceManagerCf.GetLocalizedString("PopisDialoguRozmery", this.CultureInfo);
 				this.labelBaleni.Text = ResourcesLib.ResourceManagerCf.GetLocalizedString("rozmeryBaleni", this.CultureInfo);
@@ -570,11 +571,11 @@ namespace DeviceDialogs
 			try
 			{
 				int nPocZaz = 0;
-				string szDiakritika = "";
-				szDiakritika = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
+				string szCesta = "";
+				szCesta = System.IO.Path.GetDirectoryName(new Uri(System.Reflection.Assembly.GetExecutingAssembly().GetName().CodeBase).LocalPath);
 
                 // Drop down box
-                m_dsCisBaleni.ReadXml(System.IO.Path.Combine(szDiakritika, "BHTCisBaleni.xml"));
+                m_dsCisBaleni.ReadXml(System.IO.Path.Combine(szCesta, "BHTCisBaleni.xml"));
                 DataTable dataTable = m_dsCisBaleni.Tables[0];
                 if (dataTable != null)
                 {
@@ -667,7 +668,7 @@ namespace DeviceDialogs
 			int nPocetZaznamunZ = 0;
 			int nIDZaznam = 0;
 			double fMnozstvi = 0;
-			int nRecordsAffected = 0;
+			int nError = 0;
 			string szCtenyKod="";
 
 			wsCrosDok.WebServicesCrosDok.BHTCrosDokPend(
@@ -677,11 +678,11 @@ namespace DeviceDialogs
 				nSirka, nDelka, nVyska, fHmotnost, 0, _language,
 				ref szErrText, ref nCisObdobi, ref nCisDokladu,
 				ref nPocetZaznamu, ref nPocetZaznamunZ,
-				ref nIDZaznam, ref fMnozstvi, ref szCtenyKod, ref nRecordsAffected);
+				ref nIDZaznam, ref fMnozstvi, ref szCtenyKod, ref nError);
 
-			if(nRecordsAffected != 0)
+			if(nError != 0)
 			{
-				MessageBox.Show(cisChyba.GetErrText(nRecordsAffected));
+				MessageBox.Show(cisChyba.GetErrText(nError));
 			}
 			else
 			{

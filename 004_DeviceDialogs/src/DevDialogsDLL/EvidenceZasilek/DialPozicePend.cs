@@ -8,6 +8,7 @@ using ELLEMEX.WindowsCE.Interop;
 using System.Globalization;
 using CallWebServicesProject;
 using Scanner.InterfaceDevice;
+using CrosPlanDatabase35;
 
 namespace DeviceDialogs
 {
@@ -45,9 +46,9 @@ namespace DeviceDialogs
         #endregion Declaration
 
         #region Constructor
-        public FrmPozicePend(Scanner.InterfaceDevice.IScanner scanner, CallWebServicesProject.CrosDokWebService wsCorsDokService)
+        public FrmPozicePend(Scanner.InterfaceDevice.IScanner scanner, CallWebServicesProject.CrosDokWebService wsCrosDokService)
         {
-            this.wsCrosDok = wsCorsDokService;
+            this.wsCrosDok = wsCrosDokService;
             this._scanner = scanner;
             this.RegisterEventScanner();
 
@@ -58,7 +59,7 @@ namespace DeviceDialogs
             this.m_nIDZasilka = 0;
             this.m_dsZasilkaPozice = null;
             this.m_bNaskladnit = false;
-            this._language = 0;
+            this._language = (int)LanguageKeyPendCrosDok.czech;
         }
         #endregion Constructor
 
@@ -132,7 +133,7 @@ namespace DeviceDialogs
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.SizableToolWindow;
             this.Name = "FrmPozicePend";
             this.Text = "Zadání pozice";
-            this.Load += new System.EventHandler(this.FrmPrijemKos_Load);
+            this.Load += new System.EventHandler(this.FrmPozicePend_Load);
             this.Closed += new System.EventHandler(FrmPozicePend_Closed);
             this.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.frm_KeyPress);
             this.ResumeLayout(false);
@@ -314,7 +315,7 @@ namespace DeviceDialogs
 		
 		#region Form Events
 
-		private void FrmPrijemKos_Load(object sender, System.EventArgs e)
+		private void FrmPozicePend_Load(object sender, System.EventArgs e)
 		{
             try
             {

@@ -220,10 +220,10 @@ namespace DeviceDialogs
               wsCrosDok.InitializeWebService();
 
               m_ValidVersion = new ValidVersion(wsTerminal);
-              Assembly _OAssemblyC = Assembly.GetExecutingAssembly();
-              int nRet = m_ValidVersion.CheckVersion(_OAssemblyC);
-              if (nRet == 1) m_bGetNewVersion = true;
-              if (!(nRet == 0 || nRet == 3)) { this.DialogResult = DialogResult.Cancel; Close(); return; }
+              Assembly assembly = Assembly.GetExecutingAssembly();
+              int nRet = m_ValidVersion.CheckVersion(assembly);
+              if (nRet == (int)ValidVersion.Errors.RET_GET_NEW_VERSION) m_bGetNewVersion = true;
+              if (!(nRet == (int)ValidVersion.Errors.RET_VERSION_OK || nRet == (int)ValidVersion.Errors.RET_SHOULD_UPDATE)) { this.DialogResult = DialogResult.Cancel; Close(); return; }
               #endregion
 
               m_nIDTask = 0;

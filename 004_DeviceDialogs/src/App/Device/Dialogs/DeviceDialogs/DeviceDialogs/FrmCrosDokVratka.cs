@@ -42,7 +42,7 @@ namespace DeviceDialogs
         private bool m_bGetNewVersion;
 
         private Scanner.InterfaceDevice.IScanner _scanner;
-        private CultureInfo l;
+        private CultureInfo m_cultureInfo;
 
         public FrmCrosDokVratka()
         {
@@ -192,8 +192,8 @@ namespace DeviceDialogs
 
         public CultureInfo CultureInfo
         {
-            get { return l; }
-            set { l = value; }
+            get { return m_cultureInfo; }
+            set { m_cultureInfo = value; }
         }
         #endregion "Nespolečné properties"
 
@@ -571,8 +571,8 @@ namespace DeviceDialogs
 
         private void FrmCrosDokVratka_Load(object sender, EventArgs e)
         {
-            System.Reflection.Assembly a;
-            int b;
+            System.Reflection.Assembly assembly;
+            int nKontrola;
             DialogResult Result;
             MessageBoxButtons buttons;
             try
@@ -590,13 +590,13 @@ namespace DeviceDialogs
 
                 m_ValidVersion = new ValidVersion(wsTerminal);
 
-                a = Assembly.GetExecutingAssembly();
-                b = m_ValidVersion.CheckVersion(a);//Ověří verzi aplikace
+                assembly = Assembly.GetExecutingAssembly();
+                nKontrola = m_ValidVersion.CheckVersion(assembly);//Ověří verzi aplikace
 
-                if (b == 1)//pokud je nalezena novější verze, nastaví parametr pro stažení nové verze
+                if (nKontrola == (int)ValidVersion.Errors.RET_GET_NEW_VERSION)//pokud je nalezena novější verze, nastaví parametr pro stažení nové verze
                     m_bGetNewVersion = true;
 
-                if (b != 0 && b != 3)//verze není aktuální a uživatel nechtěl stáhnout novou verzi.
+                if (nKontrola != (int)ValidVersion.Errors.RET_VERSION_OK && nKontrola != (int)ValidVersion.Errors.RET_SHOULD_UPDATE)//verze není aktuální a uživatel nechtěl stáhnout novou verzi.
                 {
                     DialogResult = DialogResult.Cancel;
                     this.Close();

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace CidMenu.Tests
 {
-	/// <summary>Cross-dock tasks (004) opened from the task tree, and their dialogs, against the server stand-in.</summary>
+	/// <summary>Cross-dock tasks (DeviceDialogs) opened from the task tree, and their dialogs, against the server stand-in.</summary>
 	[Collection("terminal")]
 	public class CrosDokTests
 	{

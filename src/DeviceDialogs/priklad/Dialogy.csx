@@ -1,7 +1,7 @@
 // Příklad (README): dialogy FrmRozmery, FrmZasilkaSlozitPend a FrmDispSeznamZasilek, které žádný formulář
 // programu neotevírá, proti serveru stand-in pro zásilku Z3001 jeho dat (pendl P12). Z kořene repozitáře:
 //   csharp -r:src/CidMenu/bin/Debug/net48/CidMenu.exe -r:stubs/Server/bin/Debug/net48/Server.exe \
-//     -r:System.Windows.Forms -r:System.Web.Services 004_DeviceDialogs/priklad/Dialogy.csx
+//     -r:System.Windows.Forms -r:System.Web.Services src/DeviceDialogs/priklad/Dialogy.csx
 using System.Windows.Forms;
 using CallWebServicesProject;
 using DeviceDialogs;

@@ -4,6 +4,7 @@ using System.Data;
 using System.Drawing;
 using SolveLio;
 using DevTerminal.Library;
+using SolveLio.Library;
 
 namespace SolveLio
 {
@@ -21,7 +22,7 @@ namespace SolveLio
 		private string hrDoklad;
 		private string paleta;
 		private CisChyba _cisChyba;
-		private System.Globalization.CultureInfo cultureInfo_0;
+		private System.Globalization.CultureInfo cultureInfo;
 		private System.Windows.Forms.Label lblInfo2;
 		private System.Windows.Forms.Button btnJinaPaleta;
 		private System.ComponentModel.IContainer components = null;
@@ -110,8 +111,8 @@ namespace SolveLio
 
 		public System.Globalization.CultureInfo CultureInfo
 		{
-			get { return cultureInfo_0; }
-			set { cultureInfo_0 = value; }
+			get { return cultureInfo; }
+			set { cultureInfo = value; }
 		}
 
 		protected override void Dispose(bool disposing)
@@ -357,7 +358,7 @@ namespace SolveLio
 				int errInt;
 				string hrDoklado, skNazScm, stred, artSklad;
 				int typUlozeni;
-				string nazev, jm;
+				string nazev, mj;
 				double pocetZbyva;
 				double pocetZadany;
 				int dodavatelId;
@@ -377,7 +378,7 @@ namespace SolveLio
 					stred = "";
 					typUlozeni = 0;
 					nazev = "";
-					jm = "";
+					mj = "";
 					pocetZbyva = 0;
 					pocetZadany = 0;
 					dodavatelId = 0;
@@ -390,10 +391,10 @@ namespace SolveLio
 
 					_eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty
 	, string.Empty, _codeScanner, 0, 0, string.Empty, 4, 1, 0, 0, string.Empty, BaleniTypId, 0, ref OK_SN
-	, ref hrDoklado, ref skNazScm, ref nazev, ref typUlozeni, ref jm, ref stred, ref pocetZbyva, ref pocetZadany, ref dodavatelId, ref zakazDodaniSasovi
+	, ref hrDoklado, ref skNazScm, ref nazev, ref typUlozeni, ref mj, ref stred, ref pocetZbyva, ref pocetZadany, ref dodavatelId, ref zakazDodaniSasovi
 	, ref cteckaVydejId, ref cteckaVyatyId, ref artSklad, ref errInt);
 
-					if (errInt != 0)
+					if (errInt != (int)Errors.RET_OK)
 					{
 						_scanner.ErrorBeep();
 						MessageBox.Show(_cisChyba.GetErrText(errInt));
@@ -406,7 +407,7 @@ namespace SolveLio
 						txtZbozi.Text = _codeScanner;
 						txtNazev.Text = nazev;
 						txtPocet.Text = pocetZadany.ToString();
-						txtJednotka.Text = jm;
+						txtJednotka.Text = mj;
 						_serioveCislo = typUlozeni;
 						if (typUlozeni == 0)
 						{
@@ -449,7 +450,7 @@ namespace SolveLio
 			int errInt;
 			string hrDoklado, skNazScm, stred, artSklad;
 			int typUlozeni;
-			string nazev, jm;
+			string nazev, mj;
 			double pocetZbyva;
 			double pocetZadany;
 			int dodavatelId;
@@ -466,7 +467,7 @@ namespace SolveLio
 				stred = "";
 				typUlozeni = 0;
 				nazev = "";
-				jm = "";
+				mj = "";
 				pocetZbyva = 0;
 				pocetZadany = 0;
 				dodavatelId = 0;
@@ -479,11 +480,11 @@ namespace SolveLio
 
 				_eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, Paleta, string.Empty
 	, Convert.ToDouble(txtPocet.Text), 0, string.Empty, 5, 1, _idCteckaVydejKomplet, 0, tbxSN.Text, BaleniTypId, 0, ref OK_SN
-	, ref hrDoklado, ref skNazScm, ref nazev, ref typUlozeni, ref jm, ref stred, ref pocetZbyva, ref pocetZadany, ref dodavatelId, ref zakazDodaniSasovi
+	, ref hrDoklado, ref skNazScm, ref nazev, ref typUlozeni, ref mj, ref stred, ref pocetZbyva, ref pocetZadany, ref dodavatelId, ref zakazDodaniSasovi
 	, ref cteckaVydejId, ref cteckaVyatyId, ref artSklad, ref errInt);
 
 
-				if (errInt != 0)
+				if (errInt != (int)Errors.RET_OK)
 				{
 					_scanner.ErrorBeep();
 					MessageBox.Show(_cisChyba.GetErrText(errInt));
@@ -549,7 +550,7 @@ namespace SolveLio
 				string skDap, dokladId, sklBak;
 				int dokLet;
 				string popis, mj;
-				double pocetZbyx, pocetZavxM;
+				double pocetZbyva, pocetZadany;
 				int dodavatelId, zakazDodaniSasovi, cteckaVydejId, cteckaVyatyId;
 				string msg, artSklad;
 
@@ -559,8 +560,8 @@ namespace SolveLio
 				dokLet = 0;
 				popis = "";
 				mj = "";
-				pocetZbyx = 0;
-				pocetZavxM = 0;
+				pocetZbyva = 0;
+				pocetZadany = 0;
 				dodavatelId = 0;
 				zakazDodaniSasovi = 0;
 				cteckaVydejId = 0;
@@ -570,9 +571,9 @@ namespace SolveLio
 
 				_dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, string.Empty, string.Empty
 	, 0, 0, string.Empty, 9, 1, 0, 0, string.Empty, 0, 0, ref msg
-	, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyx, ref pocetZavxM, ref dodavatelId
+	, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyva, ref pocetZadany, ref dodavatelId
 	, ref zakazDodaniSasovi, ref cteckaVydejId, ref cteckaVyatyId, ref artSklad, ref errInt);
-				if (errInt != 0)
+				if (errInt != (int)Errors.RET_OK)
 				{
 					MessageBox.Show(_cisChyba.GetErrText(errInt));
 					txtZbozi.Focus();
@@ -633,7 +634,7 @@ namespace SolveLio
 				string skDap, dokladId, sklBak;
 				int dokLet, cteckaVydejId;
 				string popis, mj;
-				double pocetZbyx, pocetZavxM;
+				double pocetZbyva, pocetZadany;
 				int dodavatelId, zakazDodaniSasovi, cteckaVyatyId;
 				string msg, artSklad;
 
@@ -643,8 +644,8 @@ namespace SolveLio
 				dokLet = 0;
 				popis = "";
 				mj = "";
-				pocetZbyx = 0;
-				pocetZavxM = 0;
+				pocetZbyva = 0;
+				pocetZadany = 0;
 				dodavatelId = 0;
 				zakazDodaniSasovi = 0;
 				cteckaVydejId = 0;
@@ -654,10 +655,10 @@ namespace SolveLio
 
 				_dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, string.Empty, string.Empty
 	, 0, 0, string.Empty, 6, 1, _idCteckaVydejKomplet, 0, string.Empty, 0, 0, ref msg
-	, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyx, ref pocetZavxM, ref dodavatelId
+	, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyva, ref pocetZadany, ref dodavatelId
 	, ref zakazDodaniSasovi, ref cteckaVydejId, ref cteckaVyatyId, ref artSklad, ref errInt);
 
-				if (errInt != 0)
+				if (errInt != (int)Errors.RET_OK)
 				{
 					MessageBox.Show(_cisChyba.GetErrText(errInt));
 					txtZbozi.Focus();
@@ -689,7 +690,7 @@ namespace SolveLio
 				string skDap, dokladId, sklBak;
 				int dokLet, cteckaVydejId;
 				string popis, mj;
-				double pocetZbyx, pocetZavxM;
+				double pocetZbyva, pocetZadany;
 				int dodavatelId, zakazDodaniSasovi, cteckaVyatyId;
 				string msg, artSklad;
 
@@ -699,8 +700,8 @@ namespace SolveLio
 				dokLet = 0;
 				popis = "";
 				mj = "";
-				pocetZbyx = 0;
-				pocetZavxM = 0;
+				pocetZbyva = 0;
+				pocetZadany = 0;
 				dodavatelId = 0;
 				zakazDodaniSasovi = 0;
 				cteckaVydejId = 0;
@@ -710,9 +711,9 @@ namespace SolveLio
 				DataSet ds = null;
 				ds = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, string.Empty, string.Empty
 	, 0, 0, string.Empty, 7, 1, _idCteckaVydejKomplet, 0, string.Empty, 0, 0, ref msg
-	, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyx, ref pocetZavxM, ref dodavatelId
+	, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyva, ref pocetZadany, ref dodavatelId
 	, ref zakazDodaniSasovi, ref cteckaVydejId, ref cteckaVyatyId, ref artSklad, ref errInt);
-				if (errInt != 0)
+				if (errInt != (int)Errors.RET_OK)
 				{
 					_scanner.ErrorBeep();
 					MessageBox.Show(_cisChyba.GetErrText(errInt));
@@ -786,7 +787,7 @@ namespace SolveLio
 				string skDap, dokladId, sklBak;
 				int dokLet, cteckaVydejId;
 				string popis, mj;
-				double pocetZbyx, pocetZavxM;
+				double pocetZbyva, pocetZadany;
 				int dodavatelId, zakazDodaniSasovi, cteckaVyatyId;
 				string msg, artSklad;
 
@@ -796,8 +797,8 @@ namespace SolveLio
 				dokLet = 0;
 				popis = "";
 				mj = "";
-				pocetZbyx = 0;
-				pocetZavxM = 0;
+				pocetZbyva = 0;
+				pocetZadany = 0;
 				dodavatelId = 0;
 				zakazDodaniSasovi = 0;
 				cteckaVydejId = 0;
@@ -807,9 +808,9 @@ namespace SolveLio
 
 				_dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, string.Empty, string.Empty
 	, 0, 0, string.Empty, 8, 1, _idCteckaVydejKomplet, 0, string.Empty, 0, 0, ref msg
-	, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyx, ref pocetZavxM, ref dodavatelId
+	, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyva, ref pocetZadany, ref dodavatelId
 	, ref zakazDodaniSasovi, ref cteckaVydejId, ref cteckaVyatyId, ref artSklad, ref errInt);
-				if (errInt != 0)
+				if (errInt != (int)Errors.RET_OK)
 				{
 					_scanner.ErrorBeep();
 					MessageBoxButtons buttons = MessageBoxButtons.YesNo;
@@ -820,9 +821,9 @@ namespace SolveLio
 					{
 						_dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, string.Empty, string.Empty
 						, 0, 0, string.Empty, 8, 2, _idCteckaVydejKomplet, 0, string.Empty, 0, 0, ref msg
-						, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyx, ref pocetZavxM, ref dodavatelId
+						, ref skDap, ref dokladId, ref sklBak, ref dokLet, ref popis, ref mj, ref pocetZbyva, ref pocetZadany, ref dodavatelId
 						, ref zakazDodaniSasovi, ref cteckaVydejId, ref cteckaVyatyId, ref artSklad, ref errInt);
-						if (errInt != 0)
+						if (errInt != (int)Errors.RET_OK)
 						{
 							_scanner.ErrorBeep();
 							MessageBox.Show(_cisChyba.GetErrText(errInt));

@@ -7,6 +7,7 @@ namespace SolveLio
     using System.Data;
     using CallWebServicesProject;
     using ELLEMEX.WindowsCE.Interop;
+    using SolveLio.Library;
 
     
     public class FrmJinaPaleta : System.Windows.Forms.Form
@@ -191,7 +192,7 @@ namespace SolveLio
         private void NastavVelikostFormulare()
         {
             FullScreen.StartFullScreen(this);
-            Size size = new Size(this.Size.Width, this.Size.Height - 0x14);
+            Size size = new Size(this.Size.Width, this.Size.Height - 20);
             this.Size = size;
         }
 
@@ -217,7 +218,7 @@ namespace SolveLio
 
                     DsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(IdUser, IdBht, IdTask, string.Empty, _codeScanner, string.Empty, 0, 0, string.Empty, 3, 1, 0, 0, string.Empty, lIDCisBaleni, 0, ref szHrDoklad, ref szNazevZbozi, ref szEAN, ref szReferencniCislo, ref lnMnozstvi, ref szJednotka, ref szDodavatel, ref lnCena, ref lnHmotnost, ref lnStav, ref lnVyskladneno, ref lnDiferenceMnoz, ref lnDatumExpirace, ref szSkupina, ref error_number);
 
-                    if (error_number != 0)
+                    if (error_number != (int)Errors.RET_OK)
                     {
                         _scanner.ErrorBeep();
                         MessageBox.Show(_cisChyba.GetErrText(error_number));
@@ -292,7 +293,7 @@ namespace SolveLio
                     return;
                 }
 
-                if (error_number != 0)
+                if (error_number != (int)Errors.RET_OK)
                 {
                     _scanner.ErrorBeep();
                     MessageBox.Show(_cisChyba.GetErrText(error_number));
@@ -357,7 +358,7 @@ namespace SolveLio
                         return;
                     }
 
-                    if (error_number != 0)
+                    if (error_number != (int)Errors.RET_OK)
                     {
                         _scanner.ErrorBeep();
                         MessageBox.Show(_cisChyba.GetErrText(error_number));
@@ -415,7 +416,7 @@ namespace SolveLio
                     return;
                 }
 
-                if (error_number != 0)
+                if (error_number != (int)Errors.RET_OK)
                 {
                     _scanner.ErrorBeep();
                     MessageBox.Show(_cisChyba.GetErrText(error_number));

@@ -127,7 +127,7 @@ namespace SolveLio
             this.Size = newsize;
         }
 
-        #region Racni skenovani
+        #region Rucni skenovani
         private void RegisterEventScanner()
         {
             _scanner.Done += new ActionReadScannerCodeHandler(_scanner_Done);
@@ -219,27 +219,27 @@ namespace SolveLio
 
         private void CallKompletacePaleta(int nIdTaskOut)
         {
-            FrmPaleta deklaredform;
-            DialogResult dslgResult;
+            FrmPaleta frmPaleta;
+            DialogResult dlgResult;
             try
             {
                 //odregistrace na scanner
                 UnRegisterEventScanner();
 
-                deklaredform = new FrmPaleta(_scanner, _eanKusWs);
-                deklaredform.User = szUser;
-                deklaredform.Sluzba = szSluzba;
-                deklaredform.Heslo = szHeslo;
-                deklaredform.IpAdresa = szIPAdresa;
-                deklaredform.IdUser = nIDUser;
-                deklaredform.Typ = nTyp;
-                deklaredform.IdBht = nIDBht;
-                deklaredform.IdTask = nIdTaskOut;
-                deklaredform.HrDoklad = txtDoklad.Text;
-                deklaredform.DsBaleni = _dsBaleni;
-                dslgResult = deklaredform.ShowDialog();
-                deklaredform.Dispose();
-                if (dslgResult == System.Windows.Forms.DialogResult.OK || dslgResult == System.Windows.Forms.DialogResult.Cancel)
+                frmPaleta = new FrmPaleta(_scanner, _eanKusWs);
+                frmPaleta.User = szUser;
+                frmPaleta.Sluzba = szSluzba;
+                frmPaleta.Heslo = szHeslo;
+                frmPaleta.IpAdresa = szIPAdresa;
+                frmPaleta.IdUser = nIDUser;
+                frmPaleta.Typ = nTyp;
+                frmPaleta.IdBht = nIDBht;
+                frmPaleta.IdTask = nIdTaskOut;
+                frmPaleta.HrDoklad = txtDoklad.Text;
+                frmPaleta.DsBaleni = _dsBaleni;
+                dlgResult = frmPaleta.ShowDialog();
+                frmPaleta.Dispose();
+                if (dlgResult == System.Windows.Forms.DialogResult.OK || dlgResult == System.Windows.Forms.DialogResult.Cancel)
                 {
                     RegisterEventScanner();
                     DialogResult = System.Windows.Forms.DialogResult.OK;
@@ -249,7 +249,7 @@ namespace SolveLio
             {
                 RegisterEventScanner();
                 MessageBox.Show(e.Message);
-                dslgResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
+                dlgResult = MessageBox.Show("Není signál. Nelze zpracovat požadavek.", "CHYBA SPOJENÍ",
                                             MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
             }
         }
@@ -294,7 +294,7 @@ namespace SolveLio
                 {
                     DialogResult = DialogResult.Cancel;
                     Close();
-                    return; ;
+                    return;
                 }
 
                 txtDoklad.Focus();
@@ -426,13 +426,13 @@ namespace SolveLio
                    return;
                }
 
-               FrmSeznamHD deklaredform = new FrmSeznamHD();
-               deklaredform.SeznamDH = dsBaleni;
-               DialogResult vysledek = deklaredform.ShowDialog();
-               deklaredform.Dispose();
+               FrmSeznamHD frmSeznamHD = new FrmSeznamHD();
+               frmSeznamHD.SeznamHD = dsBaleni;
+               DialogResult vysledek = frmSeznamHD.ShowDialog();
+               frmSeznamHD.Dispose();
                if (vysledek == DialogResult.OK)
                {
-                   IdTask = deklaredform.HromadnyDokladID;
+                   IdTask = frmSeznamHD.HromadnyDokladID;
 
                    nError = 999;
                    szObal = "";
@@ -450,7 +450,7 @@ namespace SolveLio
                    lIDSarze = 0;
                    szSarzeCislo = "";
 
-                   _dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(nIDUser, nIDBht, IdTask, deklaredform.CisloFromHD, string.Empty, string.Empty, 0, 0, string.Empty, 1, 1, 0, 0, string.Empty, 0, 0, ref szIdLS, ref szObal, ref szKusovnik, ref szLogo, ref lIDKusovnik, ref szDodavatelVSCH, ref szObalBarCode, ref fObsah, ref fPOC, ref nIDVyrobnaLinka, ref nIDZboziNakup, ref nIDObjem, ref lIDSarze, ref szSarzeCislo, ref nError);
+                   _dsBaleni = _eanKusWs.WebServicesEAN.BHT_Komplet_EAN(nIDUser, nIDBht, IdTask, frmSeznamHD.CisloFromHD, string.Empty, string.Empty, 0, 0, string.Empty, 1, 1, 0, 0, string.Empty, 0, 0, ref szIdLS, ref szObal, ref szKusovnik, ref szLogo, ref lIDKusovnik, ref szDodavatelVSCH, ref szObalBarCode, ref fObsah, ref fPOC, ref nIDVyrobnaLinka, ref nIDZboziNakup, ref nIDObjem, ref lIDSarze, ref szSarzeCislo, ref nError);
 
                    if (nError != (int)Errors.RET_OK)
                    {
@@ -459,7 +459,7 @@ namespace SolveLio
                        txtDoklad.Focus();
                        return;
                    }
-                   txtDoklad.Text = deklaredform.CisloFromHD;
+                   txtDoklad.Text = frmSeznamHD.CisloFromHD;
                    txtDoklad.Focus();
                    CallKompletacePaleta(nIDVyrobnaLinka);
                }

@@ -34,7 +34,7 @@ namespace SolveLio
         #endregion
 
         #region External variables
-        public DataSet SeznamDH
+        public DataSet SeznamHD
         {
             get { return _dsSeznamHD; }
             set { _dsSeznamHD = value; }

@@ -177,7 +177,7 @@ namespace DevPreskladZboziEAN
         {
         }
         /// <summary>
-        /// obsluhuje stisk B_v čtečce
+        /// obsluhuje stisk klávesy v čtečce
         /// </summary>
         private void frm_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
@@ -574,7 +574,7 @@ namespace DevPreskladZboziEAN
             UnRegisterEventScanner();
         }
 
-        #region šířkovníkv
+        #region get, set
 
         public string szPaletaIn
         {

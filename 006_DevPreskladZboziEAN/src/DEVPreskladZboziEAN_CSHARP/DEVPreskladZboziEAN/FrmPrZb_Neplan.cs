@@ -376,9 +376,9 @@ namespace DevPreskladZboziEAN
                 eanKusWS.ServiceName = m_szSluzba;
                 eanKusWS.InitializeWebService();
                 m_ValidVersion = new ValidVersion(terminalWS);
-                Assembly ass = Assembly.GetExecutingAssembly();
-                int Ret = m_ValidVersion.CheckVersion(ass);
-                if ((Ret != 0) && (Ret != 3))
+                Assembly assembly = Assembly.GetExecutingAssembly();
+                int Ret = m_ValidVersion.CheckVersion(assembly);
+                if ((Ret != (int)ValidVersion.Errors.RET_VERSION_OK) && (Ret != (int)ValidVersion.Errors.RET_SHOULD_UPDATE))
                 {
                     this.DialogResult = DialogResult.Cancel;
                     this.Close();
@@ -568,8 +568,8 @@ namespace DevPreskladZboziEAN
         //obsluha pro klávesnici
         private void frm_KeyPress(object sender, System.Windows.Forms.KeyPressEventArgs e)
         {
-            Char szText = e.KeyChar;
-            SetKey(szText, e);
+            Char cText = e.KeyChar;
+            SetKey(cText, e);
         }
 
 
@@ -591,7 +591,7 @@ namespace DevPreskladZboziEAN
             string szPozice = "", szC_Sarze = "", szC_SklKarty = "";
             double fMnozstvi = 0;
             string szCislo = ""; string szEAN = "";
-            int nIDButoven = 0;
+            int nIDBaleni = 0;
             DataSet dsParametry;
             try
             {
@@ -600,7 +600,7 @@ namespace DevPreskladZboziEAN
                                                     
                                                                                   ref m_szInfo, ref szC_SklKarty,ref szCislo,
                                                                                   ref szC_Sarze, ref fMnozstvi, ref szPozice,
-                                                                                  ref szEAN, ref nIDButoven,ref nIDError);
+                                                                                  ref szEAN, ref nIDBaleni,ref nIDError);
             }
             catch (Exception ex)
             {
@@ -669,10 +669,10 @@ namespace DevPreskladZboziEAN
 
         private void FrmPrZb_Neplan_KeyPress(object sender, KeyPressEventArgs e)
         {
-            Char szText = e.KeyChar;
+            Char cText = e.KeyChar;
             if (sender.GetType() == typeof(System.Windows.Forms.TextBox))
             {
-                if (szText == '\r')
+                if (cText == '\r')
                 {
                     System.Windows.Forms.TextBox tbxT;
                     tbxT = (System.Windows.Forms.TextBox)sender;
@@ -766,9 +766,9 @@ namespace DevPreskladZboziEAN
                         frmParam.nIDBht = m_nIDBht;
                         frmParam.nIDTask = m_nIDTask;
                         frmParam.ParametrDataset = _dsParametry;
-                        DialogResult txtResult = frmParam.ShowDialog();
+                        DialogResult dlgResult = frmParam.ShowDialog();
                         frmParam.Dispose();
-                        if (txtResult == DialogResult.OK)
+                        if (dlgResult == DialogResult.OK)
                         {
                             _ParametrZbozi = frmParam.ReturnParametry;
                             if ((null == _ParametrZbozi))
@@ -857,8 +857,8 @@ namespace DevPreskladZboziEAN
                     }
                     if (m_bNovaPaleta)
                     {
-                        int nIDBieni = Convert.ToInt32(cbBaleni.SelectedValue);
-                        string szKarty = m_szCodeScanner + "*" + txtPozice.Text + "*" + nIDBieni;
+                        int nIDCisBaleni = Convert.ToInt32(cbBaleni.SelectedValue);
+                        string szKarty = m_szCodeScanner + "*" + txtPozice.Text + "*" + nIDCisBaleni;
                         eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser, m_nIDBht, 7, tbxZb_Cislo.Text, tbxZPalety.Text, Pocet,
                                                                            szKarty, _ParametrZbozi,
                                                                           ref m_szInfo, ref szC_SklKarty, ref szCislo, ref szSarze,
@@ -948,10 +948,10 @@ namespace DevPreskladZboziEAN
         /// <returns>bool</returns>
         internal static bool IsDouble(string numberString)
         {
-            char[] characteres = numberString.ToCharArray();
-            for (int i = 0; i < characteres.Length; i++)
+            char[] characters = numberString.ToCharArray();
+            for (int i = 0; i < characters.Length; i++)
             {
-                if (!char.IsNumber(characteres[i]) && characteres[i] != '.')
+                if (!char.IsNumber(characters[i]) && characters[i] != '.')
                     return false;
             }
             return true;

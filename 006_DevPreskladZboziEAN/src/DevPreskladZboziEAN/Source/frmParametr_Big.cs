@@ -50,7 +50,7 @@ namespace DevPreskladZboziEAN
         private Scanner.InterfaceDevice.IScanner _scanner;
 
         // formátování datumů
-        private System.Globalization.CultureInfo f;
+        private System.Globalization.CultureInfo m_CultureInfo;
 
         #endregion
 
@@ -244,8 +244,8 @@ namespace DevPreskladZboziEAN
         }
         public CultureInfo CultureInfo
         {
-          get{return f;}
-          set{f=value;}
+          get{return m_CultureInfo;}
+          set{m_CultureInfo=value;}
         }
         #endregion get, set
         #region protected override void Dispose( bool disposing )
@@ -477,11 +477,11 @@ namespace DevPreskladZboziEAN
                 MessageBox.Show(ex.Message);
 
                 // nemame webove sluzby
-                MessageBoxButtons Talir;
-                DialogResult arm;
+                MessageBoxButtons buttons;
+                DialogResult result;
                
-                Talir = MessageBoxButtons.OK;
-                arm = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", Talir, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
+                buttons = MessageBoxButtons.OK;
+                result = MessageBox.Show("Nelze otevřít dialog složit zásilku, protože není signál!!", "CHYBA SPOJENÍ", buttons, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button2);
 
             }
         }

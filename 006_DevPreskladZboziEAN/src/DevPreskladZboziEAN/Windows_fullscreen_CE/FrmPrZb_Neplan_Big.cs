@@ -374,7 +374,7 @@ namespace DevPreskladZboziEAN
                 m_ValidVersion = new ValidVersion(terminalWS);
                 System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
                 int nRes = m_ValidVersion.CheckVersion(assembly);          
-                if (nRes != 0 && nRes != 3)        
+                if (nRes != (int)ValidVersion.Errors.RET_VERSION_OK && nRes != (int)ValidVersion.Errors.RET_SHOULD_UPDATE)        
                 {                    
                     this.DialogResult = DialogResult.Cancel;
                     this.Close();
@@ -514,10 +514,10 @@ namespace DevPreskladZboziEAN
                             try
                             {
                                 int nErr = 0;
-                                string errT = "", errN = "", errP = "";
-                                double nErrMnoz = 0;
-                                string errK = "", errJ = "";
-                                int nErr2 = 0;
+                                string szZ_ObjCislo = "", szZ_ObjNazev = "", szZType = "";
+                                double fZ_Mnozstvi = 0;
+                                string szEAN = "", szPozice = "";
+                                int nCisBaleni = 0;
                                 _dsBaleni = eanKusWS.WebServicesEAN.BHT_Presun_Zbozi_EAN_Neplan_V2(m_nIDUser,
                                     m_nIDBht,
                                     4,
@@ -527,7 +527,7 @@ namespace DevPreskladZboziEAN
                                     "",
                                     "",
                                     ref m_szInfo,
-                                    ref errT, ref errN, ref errP, ref nErrMnoz, ref errK, ref errJ, ref nErr2, ref nErr);
+                                    ref szZ_ObjCislo, ref szZ_ObjNazev, ref szZType, ref fZ_Mnozstvi, ref szEAN, ref szPozice, ref nCisBaleni, ref nErr);
 
                                 if (nErr != 0)
                                 {
@@ -543,7 +543,7 @@ namespace DevPreskladZboziEAN
                                         cbBaleni.DataSource = _dsBaleni.Tables[0].DefaultView;
                                         cbBaleni.DisplayMember = "szNazev";
                                         cbBaleni.ValueMember = "lIDCisBaleni";
-                                        cbBaleni.SelectedValue = nErr2;
+                                        cbBaleni.SelectedValue = nCisBaleni;
                                     }
                                     
                                 }
@@ -608,7 +608,7 @@ namespace DevPreskladZboziEAN
         {
             int nErr = 0;
             string szZ_ObjCislo = "", szZ_ObjNazev = "", szZType = "";
-            double fZZe_Mnozstvi = 0;
+            double fZ_Mnozstvi = 0;
             string szEAN = "", szPozice = "";
             int nCisBaleni = 0;
             DataSet ds;
@@ -626,7 +626,7 @@ namespace DevPreskladZboziEAN
                         ref szZ_ObjCislo,			    // Z_ObjCislo
                         ref szZ_ObjNazev,			    // Z_ObjNazev
                         ref szZType,				    // Z_type
-                        ref fZZe_Mnozstvi,			    // Z_Mnozstvi
+                        ref fZ_Mnozstvi,			    // Z_Mnozstvi
                         ref szEAN,					    // EAN
                         ref szPozice,				// Pozice
                         ref nCisBaleni,             // LIDCisBalni (Faktura, Objednávka, Kusovník)
@@ -734,7 +734,7 @@ namespace DevPreskladZboziEAN
                 if (tbxZPalety.Focused)
                 {
                     int nErr = 0;
-                    double fZmnozstvii = 0;
+                    double fZ_Mnozstvi = 0;
                     string szZ_ObjCislo = "", szZ_ObjNazev = "", szZType = "";
                     string szEAN = "", szPozice = "";
                     int nCisBaleni = 0;
@@ -750,7 +750,7 @@ namespace DevPreskladZboziEAN
                         ref szZ_ObjCislo,			    // Z_ObjCislo
                         ref szZ_ObjNazev,			    // Z_ObjNazev
                         ref szZType,				    // Z_type
-                        ref fZmnozstvii,			    // Z_Mnozstvi
+                        ref fZ_Mnozstvi,			    // Z_Mnozstvi
                         ref szEAN,			    // EAN
                         ref szPozice,				// Pozice
                         ref nCisBaleni,             // LIDCisBalni
@@ -920,7 +920,7 @@ namespace DevPreskladZboziEAN
                     if (!m_bNovaPaleta)
                     {
                         int nErr = 0;
-                        double fZmnozstvii = 0;
+                        double fZ_Mnozstvi = 0;
                         string szZ_ObjCislo = "", szZ_ObjNazev = "", szZType = "";
                         string szEAN = "", szPozice = "";
                         int nCisBaleni = 0;
@@ -936,7 +936,7 @@ namespace DevPreskladZboziEAN
                             ref szZ_ObjCislo,			    // Z_ObjCislo
                             ref szZ_ObjNazev,			    // Z_ObjNazev
                             ref szZType,				    // Z_type
-                            ref fZmnozstvii,			    // Z_Mnozstvi
+                            ref fZ_Mnozstvi,			    // Z_Mnozstvi
                             ref szEAN,			    // EAN
                             ref szPozice,				// Pozice
                             ref nCisBaleni,             // LIDCisBalni
@@ -959,11 +959,11 @@ namespace DevPreskladZboziEAN
                     // Pokud se jedna o novou paletu - presun na naskenovanou pozici
                     else if (m_bNovaPaleta)
                     {
-                        int nIDCisBalni = Convert.ToInt32(cbBaleni.SelectedValue);
-                        string szBaleni = m_szCodeScanner + "*" + txtPozice.Text + "*" + nIDCisBalni;
+                        int nIDCisBaleni = Convert.ToInt32(cbBaleni.SelectedValue);
+                        string szBaleni = m_szCodeScanner + "*" + txtPozice.Text + "*" + nIDCisBaleni;
 
                         int nErr = 0;
-                        double fZmnozstvii = 0;
+                        double fZ_Mnozstvi = 0;
                         string szZ_ObjCislo = "", szZ_ObjNazev = "", szZType = "";
                         string szEAN = "", szPozice = "";
                         int nCisBaleni = 0;
@@ -979,7 +979,7 @@ namespace DevPreskladZboziEAN
                             ref szZ_ObjCislo,			    // Z_ObjCislo
                             ref szZ_ObjNazev,			    // Z_ObjNazev
                             ref szZType,				    // Z_type
-                            ref fZmnozstvii,			    // Z_Mnozstvi
+                            ref fZ_Mnozstvi,			    // Z_Mnozstvi
                             ref szEAN,			    // EAN
                             ref szPozice,				// Pozice
                             ref nCisBaleni,             // LIDCisBalni

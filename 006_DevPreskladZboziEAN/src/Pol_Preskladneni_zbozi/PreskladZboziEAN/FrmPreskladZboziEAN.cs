@@ -106,11 +106,11 @@ namespace DevPreskladZboziEAN
 			get{return m_cisChyba;}
 		}
 
-        private System.Globalization.CultureInfo c;
+        private System.Globalization.CultureInfo m_CultureInfo;
         public System.Globalization.CultureInfo CultureInfo
         {
-            get { return c; }
-            set { c = value; }
+            get { return m_CultureInfo; }
+            set { m_CultureInfo = value; }
         }
 		
 		public FrmPrZboziEAN_Big()
@@ -410,7 +410,7 @@ namespace DevPreskladZboziEAN
 				m_ValidVersion = new ValidVersion(this.terminalWS);
 				System.Reflection.Assembly assembly = System.Reflection.Assembly.GetExecutingAssembly();
 				int ret = m_ValidVersion.CheckVersion(assembly);
-				if ((ret != 0) && (ret != 3))
+				if ((ret != (int)ValidVersion.Errors.RET_VERSION_OK) && (ret != (int)ValidVersion.Errors.RET_SHOULD_UPDATE))
 				{
 					this.DialogResult = DialogResult.Cancel;		
 					this.Close();				

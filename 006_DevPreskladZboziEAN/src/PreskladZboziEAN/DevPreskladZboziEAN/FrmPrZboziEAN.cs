@@ -454,9 +454,9 @@ namespace DevPreskladZboziEAN
                 System.Reflection.Assembly mSestava = System.Reflection.Assembly.GetExecutingAssembly();
 
                 //Provedení validace verzí
-                int v = m_ValidVersion.CheckVersion(mSestava);
+                int nKontrola = m_ValidVersion.CheckVersion(mSestava);
 
-                if (v != 0 && v != 3)
+                if (nKontrola != (int)ValidVersion.Errors.RET_VERSION_OK && nKontrola != (int)ValidVersion.Errors.RET_SHOULD_UPDATE)
                 {
                     this.DialogResult = DialogResult.Cancel;
                     this.Close();

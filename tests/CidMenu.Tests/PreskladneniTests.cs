@@ -6,7 +6,7 @@ using Xunit;
 
 namespace CidMenu.Tests
 {
-	/// <summary>Přeskladnění (006): moves between pallets against the server stand-in's data (stubs/Server/Sklad.xml).</summary>
+	/// <summary>Přeskladnění (DevPreskladZboziEAN): moves between pallets against the server stand-in's data (stubs/Server/Sklad.xml).</summary>
 	[Collection("terminal")]
 	public class PreskladneniTests
 	{

@@ -2,7 +2,7 @@
 # Builds everything (program, stand-ins, tests) and runs the tests under a display:
 # Xvfb is started when DISPLAY is not set. Ends with the line "N passed, N failed".
 # The tests run in the runner's own domain (-noappdomain): unloading a test domain runs the finalizers
-# of forms a first-commit dialog left undisposed, which Mono's GDI+ can hang on ("Finalization timed out").
+# of forms that a dialog left undisposed, which Mono's GDI+ can hang on ("Finalization timed out").
 set -eu
 cd "$(dirname "$0")"
 if [ -z "${DISPLAY:-}" ]; then

@@ -24,7 +24,7 @@ namespace SkladServer
 	/// <summary>Čísla chyb, která server vrací (texty má DevTerminal.Library.CisChyba).</summary>
 	public static class Chyby
 	{
-		public const int NEPODPOROVANO = 1000;	// režim, který stand-in dosud neobsluhuje
+		public const int NEPODPOROVANO = 1000;	// režim, který stand-in neobsluhuje
 		public const int NEZNAMY_PROGRAM = 4001;
 	}
 }

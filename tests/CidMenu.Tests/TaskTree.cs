@@ -21,11 +21,11 @@ namespace CidMenu.Tests
 
 		public static void Run<T>(string task, Action<T, Modal> drive, params string[] config) where T : Form
 		{
-			int port = m_port = FreePort();
-			Server.Start(port, Server.VychoziData);
+			m_port = FreePort();
+			Server.Start(m_port, Server.VychoziData);
 			try
 			{
-				using (new ConfigFile(new[] { "IPAdresa", "127.0.0.1:" + port }.Concat(config).ToArray()))
+				using (new ConfigFile(new[] { "IPAdresa", "127.0.0.1:" + m_port }.Concat(config).ToArray()))
 				using (var menu = new FormCidMenu(Scanner.InterfaceDevice.Scanner.CreateScanner()))
 				using (var modal = new Modal())
 				{

@@ -25,21 +25,15 @@ namespace CidMenu.Tests
 				.Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
 		}
 
-		private static void ScanAndWait(string code, Func<bool> done)
-		{
-			Terminal.Scan(code);
-			Assert.True(Terminal.PumpUntil(done), "the scan of " + code + " was not handled");
-		}
-
 		[Fact]
 		public void PresunyMovesTwoShipmentsToTheScannedPositionAndListsThem()
 		{
 			TaskTree.Run<FrmCrosDokPresuny>("Přesuny", (form, modal) =>
 			{
 				Label info = Modal.Find<Label>(form, "InfoLabel");
-				ScanAndWait("A-01-01", () => info.Text.StartsWith("Pozice A-01-01"));
-				ScanAndWait("Z1002", () => info.Text.Contains("Z1002 (3 ks) přesunuta na pozici A-01-01"));
-				ScanAndWait("Z1003", () => info.Text.Contains("Z1003 (1 ks) přesunuta na pozici A-01-01"));
+				Terminal.ScanAndWait("A-01-01", () => info.Text.StartsWith("Pozice A-01-01"));
+				Terminal.ScanAndWait("Z1002", () => info.Text.Contains("Z1002 (3 ks) přesunuta na pozici A-01-01"));
+				Terminal.ScanAndWait("Z1003", () => info.Text.Contains("Z1003 (1 ks) přesunuta na pozici A-01-01"));
 
 				string[] rows = null;
 				modal.On<FrmPresunyPrirazeneKusy>(d =>
@@ -50,7 +44,7 @@ namespace CidMenu.Tests
 				Modal.Find<Button>(form, "btnPrirazeneKusy").PerformClick();
 				Assert.Equal(new[] { "Z1001 2 2", "Z1002 3 3", "Z1003 1 1" }, rows);
 
-				ScanAndWait("X999", () => modal.Messages.Count == 1);
+				Terminal.ScanAndWait("X999", () => modal.Messages.Count == 1);
 				Assert.Equal("Neznámý kód.", modal.Messages[0]);
 				Assert.Equal("Pozice A-01-01. Naskenujte zásilku.", info.Text);
 			});
@@ -63,8 +57,8 @@ namespace CidMenu.Tests
 			{
 				Assert.StartsWith("Inventura č. 2,", Modal.Find<Label>(form, "lblInfo").Text);
 				TextBox zasilka = Modal.Find<TextBox>(form, "txtZasilka");
-				ScanAndWait("Z1004", () => zasilka.Text == "Z1004");
-				ScanAndWait("Z1005", () => zasilka.Text == "Z1005");
+				Terminal.ScanAndWait("Z1004", () => zasilka.Text == "Z1004");
+				Terminal.ScanAndWait("Z1005", () => zasilka.Text == "Z1005");
 
 				string[] rows = null;
 				Action<FrmZasilkaInvList> seznam = l =>
@@ -82,7 +76,7 @@ namespace CidMenu.Tests
 				modal.On(seznam);
 				Modal.Find<Button>(form, "btnStop").PerformClick();
 				Assert.Equal(new[] { "Z1004", "Z1005" }, rows);
-				ScanAndWait("Z1006", () => zasilka.Text == "Z1006");
+				Terminal.ScanAndWait("Z1006", () => zasilka.Text == "Z1006");
 				Modal.Find<Button>(form, "btnStop").PerformClick();
 				Assert.Equal(new[] { "Na inventovaných pozicích nebyly načteny všechny zásilky. Ukončit inventuru?" }, modal.Messages);
 				Assert.Equal(DialogResult.OK, form.DialogResult);
@@ -95,9 +89,9 @@ namespace CidMenu.Tests
 			TaskTree.Run<FrmCrosDokVratka>("Vratka", (form, modal) =>
 			{
 				Label info = Modal.Find<Label>(form, "lblInfo");
-				ScanAndWait("1AB2345", () => Modal.Find<Button>(form, "butSkoda").Visible);
-				ScanAndWait("Z2001", () => info.Text.StartsWith("Zásilka Z2001 vrácena na pozici V-01"));
-				ScanAndWait("Z2002", () => info.Text.StartsWith("Zásilka Z2002 vrácena na pozici V-01"));
+				Terminal.ScanAndWait("1AB2345", () => Modal.Find<Button>(form, "butSkoda").Visible);
+				Terminal.ScanAndWait("Z2001", () => info.Text.StartsWith("Zásilka Z2001 vrácena na pozici V-01"));
+				Terminal.ScanAndWait("Z2002", () => info.Text.StartsWith("Zásilka Z2002 vrácena na pozici V-01"));
 
 				modal.On<FrmSkodaPend>(s =>
 				{
@@ -110,7 +104,7 @@ namespace CidMenu.Tests
 				modal.On<FrmPozicePend>(p =>
 				{
 					Assert.Equal("Zásilka Z2002, pozice V-01.", p.szInfo);
-					ScanAndWait("V-02", () => p.DialogResult == DialogResult.OK);
+					Terminal.ScanAndWait("V-02", () => p.DialogResult == DialogResult.OK);
 					stored = true;
 				});
 				Modal.Find<Button>(form, "butPozice").PerformClick();
@@ -159,7 +153,7 @@ namespace CidMenu.Tests
 				using (var rozmery = new FrmRozmery(ws) { szZasilka = "Z3001", IDBaleniINT = 2, szDelkaConst = "0", szSirkaConst = "0", szVyskaConst = "0", szHmotnostConst = "0" })
 					Assert.Equal(DialogResult.OK, rozmery.ShowDialog());
 
-				modal.On<FrmZasilkaSlozitPend>(s => ScanAndWait("Z3001", () => s.DialogResult == DialogResult.OK));
+				modal.On<FrmZasilkaSlozitPend>(s => Terminal.ScanAndWait("Z3001", () => s.DialogResult == DialogResult.OK));
 				DataSet seznam;
 				using (var slozit = new FrmZasilkaSlozitPend(scanner, ws))
 				{
@@ -187,15 +181,15 @@ namespace CidMenu.Tests
 		{
 			TaskTree.Run<FrmCrosDokPresuny>("Přesuny", (form, modal) =>
 			{
-				ScanAndWait("Z1001", () => modal.Messages.Count == 1);
+				Terminal.ScanAndWait("Z1001", () => modal.Messages.Count == 1);
 				Modal.Find<Button>(form, "btnPrirazeneKusy").PerformClick();
 				Assert.Equal(new[] { "Nejdříve naskenujte pozici.", "Nejdříve naskenujte pozici." }, modal.Messages);
 			});
 			TaskTree.Run<FrmCrosDokInv>("Inventura", (form, modal) =>
 			{
-				ScanAndWait("Z9999", () => modal.Messages.Count == 1);
-				ScanAndWait("Z1001", () => Modal.Find<TextBox>(form, "txtZasilka").Text == "Z1001");
-				ScanAndWait("Z1001", () => modal.Messages.Count == 2);
+				Terminal.ScanAndWait("Z9999", () => modal.Messages.Count == 1);
+				Terminal.ScanAndWait("Z1001", () => Modal.Find<TextBox>(form, "txtZasilka").Text == "Z1001");
+				Terminal.ScanAndWait("Z1001", () => modal.Messages.Count == 2);
 				Assert.Equal(new[] { "Neznámá zásilka.", "Zásilka již byla načtena." }, modal.Messages);
 			});
 		}
@@ -217,14 +211,14 @@ namespace CidMenu.Tests
 			{
 				TextBox kod = Modal.Find<TextBox>(form, "txtKod");
 				modal.Answers.Enqueue(DialogResult.Yes);
-				ScanAndWait("2CD6789", () => Modal.Find<Button>(form, "butSkoda").Visible);
+				Terminal.ScanAndWait("2CD6789", () => Modal.Find<Button>(form, "butSkoda").Visible);
 				Assert.StartsWith("Vratka č. 1, kamion 2CD6789: vráceno 1 z 2", Modal.Find<Label>(form, "lblInfo").Text);
-				ScanAndWait("Z2004", () => modal.Messages.Count == 2);
+				Terminal.ScanAndWait("Z2004", () => modal.Messages.Count == 2);
 				Assert.Equal("", kod.Text);
-				ScanAndWait("Z1001", () => modal.Messages.Count == 3);
+				Terminal.ScanAndWait("Z1001", () => modal.Messages.Count == 3);
 				Assert.Equal(new[] { "Kamion má otevřenou vratku. Pokračovat v ní?", "Zásilka již byla vrácena.", "Zásilka nebyla na kamionu." }, modal.Messages);
 
-				ScanAndWait("Z2005", () => kod.Text == "Z2005");
+				Terminal.ScanAndWait("Z2005", () => kod.Text == "Z2005");
 				Modal.Find<Button>(form, "butUkoncit").PerformClick();
 				Assert.Equal(3, modal.Messages.Count);
 				Assert.Equal(DialogResult.OK, form.DialogResult);
@@ -247,7 +241,7 @@ namespace CidMenu.Tests
 
 				modal.On<FrmZasilkaSlozitPend>(s =>
 				{
-					ScanAndWait("Z3003", () => modal.Messages.Count == 2);
+					Terminal.ScanAndWait("Z3003", () => modal.Messages.Count == 2);
 					Assert.Equal(DialogResult.None, s.DialogResult);
 					Modal.Find<Button>(s, "butStorno").PerformClick();
 				});

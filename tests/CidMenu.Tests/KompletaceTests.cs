@@ -54,11 +54,6 @@ namespace CidMenu.Tests
 			Modal.Key(pocet, '\r');
 		}
 
-		private static void Klik(Form form, string button)
-		{
-			Modal.Find<Button>(form, button).PerformClick();
-		}
-
 		private static XElement Doklad(string cislo)
 		{
 			return Sklad.Sekce("Kompletace").Elements("Doklad").Single(d => (string)d.Attribute("cislo") == cislo);
@@ -71,7 +66,7 @@ namespace CidMenu.Tests
 				+ (string)z.Attribute("paleta") + " " + (string)z.Attribute("pocet") + " " + (string)z.Attribute("sn")).ToArray();
 		}
 
-		private static string Paleta(string kod)
+		private static string PaletaVDatech(string kod)
 		{
 			XElement paleta = Sklad.Sekce("Kompletace").Elements("Paleta").Single(p => (string)p.Attribute("kod") == kod);
 			return (string)paleta.Attribute("doklad") + " " + (string)paleta.Attribute("baleni");
@@ -94,13 +89,13 @@ namespace CidMenu.Tests
 				Assert.True(Modal.Find<TextBox>(k, "tbxSN").Focused);
 				Terminal.Scan("SN-0001");
 				Assert.True(Terminal.PumpUntil(() => Modal.Find<TextBox>(k, "txtNazev").Text == ""));
-				Klik(k, "butUlozit");
+				Modal.Click(k, "butUlozit");
 			}, 2);
 			Assert.Empty(modal.Messages);
 			Assert.Equal(2, baleni);
 			Assert.Equal("1", (string)Doklad("HD0001").Attribute("uzavren"));
 			Assert.Equal(new[] { "100200 PAL0001 3 ", "100310 PAL0001 1 SN-0001" }, Zaznamy("HD0001"));
-			Assert.Equal("1 2", Paleta("PAL0001"));
+			Assert.Equal("1 2", PaletaVDatech("PAL0001"));
 
 			// the task left the scanner free for the next one
 			var scanner = Scanner.InterfaceDevice.Scanner.CreateScanner();
@@ -120,15 +115,15 @@ namespace CidMenu.Tests
 					ListView seznam = Modal.Find<ListView>(s, "lstDoklady");
 					doklady = seznam.Items.Cast<ListViewItem>().Select(i => i.Text + " " + i.SubItems[1].Text).ToArray();
 					seznam.Items[1].Selected = true;
-					Klik(s, "btnOK");
+					Modal.Click(s, "btnOK");
 				});
 				modal.On<FrmPaleta>(p => Paleta(p, "PAL0009", 1));
 				modal.On<FrmKompletace>(k =>
 				{
 					hrDoklad = k.HrDoklad;
-					Klik(k, "butPrerusit");
+					Modal.Click(k, "butPrerusit");
 				});
-				Klik(form, "btnSeznamHD");
+				Modal.Click(form, "btnSeznamHD");
 				Assert.Empty(modal.Messages);
 			});
 			Assert.Equal(new[] { "HD0001 2", "HD0002 2" }, doklady);
@@ -146,10 +141,10 @@ namespace CidMenu.Tests
 				Pocet(k, "4");
 
 				m.On<FrmJinaPaleta>(j => Paleta(j, "PAL0002", 3));
-				Klik(k, "btnJinaPaleta");
+				Modal.Click(k, "btnJinaPaleta");
 				Assert.Equal("Paleta: PAL0002", paleta.Text);
-				m.On<FrmJinaPaleta>(j => Klik(j, "btnPrerusit"));
-				Klik(k, "btnJinaPaleta");
+				m.On<FrmJinaPaleta>(j => Modal.Click(j, "btnPrerusit"));
+				Modal.Click(k, "btnJinaPaleta");
 				Assert.Equal("Paleta: PAL0002", paleta.Text);
 				Zbozi(k, m, "200200");
 				Pocet(k, "6");
@@ -160,18 +155,18 @@ namespace CidMenu.Tests
 						.Select(r => string.Join(" ", r.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
 					i.Controls.OfType<Button>().Single(b => b.Text == "&0 Storno").PerformClick();
 				});
-				Klik(k, "butZbyva");
+				Modal.Click(k, "butZbyva");
 
 				Zbozi(k, m, "200100");
-				Klik(k, "butNeni");
+				Modal.Click(k, "butNeni");
 				Assert.Equal("", Modal.Find<TextBox>(k, "txtNazev").Text);
 				Zbozi(k, m, "200100");
-				Klik(k, "butPrerusit");
+				Modal.Click(k, "butPrerusit");
 			});
 			Assert.Empty(modal.Messages);
 			Assert.Equal(new[] { "200100 Kabel CYKY 3x2,5 30" }, zbyva);
 			Assert.Equal(new[] { "200200 PAL0009 4 ", "200200 PAL0002 6 " }, Zaznamy("HD0002"));
-			Assert.Equal("2 3", Paleta("PAL0002"));
+			Assert.Equal("2 3", PaletaVDatech("PAL0002"));
 			Assert.Null(Doklad("HD0002").Attribute("uzavren"));
 			Assert.Empty(Doklad("HD0002").Elements("Zbozi").Where(z => z.Attribute("rozpracovano") != null));
 		}
@@ -192,12 +187,12 @@ namespace CidMenu.Tests
 				{
 					Modal.Find<TextBox>(j, "txtPaleta").Text = "PAL0002";
 					using (TaskTree.WithoutSignal())
-						Klik(j, "btnOK");
+						Modal.Click(j, "btnOK");
 					Assert.Equal(DialogResult.None, j.DialogResult);
-					Klik(j, "btnPrerusit");
+					Modal.Click(j, "btnPrerusit");
 				});
-				Klik(k, "btnJinaPaleta");
-				Klik(k, "butPrerusit");
+				Modal.Click(k, "btnJinaPaleta");
+				Modal.Click(k, "butPrerusit");
 			});
 			Assert.Equal(4, modal.Messages.Count);
 			Assert.Equal(new[] { "Zboží není v hromadném dokladu.", "Špatný počet kusů" }, modal.Messages.Take(2));
@@ -226,7 +221,7 @@ namespace CidMenu.Tests
 						Assert.True(Terminal.PumpUntil(() => modal.Messages.Count > messages));
 					}
 					Assert.Equal(1, Modal.Find<ComboBox>(p, "cbCisBaleni").SelectedValue);
-					Klik(p, "btnPrerusit");
+					Modal.Click(p, "btnPrerusit");
 				});
 				modal.On<FrmKompletace>(k => kompletace = true);
 				Terminal.Scan("HD0001");
@@ -235,7 +230,7 @@ namespace CidMenu.Tests
 					"Neznámá paleta.", "Paleta patří k jinému dokladu." }, modal.Messages);
 			});
 			Assert.False(kompletace);
-			Assert.Equal(" ", Paleta("PAL0001"));
+			Assert.Equal(" ", PaletaVDatech("PAL0001"));
 		}
 
 		[Fact]
@@ -245,10 +240,10 @@ namespace CidMenu.Tests
 			Modal modal = Kompletace("HD0002", "PAL0009", (k, m) =>
 			{
 				m.Answers.Enqueue(DialogResult.No);
-				Klik(k, "butUlozit");
+				Modal.Click(k, "butUlozit");
 				otevrenaPoNe = k.Visible && Doklad("HD0002").Attribute("uzavren") == null;
 				m.Answers.Enqueue(DialogResult.Yes);
-				Klik(k, "butUlozit");
+				Modal.Click(k, "butUlozit");
 			});
 			Assert.True(otevrenaPoNe);
 			Assert.Equal(2, modal.Messages.Count(t => t == "Doklad má nezkompletované položky. Uzavřít i tak?"));
@@ -270,7 +265,7 @@ namespace CidMenu.Tests
 				Terminal.Scan("SN-0009");
 				Assert.True(Terminal.PumpUntil(() => pocet.Text == ""));
 				Zbozi(k, m, "100310");
-				Klik(k, "butPrerusit");
+				Modal.Click(k, "butPrerusit");
 			});
 			Assert.Equal(new[] { "Počet je větší, než zbývá zkompletovat.", "Zboží je již zkompletováno." }, modal.Messages);
 			Assert.Equal(new[] { "100310 PAL0001 1 SN-0009" }, Zaznamy("HD0001"));

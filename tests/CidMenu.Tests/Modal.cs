@@ -104,5 +104,11 @@ namespace CidMenu.Tests
 		{
 			return (T)form.Controls.Find(name, true).Single();
 		}
+
+		/// <summary>A click on a named button of a form.</summary>
+		public static void Click(Control form, string name)
+		{
+			Find<Button>(form, name).PerformClick();
+		}
 	}
 }

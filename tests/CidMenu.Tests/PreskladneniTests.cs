@@ -39,14 +39,9 @@ namespace CidMenu.Tests
 				modal.On<FrmParametr>(handler);
 		}
 
-		private static TextBox Text(Form form, string name)
+		private static TextBox Box(Form form, string name)
 		{
 			return Modal.Find<TextBox>(form, name);
-		}
-
-		private static void Click(Form form, string name)
-		{
-			Modal.Find<Button>(form, name).PerformClick();
 		}
 
 		// the key Enter in a text box, as the terminal's keyboard gives it
@@ -55,24 +50,18 @@ namespace CidMenu.Tests
 			Modal.Key(box, '\r');
 		}
 
-		private static void Scan(string code, Func<bool> then)
-		{
-			Terminal.Scan(code);
-			Assert.True(Terminal.PumpUntil(then), "after scanning " + code);
-		}
-
 		// pallet and goods scanned: the count offered
 		private static void PaletaZbozi(Form form, string paleta, string zbozi, string pocet)
 		{
-			Scan(paleta, () => Text(form, "tbxZPalety").Text == paleta);
-			Scan(zbozi, () => Text(form, "tbxPocet").Text == pocet);
+			Terminal.ScanAndWait(paleta, () => Box(form, "tbxZPalety").Text == paleta);
+			Terminal.ScanAndWait(zbozi, () => Box(form, "tbxPocet").Text == pocet);
 		}
 
 		// the planned row the form shows: from pallet, position, goods number, name, count, to pallet, to position, EAN
 		private static string[] Radek(Form form)
 		{
 			return new[] { "tbxZPalety", "tbxPozice", "tbxCisloZb", "tbxNazevZb", "tbxPocet", "tbxNaPaletu", "tbxPoziceDo", "tbxEanZbozi" }
-				.Select(name => Text(form, name).Text).ToArray();
+				.Select(name => Box(form, name).Text).ToArray();
 		}
 
 		[Theory]
@@ -82,80 +71,80 @@ namespace CidMenu.Tests
 		{
 			Neplan(big, (form, modal) =>
 			{
-				TextBox pocet = Text(form, "tbxPocet");
+				TextBox pocet = Box(form, "tbxPocet");
 				ComboBox baleni = Modal.Find<ComboBox>(form, "cbBaleni");
 
 				PaletaZbozi(form, "P1001", "8594001002481", "40");
-				Assert.Equal("248", Text(form, "tbxZb_Cislo").Text);
-				Assert.Equal("Šroub M6x40", Text(form, "tbxZb_Nazev").Text);
+				Assert.Equal("248", Box(form, "tbxZb_Cislo").Text);
+				Assert.Equal("Šroub M6x40", Box(form, "tbxZb_Nazev").Text);
 				pocet.Text = "10";
 				Enter(pocet);
 				Assert.Equal(1, baleni.SelectedValue);
-				Scan("P1002", () => Text(form, "tbxZPalety").Text == "");
+				Terminal.ScanAndWait("P1002", () => Box(form, "tbxZPalety").Text == "");
 
 				PaletaZbozi(form, "P1002", "248", "15");
 				using (TaskTree.WithoutSignal())
-					Click(form, "btnSeznam");
+					Modal.Click(form, "btnSeznam");
 				string[] seznam = null;
 				modal.On<FrmSeznam>(s =>
 				{
 					seznam = Modal.Find<ListView>(s, "lstSeznam").Items.Cast<ListViewItem>()
 						.Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
-					Click(s, "btnOk");
+					Modal.Click(s, "btnOk");
 				});
-				Click(form, "btnSeznam");
+				Modal.Click(form, "btnSeznam");
 				Assert.Equal(new[] { "248 Šroub M6x40 15 " }, seznam);
-				Click(form, "btnStorno");
+				Modal.Click(form, "btnStorno");
 
 				// the expiry typed as no number, confirmed without the signal, scanned as no date; then the
 				// signal is lost after the parameters: the form says so and goes on reading the scanner
-				Scan("P1001", () => Text(form, "tbxZPalety").Text == "P1001");
+				Terminal.ScanAndWait("P1001", () => Box(form, "tbxZPalety").Text == "P1001");
 				IDisposable bezSignalu = null;
 				modal.On<FrmParametrDataSet>(d =>
 				{
 					Parametr(modal, big, p =>
 					{
-						Text(p, "tbxParametr").Text = "25ab31";
-						Click(p, "btnOk");
-						Text(p, "tbxParametr").Text = "251231";
+						Box(p, "tbxParametr").Text = "25ab31";
+						Modal.Click(p, "btnOk");
+						Box(p, "tbxParametr").Text = "251231";
 						using (TaskTree.WithoutSignal())
-							Click(p, "btnOk");
-						Text(p, "tbxParametr").Focus();		// the terminal gives it back after a message; Mono without a window manager does not
-						Scan("251399", () => modal.Messages.Count == 6);
+							Modal.Click(p, "btnOk");
+						Box(p, "tbxParametr").Focus();		// the terminal gives it back after a message; Mono without a window manager does not
+						Terminal.ScanAndWait("251399", () => modal.Messages.Count == 6);
 						Terminal.Scan("251231");
 					});
 					Parametr(modal, big, p =>
 					{
-						Text(p, "tbxParametr").Text = "S17";
-						Click(p, "btnOk");
+						Box(p, "tbxParametr").Text = "S17";
+						Modal.Click(p, "btnOk");
 						bezSignalu = TaskTree.WithoutSignal();
 					});
-					Click(d, "btnOk");
+					Modal.Click(d, "btnOk");
 					if (d.DialogResult == DialogResult.None)
-						Click(d, "btnStorno");		// a parameter dialog failed
+						Modal.Click(d, "btnStorno");		// a parameter dialog failed
 				});
-				Scan("8594001003112", () => modal.Messages.Count == 8);
+				Terminal.ScanAndWait("8594001003112", () => modal.Messages.Count == 8);
 				bezSignalu.Dispose();
-				Click(form, "btnStorno");
-				Scan("P1001", () => Text(form, "tbxZPalety").Text == "P1001");
+				Modal.Click(form, "btnStorno");
+				Terminal.ScanAndWait("P1001", () => Box(form, "tbxZPalety").Text == "P1001");
 				modal.On<FrmParametrDataSet>(d =>
 				{
 					Parametr(modal, big, p => Terminal.Scan("251231"));
 					Parametr(modal, big, p =>
 					{
-						Text(p, "tbxParametr").Text = "S17";
-						Click(p, "btnOk");
+						Box(p, "tbxParametr").Text = "S17";
+						Modal.Click(p, "btnOk");
 					});
-					Click(d, "btnOk");
+					Modal.Click(d, "btnOk");
 				});
-				Scan("8594001003112", () => pocet.Text == "12");
+				Terminal.ScanAndWait("8594001003112", () => pocet.Text == "12");
 				pocet.Text = "5";
 				Enter(pocet);
 				Assert.Equal(3, baleni.SelectedValue);
-				Click(form, novaPaleta);
-				Scan("C-03-01", () => Text(form, "txtPozice").Text == "C-03-01");
-				Scan("P2001", () => Text(form, "tbxZPalety").Text == "");
-				Scan("P2001", () => Text(form, "tbxZPalety").Text == "P2001");
+				Modal.Click(form, novaPaleta);
+				Terminal.ScanAndWait("C-03-01", () => Box(form, "txtPozice").Text == "C-03-01");
+				Terminal.ScanAndWait("P2001", () => Box(form, "tbxZPalety").Text == "");
+				Terminal.ScanAndWait("P2001", () => Box(form, "tbxZPalety").Text == "P2001");
 				string chyba = "Špatný fotmát datumu expirace. Zadejte znovu.", spojeni = "Nelze otevřít dialog složit zásilku, protože není signál!!";
 				Assert.Equal(9, modal.Messages.Count);
 				Assert.Equal(new[] { spojeni, chyba, spojeni, chyba, spojeni, "Naskenujte pozici pro novou paletu." },
@@ -173,26 +162,26 @@ namespace CidMenu.Tests
 				Label info = Modal.Find<Label>(form, "lblInfo");
 				Assert.Equal(new[] { "P1001", "A-01-01", "248", "Šroub M6x40", "10", "P1002", "A-01-02", "8594001002481" }, Radek(form));
 				Assert.Equal("Přesun 1, zbývá 3", info.Text);
-				Scan("P1001", () => Text(form, "tbxEanZbozi").Focused);
-				Scan("8594001002481", () => Text(form, "tbxNaPaletu").Focused);
-				Scan("P1002", () => Text(form, "tbxCisloZb").Text == "502");
+				Terminal.ScanAndWait("P1001", () => Box(form, "tbxEanZbozi").Focused);
+				Terminal.ScanAndWait("8594001002481", () => Box(form, "tbxNaPaletu").Focused);
+				Terminal.ScanAndWait("P1002", () => Box(form, "tbxCisloZb").Text == "502");
 				Assert.Equal(new[] { "P1003", "B-02-01", "502", "Paletová fólie", "2", "P1002", "A-01-02", "" }, Radek(form));
 				Assert.Equal("Přesun 2, zbývá 2", info.Text);
 
-				Click(form, "btnNenalezeno");
-				Assert.Equal("311", Text(form, "tbxCisloZb").Text);
+				Modal.Click(form, "btnNenalezeno");
+				Assert.Equal("311", Box(form, "tbxCisloZb").Text);
 				Assert.Equal("Přesun 3, zbývá 1", info.Text);
-				Click(form, "btnStorno");
+				Modal.Click(form, "btnStorno");
 				Assert.Equal(new[] { "P1001", "A-01-01", "311", "Lepidlo Herkules 250 g", "5", "P1004", "B-02-02", "8594001003112" }, Radek(form));
-				Scan("P1001", () => Text(form, "tbxEanZbozi").Focused);
-				Scan("8594001003112", () => Text(form, "tbxNaPaletu").Focused);
-				Scan("P1004", () => form.DialogResult == DialogResult.OK);
+				Terminal.ScanAndWait("P1001", () => Box(form, "tbxEanZbozi").Focused);
+				Terminal.ScanAndWait("8594001003112", () => Box(form, "tbxNaPaletu").Focused);
+				Terminal.ScanAndWait("P1004", () => form.DialogResult == DialogResult.OK);
 				Assert.Equal(new[] { "Žádný další přesun." }, modal.Messages);
 			});
 			// the scanner is free for the next task
 			TaskTree.Run<DeviceDialogs.FrmCrosDokPresuny>("Přesuny", (form, modal) =>
 			{
-				Scan("A-01-01", () => Modal.Find<Label>(form, "InfoLabel").Text.StartsWith("Pozice A-01-01"));
+				Terminal.ScanAndWait("A-01-01", () => Modal.Find<Label>(form, "InfoLabel").Text.StartsWith("Pozice A-01-01"));
 				Assert.Empty(modal.Messages);
 			}, "BigScanner", big);
 		}
@@ -202,10 +191,10 @@ namespace CidMenu.Tests
 		{
 			Neplan("0", (form, modal) =>
 			{
-				Scan("P9999", () => modal.Messages.Count == 1);
-				Assert.Equal("", Text(form, "tbxZPalety").Text);
+				Terminal.ScanAndWait("P9999", () => modal.Messages.Count == 1);
+				Assert.Equal("", Box(form, "tbxZPalety").Text);
 				PaletaZbozi(form, "P1001", "248", "40");
-				TextBox pocet = Text(form, "tbxPocet");
+				TextBox pocet = Box(form, "tbxPocet");
 				pocet.Text = "41";
 				Enter(pocet);
 				Assert.True(pocet.Focused);
@@ -213,9 +202,9 @@ namespace CidMenu.Tests
 			});
 			Planovane("0", (form, modal) =>
 			{
-				Scan("P1003", () => modal.Messages.Count == 1);
+				Terminal.ScanAndWait("P1003", () => modal.Messages.Count == 1);
 				Assert.Equal(new[] { "Špatné číslo palety." }, modal.Messages);
-				Assert.True(Text(form, "tbxZPalety").Focused);
+				Assert.True(Box(form, "tbxZPalety").Focused);
 			});
 		}
 
@@ -224,33 +213,33 @@ namespace CidMenu.Tests
 		{
 			Neplan("0", (form, modal) =>
 			{
-				Scan("P1001", () => Text(form, "tbxZPalety").Text == "P1001");
-				Scan("9999999999999", () => modal.Messages.Count == 1);
-				Scan("502", () => modal.Messages.Count == 2);
+				Terminal.ScanAndWait("P1001", () => Box(form, "tbxZPalety").Text == "P1001");
+				Terminal.ScanAndWait("9999999999999", () => modal.Messages.Count == 1);
+				Terminal.ScanAndWait("502", () => modal.Messages.Count == 2);
 
 				modal.On<FrmParametrDataSet>(d =>
 				{
 					modal.On<FrmParametr>(p =>
 					{
-						Text(p, "tbxParametr").Text = "991231";
-						Click(p, "btnOk");
+						Box(p, "tbxParametr").Text = "991231";
+						Modal.Click(p, "btnOk");
 						Assert.True(Terminal.PumpUntil(() => modal.Messages.Count == 3));
-						Click(p, "btnStorno");
+						Modal.Click(p, "btnStorno");
 					});
-					Click(d, "btnOk");
+					Modal.Click(d, "btnOk");
 					Assert.True(d.Visible);
-					Click(d, "btnStorno");
+					Modal.Click(d, "btnStorno");
 				});
-				Scan("311", () => modal.Messages.Count == 3 && Text(form, "tbxZb_CarKod").Focused);
-				Assert.Equal("", Text(form, "tbxZb_Cislo").Text);
+				Terminal.ScanAndWait("311", () => modal.Messages.Count == 3 && Box(form, "tbxZb_CarKod").Focused);
+				Assert.Equal("", Box(form, "tbxZb_Cislo").Text);
 
-				Scan("248", () => Text(form, "tbxPocet").Text == "40");
-				Enter(Text(form, "tbxPocet"));
-				Scan("P1001", () => modal.Messages.Count == 4);
-				Click(form, "btnNovaPaleta");
-				Scan("X-99", () => modal.Messages.Count == 6);
-				Scan("C-03-01", () => Text(form, "tbxNaPaletu").Focused);
-				Scan("P1003", () => modal.Messages.Count == 7);
+				Terminal.ScanAndWait("248", () => Box(form, "tbxPocet").Text == "40");
+				Enter(Box(form, "tbxPocet"));
+				Terminal.ScanAndWait("P1001", () => modal.Messages.Count == 4);
+				Modal.Click(form, "btnNovaPaleta");
+				Terminal.ScanAndWait("X-99", () => modal.Messages.Count == 6);
+				Terminal.ScanAndWait("C-03-01", () => Box(form, "tbxNaPaletu").Focused);
+				Terminal.ScanAndWait("P1003", () => modal.Messages.Count == 7);
 				Assert.Equal(new[] { "Neznámý kód zboží.", "Zboží není na paletě.", "Neplatná hodnota parametru.",
 					"Cílová paleta je stejná jako zdrojová.", "Naskenujte pozici pro novou paletu.", "Neznámá pozice.",
 					"Paleta s tímto kódem již existuje." }, modal.Messages);
@@ -262,18 +251,18 @@ namespace CidMenu.Tests
 		{
 			Planovane("0", (form, modal) =>
 			{
-				Scan("P1001", () => Text(form, "tbxEanZbozi").Focused);
-				Scan("8594001003112", () => modal.Messages.Count == 1);
-				Assert.True(Text(form, "tbxEanZbozi").Focused);
+				Terminal.ScanAndWait("P1001", () => Box(form, "tbxEanZbozi").Focused);
+				Terminal.ScanAndWait("8594001003112", () => modal.Messages.Count == 1);
+				Assert.True(Box(form, "tbxEanZbozi").Focused);
 
-				Click(form, "btnJinyRegal");
+				Modal.Click(form, "btnJinyRegal");
 				Assert.Equal(new[] { "P1003", "B-02-01" }, Radek(form).Take(2));
-				Scan("P1003", () => Text(form, "tbxNaPaletu").Focused);
-				Scan("P1004", () => modal.Messages.Count == 2);
-				Scan("P1002", () => Text(form, "tbxCisloZb").Text == "248");
+				Terminal.ScanAndWait("P1003", () => Box(form, "tbxNaPaletu").Focused);
+				Terminal.ScanAndWait("P1004", () => modal.Messages.Count == 2);
+				Terminal.ScanAndWait("P1002", () => Box(form, "tbxCisloZb").Text == "248");
 
-				Click(form, "btnNenalezeno");
-				Click(form, "btnNenalezeno");
+				Modal.Click(form, "btnNenalezeno");
+				Modal.Click(form, "btnNenalezeno");
 				Assert.Equal(DialogResult.OK, form.DialogResult);
 				Assert.Equal(new[] { "Naskenovaný EAN neodpovídá přesouvanému zboží.", "Špatné číslo palety.", "Žádný další přesun." }, modal.Messages);
 			});

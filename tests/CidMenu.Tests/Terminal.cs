@@ -3,6 +3,7 @@ using System.IO;
 using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
+using Xunit;
 
 namespace CidMenu.Tests
 {
@@ -24,6 +25,13 @@ namespace CidMenu.Tests
 		public static void Scan(string code)
 		{
 			File.AppendAllText(ScanFile, code + "\n");
+		}
+
+		/// <summary>A barcode read by the terminal, then this thread pumped until the condition holds.</summary>
+		public static void ScanAndWait(string code, Func<bool> done)
+		{
+			Scan(code);
+			Assert.True(PumpUntil(done), "after scanning " + code);
 		}
 
 		/// <summary>Pumps this thread's messages until the condition holds or the time is up.</summary>

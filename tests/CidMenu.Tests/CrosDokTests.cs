@@ -39,9 +39,9 @@ namespace CidMenu.Tests
 				modal.On<FrmPresunyPrirazeneKusy>(d =>
 				{
 					rows = Rows(d, "lstZasilka");
-					Modal.Find<Button>(d, "btnKonec").PerformClick();
+					Modal.Click(d, "btnKonec");
 				});
-				Modal.Find<Button>(form, "btnPrirazeneKusy").PerformClick();
+				Modal.Click(form, "btnPrirazeneKusy");
 				Assert.Equal(new[] { "Z1001 2 2", "Z1002 3 3", "Z1003 1 1" }, rows);
 
 				Terminal.ScanAndWait("X999", () => modal.Messages.Count == 1);
@@ -64,20 +64,20 @@ namespace CidMenu.Tests
 				Action<FrmZasilkaInvList> seznam = l =>
 				{
 					rows = Rows(l, "lstZasilka");
-					Modal.Find<Button>(l, "btnKonec").PerformClick();
+					Modal.Click(l, "btnKonec");
 				};
 				modal.On(seznam);
-				Modal.Find<Button>(form, "btnSeznam").PerformClick();
+				Modal.Click(form, "btnSeznam");
 				Assert.Equal(new[] { "Z1004", "Z1005" }, rows);
 
 				// No: the list, then the missing Z1006 goes into the same inventory, which then ends cleanly
 				rows = null;
 				modal.Answers.Enqueue(DialogResult.No);
 				modal.On(seznam);
-				Modal.Find<Button>(form, "btnStop").PerformClick();
+				Modal.Click(form, "btnStop");
 				Assert.Equal(new[] { "Z1004", "Z1005" }, rows);
 				Terminal.ScanAndWait("Z1006", () => zasilka.Text == "Z1006");
-				Modal.Find<Button>(form, "btnStop").PerformClick();
+				Modal.Click(form, "btnStop");
 				Assert.Equal(new[] { "Na inventovaných pozicích nebyly načteny všechny zásilky. Ukončit inventuru?" }, modal.Messages);
 				Assert.Equal(DialogResult.OK, form.DialogResult);
 			});
@@ -96,9 +96,9 @@ namespace CidMenu.Tests
 				modal.On<FrmSkodaPend>(s =>
 				{
 					Modal.Find<ComboBox>(s, "cboSkoda").SelectedValue = 2;
-					Modal.Find<Button>(s, "butUlozit").PerformClick();
+					Modal.Click(s, "butUlozit");
 				});
-				Modal.Find<Button>(form, "butSkoda").PerformClick();
+				Modal.Click(form, "butSkoda");
 
 				bool stored = false;
 				modal.On<FrmPozicePend>(p =>
@@ -107,7 +107,7 @@ namespace CidMenu.Tests
 					Terminal.ScanAndWait("V-02", () => p.DialogResult == DialogResult.OK);
 					stored = true;
 				});
-				Modal.Find<Button>(form, "butPozice").PerformClick();
+				Modal.Click(form, "butPozice");
 				Assert.True(stored);
 
 				string[] rows = null, pieces = null;
@@ -118,12 +118,12 @@ namespace CidMenu.Tests
 					modal.On<FrmDetailZasilky>(d =>
 					{
 						pieces = Rows(d, "lstZasilky");
-						Modal.Find<Button>(d, "btnStorno").PerformClick();
+						Modal.Click(d, "btnStorno");
 					});
-					Modal.Find<Button>(n, "btnDetail").PerformClick();
-					Modal.Find<Button>(n, "butStorno").PerformClick();
+					Modal.Click(n, "btnDetail");
+					Modal.Click(n, "butStorno");
 				});
-				Modal.Find<Button>(form, "butUkoncit").PerformClick();
+				Modal.Click(form, "butUkoncit");
 				Assert.Equal(new[] { "Nebyly vráceny všechny zásilky. Zobrazit nesoulad?" }, modal.Messages);
 				Assert.Equal(new[] { "Z2003 1 0 V-02 CZ" }, rows);
 				Assert.Equal(new[] { "14 Z2003-1" }, pieces);
@@ -133,7 +133,7 @@ namespace CidMenu.Tests
 				Assert.Equal(new[] { "2" }, z2002.Elements("Skoda").Select(s => (string)s.Attribute("kod")));
 				Assert.Equal("V-02", (string)z2002.Attribute("pozice"));
 
-				Modal.Find<Button>(form, "butStorno").PerformClick();
+				Modal.Click(form, "butStorno");
 				Assert.Equal(DialogResult.Cancel, form.DialogResult);
 				Assert.Equal("zrusena", (string)vratka.Attribute("stav"));
 			});
@@ -148,7 +148,7 @@ namespace CidMenu.Tests
 				{
 					Assert.Equal("60", Modal.Find<TextBox>(r, "txtDelka").Text);
 					Modal.Find<TextBox>(r, "txtHmotnost").Text = "6";
-					Modal.Find<Button>(r, "butUkoncit").PerformClick();
+					Modal.Click(r, "butUkoncit");
 				});
 				using (var rozmery = new FrmRozmery(ws) { szZasilka = "Z3001", IDBaleniINT = 2, szDelkaConst = "0", szSirkaConst = "0", szVyskaConst = "0", szHmotnostConst = "0" })
 					Assert.Equal(DialogResult.OK, rozmery.ShowDialog());
@@ -166,7 +166,7 @@ namespace CidMenu.Tests
 				modal.On<FrmDispSeznamZasilek>(d =>
 				{
 					rows = Rows(d, "lstZasilky");
-					Modal.Find<Button>(d, "btnOK").PerformClick();
+					Modal.Click(d, "btnOK");
 				});
 				using (var list = new FrmDispSeznamZasilek { DsZasilky = seznam })
 					list.ShowDialog();
@@ -182,7 +182,7 @@ namespace CidMenu.Tests
 			TaskTree.Run<FrmCrosDokPresuny>("Přesuny", (form, modal) =>
 			{
 				Terminal.ScanAndWait("Z1001", () => modal.Messages.Count == 1);
-				Modal.Find<Button>(form, "btnPrirazeneKusy").PerformClick();
+				Modal.Click(form, "btnPrirazeneKusy");
 				Assert.Equal(new[] { "Nejdříve naskenujte pozici.", "Nejdříve naskenujte pozici." }, modal.Messages);
 			});
 			TaskTree.Run<FrmCrosDokInv>("Inventura", (form, modal) =>
@@ -219,7 +219,7 @@ namespace CidMenu.Tests
 				Assert.Equal(new[] { "Kamion má otevřenou vratku. Pokračovat v ní?", "Zásilka již byla vrácena.", "Zásilka nebyla na kamionu." }, modal.Messages);
 
 				Terminal.ScanAndWait("Z2005", () => kod.Text == "Z2005");
-				Modal.Find<Button>(form, "butUkoncit").PerformClick();
+				Modal.Click(form, "butUkoncit");
 				Assert.Equal(3, modal.Messages.Count);
 				Assert.Equal(DialogResult.OK, form.DialogResult);
 			});
@@ -232,9 +232,9 @@ namespace CidMenu.Tests
 			{
 				modal.On<FrmRozmery>(r =>
 				{
-					Modal.Find<Button>(r, "butUkoncit").PerformClick();
+					Modal.Click(r, "butUkoncit");
 					Assert.Equal(DialogResult.None, r.DialogResult);
-					Modal.Find<Button>(r, "butStorno").PerformClick();
+					Modal.Click(r, "butStorno");
 				});
 				using (var rozmery = new FrmRozmery(ws) { szZasilka = "Z3001", IDBaleniINT = 9999, szDelkaConst = "0", szSirkaConst = "0", szVyskaConst = "0", szHmotnostConst = "0" })
 					Assert.Equal(DialogResult.Cancel, rozmery.ShowDialog());
@@ -243,7 +243,7 @@ namespace CidMenu.Tests
 				{
 					Terminal.ScanAndWait("Z3003", () => modal.Messages.Count == 2);
 					Assert.Equal(DialogResult.None, s.DialogResult);
-					Modal.Find<Button>(s, "butStorno").PerformClick();
+					Modal.Click(s, "butStorno");
 				});
 				using (var slozit = new FrmZasilkaSlozitPend(scanner, ws))
 					slozit.ShowDialog();
@@ -253,9 +253,9 @@ namespace CidMenu.Tests
 				modal.On<FrmPozicePend>(p =>
 				{
 					Modal.Find<TextBox>(p, "txtPozice").Text = "A-01-01";
-					Modal.Find<Button>(p, "btnOk").PerformClick();
+					Modal.Click(p, "btnOk");
 					Assert.Equal(DialogResult.None, p.DialogResult);
-					Modal.Find<Button>(p, "butStorno").PerformClick();
+					Modal.Click(p, "butStorno");
 				});
 				using (var pozice = new FrmPozicePend(scanner, ws) { CisloZasilky = "Z3003", bNaskladnit = true })
 					pozice.ShowDialog();

@@ -88,7 +88,7 @@ namespace CidMenu.Tests
 					opened = t.GetType();
 					menuDisabled = !start.Enabled && !konec.Enabled;
 					zpet = Modal.Find<Button>(t, "btnZpet").Text;
-					Modal.Find<Button>(t, "btnZpet").PerformClick();
+					Modal.Click(t, "btnZpet");
 				});
 				start.PerformClick();
 				Assert.Equal(tree, opened);
@@ -108,20 +108,20 @@ namespace CidMenu.Tests
 				modal.On<FormPassword>(p =>
 				{
 					Modal.Find<TextBox>(p, "txtHeslo").Text = "1234";
-					Modal.Find<Button>(p, "btnOK").PerformClick();
+					Modal.Click(p, "btnOK");
 					Terminal.PumpUntil(() => modal.Messages.Count == 1);
-					Modal.Find<Button>(p, "btnOK").PerformClick();
+					Modal.Click(p, "btnOK");
 					Terminal.PumpUntil(() => modal.Messages.Count == 2);
 					Modal.Find<TextBox>(p, "txtHeslo").Text = "4711";
-					Modal.Find<Button>(p, "btnOK").PerformClick();
+					Modal.Click(p, "btnOK");
 				});
-				Modal.Find<Button>(form, "btnKonec").PerformClick();
+				Modal.Click(form, "btnKonec");
 				Assert.Equal(new[] { "Chybné heslo", "Chybné heslo" }, modal.Messages);
 				Assert.True(form.IsDisposed || !form.Visible);
 
 				FormCidMenu second = Start();
-				modal.On<FormPassword>(p => Modal.Find<Button>(p, "btnStorno").PerformClick());
-				Modal.Find<Button>(second, "btnKonec").PerformClick();
+				modal.On<FormPassword>(p => Modal.Click(p, "btnStorno"));
+				Modal.Click(second, "btnKonec");
 				Assert.True(second.Visible);
 				second.Dispose();
 			}

@@ -43,10 +43,10 @@ namespace CidMenu.Tests
 							if (!form.IsDisposed)
 								form.Close();
 						});
-						Modal.Find<Button>(tree, "btnSpustit").PerformClick();
-						Modal.Find<Button>(tree, "btnZpet").PerformClick();
+						Modal.Click(tree, "btnSpustit");
+						Modal.Click(tree, "btnZpet");
 					});
-					Modal.Find<Button>(menu, "btnStart").PerformClick();
+					Modal.Click(menu, "btnStart");
 					modal.ThrowIfFailed();
 					Assert.True(driven, "the task's form " + typeof(T).Name + " did not open; messages: " + string.Join(" | ", modal.Messages));
 				}

@@ -21,8 +21,7 @@ namespace CidMenu.Tests
 
 		private static string[] Rows(Form form, string list)
 		{
-			return Modal.Find<ListView>(form, list).Items.Cast<ListViewItem>()
-				.Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
+			return Modal.Rows(Modal.Find<ListView>(form, list));
 		}
 
 		[Fact]

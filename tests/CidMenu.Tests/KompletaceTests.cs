@@ -151,8 +151,7 @@ namespace CidMenu.Tests
 
 				m.On<FormInfo>(i =>
 				{
-					zbyva = i.Controls.OfType<ListView>().Single().Items.Cast<ListViewItem>()
-						.Select(r => string.Join(" ", r.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
+					zbyva = Modal.Rows(i.Controls.OfType<ListView>().Single());
 					i.Controls.OfType<Button>().Single(b => b.Text == "&0 Storno").PerformClick();
 				});
 				Modal.Click(k, "butZbyva");

@@ -105,6 +105,13 @@ namespace CidMenu.Tests
 			return (T)form.Controls.Find(name, true).Single();
 		}
 
+		/// <summary>The rows of a list, each its columns' texts joined by spaces.</summary>
+		public static string[] Rows(ListView list)
+		{
+			return list.Items.Cast<ListViewItem>()
+				.Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text))).ToArray();
+		}
+
 		/// <summary>A click on a named button of a form.</summary>
 		public static void Click(Control form, string name)
 		{

@@ -88,8 +88,7 @@ namespace CidMenu.Tests
 				string[] seznam = null;
 				modal.On<FrmSeznam>(s =>
 				{
-					seznam = Modal.Find<ListView>(s, "lstSeznam").Items.Cast<ListViewItem>()
-						.Select(i => string.Join(" ", i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(c => c.Text))).ToArray();
+					seznam = Modal.Rows(Modal.Find<ListView>(s, "lstSeznam"));
 					Modal.Click(s, "btnOk");
 				});
 				Modal.Click(form, "btnSeznam");
